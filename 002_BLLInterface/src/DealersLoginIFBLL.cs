@@ -1,0 +1,36 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace BLL.Interface
+{
+    /// <summary>
+    /// Dealers' login and password change against Belrator_DealersUser.
+    /// </summary>
+    public class DealersLoginIFBLL
+    {
+        /// <summary>
+        /// Whether an active dealer user LoginID has the password PassWord.
+        /// </summary>
+        public bool GetLogin(string DbName, string EditionName, string LoginID, string PassWord)
+        {
+            DataTable dt = PageData.Query(DbName, "select LoginID from Belrator_DealersUser where LoginID=@LoginID and PassWord=@PassWord and IsStop='0' and Deleted='0'",
+                new SqlParameter("@LoginID", LoginID ?? ""), new SqlParameter("@PassWord", PassWord ?? ""));
+            return dt.Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// Sets NewPassWord when OldPassWord is right: "true", otherwise "false".
+        /// </summary>
+        public string UpdatePassword(string DbName, string EditionName, string LoginID, string OldPassWord, string NewPassWord)
+        {
+            if (!GetLogin(DbName, EditionName, LoginID, OldPassWord))
+            {
+                return "false";
+            }
+            int rows = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql("update Belrator_DealersUser set PassWord=@NewPassWord where LoginID=@LoginID",
+                new SqlParameter[] { new SqlParameter("@NewPassWord", NewPassWord ?? ""), new SqlParameter("@LoginID", LoginID) });
+            return rows > 0 ? "true" : "false";
+        }
+    }
+}
