@@ -3,6 +3,8 @@ using System.Data;
 using System.Data.SQLite;
 using System.Text;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("EVTAVIA.Tests")]
+
 namespace DBUtility
 {
     /// <summary>
