@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="src/GetInfoList.asmx.cs" Class="EVTAVIA.AndroidWebSevice" %>

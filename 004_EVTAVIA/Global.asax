@@ -1,0 +1,1 @@
+<%@ Application Codebehind="src/Global.asax.cs" Inherits="EVTAVIA.MvcApplication" Language="C#" %>
