@@ -7,7 +7,7 @@ using System.Web.Services;
 using System.IO;
 using Model;
 using BLL.Interface;
-using Model.JsonClass;
+using static Model.JsonClass;
 using Newtonsoft.Json;
 using System.Drawing;
 using Model.Other;
@@ -659,8 +659,8 @@ namespace EVTAVIA
         {
             AppSendNoticeRootObject asn = JsonConvert.DeserializeObject(BelratorValue, typeof(AppSendNoticeRootObject)) as AppSendNoticeRootObject;
             //数据库连接
-            DBUtility.DbHelperSQL helper = new DBUtility.DbHelperSQL();
-            helper.connectionString = DBUtility.PubConstant.ConnectionString + "; database=" + asn.DbName;
+            global::DBUtility.DbHelperSQL helper = new global::DBUtility.DbHelperSQL();
+            helper.connectionString = global::DBUtility.PubConstant.ConnectionString + "; database=" + asn.DbName;
             string returnresult = "false";
             Belrator_ManageNotice wm = new Belrator_ManageNotice();
             BLL.Interface.Belrator_ManageNoticeBLL wmb = new BLL.Interface.Belrator_ManageNoticeBLL();

@@ -4,8 +4,6 @@ using BLL;
 using Model;
 using DBUtility;
 using DBUtility.WEBEditionName;
-using DBUtility.Tools.UserControl;
-using ClassLibraryMD;
 
 namespace EVTAVIA.Controllers
 {

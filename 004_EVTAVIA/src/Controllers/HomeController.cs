@@ -4,8 +4,6 @@ using System.Web.Mvc;
 using BLL;
 using DBUtility;
 using DBUtility.WEBEditionName;
-using DBUtility.Tools.UserControl;
-using ClassLibraryMD;
 
 namespace EVTAVIA.Controllers
 {

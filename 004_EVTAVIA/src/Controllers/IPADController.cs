@@ -5,8 +5,6 @@ using System.Web.Mvc;
 using BLL;
 using Model;
 using DBUtility;
-using DBUtility.Tools.UserControl;
-using ClassLibraryMD;
 
 namespace EVTAVIA.Controllers
 {

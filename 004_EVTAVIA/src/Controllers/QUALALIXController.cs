@@ -8,8 +8,6 @@ using System.IO;
 using BLL;
 using Model;
 using DBUtility;
-using DBUtility.Tools.UserControl;
-using ClassLibraryMD;
 
 namespace EVTAVIA.Controllers
 {
@@ -20,7 +18,7 @@ namespace EVTAVIA.Controllers
         public ViewResult IpadUserSet()
         {
 
-            DataTable table_config = DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).Query(string.Format(@"SELECT * FROM BELRATOR_SYSDATA WHERE TYPENAME IN ('UserPower','RetailNotPay',
+            DataTable table_config = global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).Query(string.Format(@"SELECT * FROM BELRATOR_SYSDATA WHERE TYPENAME IN ('UserPower','RetailNotPay',
             'QtyPoint','PricePoint','DiscountPoint','TotalPoint')")).Tables[0];
 
             int num = 1;
@@ -53,7 +51,7 @@ namespace EVTAVIA.Controllers
                 }
                 num++;
             }
-            DataTable table_price = DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).Query("SELECT NUM,PRICEKEY,PRICENAME,SORT FROM BELRATOR_PRICEPRIORITY ORDER BY SORT").Tables[0];
+            DataTable table_price = global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).Query("SELECT NUM,PRICEKEY,PRICENAME,SORT FROM BELRATOR_PRICEPRIORITY ORDER BY SORT").Tables[0];
             StringBuilder LiList = new StringBuilder();
             foreach (DataRow row in table_price.Rows)
             {
@@ -87,7 +85,7 @@ namespace EVTAVIA.Controllers
         {
             try
             {
-                if (DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='{0}',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{1}'", (Request["typevalues"] ?? "").Replace("'", "''"), (Request["typename"] ?? "").Replace("'", "''"))) > 0)
+                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='{0}',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{1}'", (Request["typevalues"] ?? "").Replace("'", "''"), (Request["typename"] ?? "").Replace("'", "''"))) > 0)
                 {
                     return Content("OK");
                 }
@@ -151,7 +149,7 @@ namespace EVTAVIA.Controllers
                 }
 
 
-                if (DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).Write(update, imgByte) > 0)
+                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).Write(update, imgByte) > 0)
                 {
                     return Content(filePath);
                 }
@@ -171,7 +169,7 @@ namespace EVTAVIA.Controllers
         {
             try
             {
-                if (DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{0}'", (Request["typename"] ?? "").Replace("'", "''"))) > 0)
+                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{0}'", (Request["typename"] ?? "").Replace("'", "''"))) > 0)
                 {
                     return Content("OK");
                 }
@@ -202,7 +200,7 @@ namespace EVTAVIA.Controllers
                     sql.Append("UPDATE BELRATOR_PRICEPRIORITY SET SORT='" + sort + "' WHERE PRICEKEY='" + item.ToString().Replace("'", "''") + "';");
                     sort += 1;
                 }
-                if (DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql.ToString()) > 0)
+                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql.ToString()) > 0)
                 {
                     return Content("OK");
                 }

@@ -6,10 +6,8 @@ using System.Text;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Script.Serialization;
-using ClassLibraryMD;
 using Newtonsoft.Json;
 using EVTAVIA.DBUtility;
-using EVTAVIA.Models;
 
 namespace EVTAVIA.Controllers
 {

@@ -1,4 +1,3 @@
-using BLL.IBLL;
 using DBUtility;
 using DBUtility.WEBEditionName;
 using Model;

@@ -15,7 +15,6 @@ using DBUtility.DBManager;
 using EVTAVIA.DBUtility;
 using DBUtility.WEBEditionName;
 using Model;
-using Model.Manager;
 
 
 namespace EVTAVIA.Controllers

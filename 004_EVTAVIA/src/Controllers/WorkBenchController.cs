@@ -1,7 +1,5 @@
 using BLL;
-using BLL.WorkBench;
 using DBUtility.WEBEditionName;
-using Model.SelectLeftTree;
 using Newtonsoft.Json;
 using System;
 using System.Data;
