@@ -13,16 +13,6 @@ namespace DBUtility.WEBEditionName
     public partial class FZNetII64 : BaseWEBEditionName
     {
         /// <summary>
-        /// Doubles every single quote so the value can sit inside a '...' SQL literal, e.g. O'Neil
-        /// becomes O''Neil. A null input stays null, and string concatenation then inserts nothing
-        /// between the quotes.
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// Object overload for DataRow cells. Convert.ToString turns DBNull into an empty string
         /// and null into null before escaping.
         /// </summary>

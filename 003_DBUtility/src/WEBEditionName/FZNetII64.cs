@@ -7,7 +7,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
-using Model.KingScanIO;
 namespace DBUtility.WEBEditionName
 {
     public partial class FZNetII64 : BaseWEBEditionName
