@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Text;
 using DBUtility.DBManager;
 
 namespace DBUtility.WEBEditionName
@@ -8,7 +7,7 @@ namespace DBUtility.WEBEditionName
     public partial class FZNetII64 : BaseWEBEditionName
     {
         /// <summary>
-        /// 创建赠品表(列与PromoPtype相同，InsertIntoPromo按列名写入)
+        /// 创建赠品表：结构取自促销商品表PromoPtype(InsertIntoPromo按列名写入)
         /// </summary>
         public bool CreatePromoPtype_List(string DBName)
         {
@@ -17,20 +16,8 @@ namespace DBUtility.WEBEditionName
             {
                 return true;
             }
-            StringBuilder sb = new StringBuilder();
-            sb.Append(" CREATE TABLE PromoPtype_List (  ");
-            sb.Append(" [Nub]  [int] IDENTITY (1, 1) NOT NULL ,   ");
-            sb.Append(" [BillNumberID]  [varchar] (500) default '' ,  ");
-            sb.Append(" [price]  [varchar] (500) default '' ,  ");
-            sb.Append(" [unitid]  [varchar] (500) default '' ,  ");
-            sb.Append(" [unitname]  [varchar] (500) default '' ,  ");
-            sb.Append(" [comment]  [varchar] (500) default '' ,  ");
-            sb.Append(" [FullName]  [varchar] (500) default '' ,  ");
-            sb.Append(" [UserCode]  [varchar] (500) default '' ,  ");
-            sb.Append(" [ParId]  [varchar] (500) default '' ,  ");
-            sb.Append(" [qty]  [varchar] (500) default '' ,  ");
-            sb.Append(" [TypeId_]  [varchar] (100) default '' );  ");
-            SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString());
+            CreatePromoPtype(DBName);
+            SQLDBManger.getDbHelper(DBName).ExcueNoQuery("select * into PromoPtype_List from PromoPtype where 1=0");
             return true;
         }
 
