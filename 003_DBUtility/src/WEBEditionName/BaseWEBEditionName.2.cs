@@ -137,7 +137,7 @@ namespace DBUtility.WEBEditionName
                 strSql.AppendFormat(" if not exists(select 1 from {0} where Etypeid=@userid and RightID={1}) insert into {0}(Etypeid,RightID,RState,xiwamaxtime) values(@userid,{1},'',@time);", rightTable, name);
                 if (zt == "2")
                 {
-                    strSql.AppendFormat(" update {0} set RState='1',xiwamaxtime=@time where Etypeid=@userid and RightID={1} and RState<>'2';", rightTable, name);
+                    strSql.AppendFormat(" update {0} set RState='1',xiwamaxtime=@time where Etypeid=@userid and RightID={1} and isnull(RState,'')<>'2';", rightTable, name);
                 }
                 else
                 {
