@@ -270,7 +270,7 @@ namespace DBUtility.WEBEditionName
         public int NewBtypeLode(string usercode, string lodename, string salesman, string remark, string DBName)
         {
             string strSql = "insert into Belrator_BtypeLode(UserCode,FullName,Comment,ETypeId,Date,xiwamaxtime) values(@UserCode,@FullName,@Comment,@ETypeId,@Date,@time)";
-            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql, BtypeLodeParameters(usercode, lodename, salesman, remark, "")) ;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql, BtypeLodeParameters(usercode, lodename, salesman, remark, ""));
         }
 
         /// <summary>
@@ -308,10 +308,10 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetCustomeresByLode(string strwhere, string DBName)
         {
-            return SQLDBManger.getDbHelper(DBName).Query(LodeCusSql + strwhere + " order by CAST(c.sort as int)").Tables[0];
+            return SQLDBManger.getDbHelper(DBName).Query(string.Format(LodeCusSql, "") + strwhere + " order by CAST(c.sort as int)").Tables[0];
         }
 
-        private const string LodeCusSql = @"select c.Num,c.Btypeid,c.Lodeid,c.loginid,c.sort,b.UserCode,b.FullName,b.Area address
+        private const string LodeCusSql = @"select {0} c.Num,c.Btypeid,c.Lodeid,c.loginid,c.sort,b.UserCode,b.FullName,b.Area address
                                                 from Belrator_BtypeCusLode c left join btype b on b.typeId=c.Btypeid
                                             where 1=1 ";
 
@@ -322,7 +322,7 @@ namespace DBUtility.WEBEditionName
         {
             total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_BtypeCusLode c where 1=1 " + strWhere));
             string strSql = string.Format("{0} {1} and c.Num not in (select top {3} c.Num from Belrator_BtypeCusLode c where 1=1 {1} order by CAST(c.sort as int)) order by CAST(c.sort as int)",
-                LodeCusSql.Replace("select c.Num", "select top " + pagesize + " c.Num"), strWhere, pagesize, page);
+                string.Format(LodeCusSql, "top " + pagesize), strWhere, pagesize, page);
             return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
         }
 
@@ -406,7 +406,7 @@ namespace DBUtility.WEBEditionName
         /// <summary>
         /// 计划客户列表的查询语句，条件作用于别名 p(主表)、l(明细)
         /// </summary>
-        private const string PlanCusSql = @"select l.Num,l.BillId,l.sort,l.Lodeid,d.FullName LodeName,l.Customerid,l.CustomerName,b.UserCode,l.address,p.ETypeid,p.BillDate,p.EndDate
+        private const string PlanCusSql = @"select {0} l.Num,l.BillId,l.sort,l.Lodeid,d.FullName LodeName,l.Customerid,l.CustomerName,b.UserCode,l.address,p.ETypeid,p.BillDate,p.EndDate
                                                 from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId
                                                 left join btype b on b.typeId=l.Customerid
                                                 left join Belrator_BtypeLode d on CAST(d.Num as varchar(50))=l.Lodeid
@@ -423,7 +423,7 @@ namespace DBUtility.WEBEditionName
                                             (
                                                 select top {3} l.Num from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId
                                                 where l.deleted='0' and p.deleted='0' {1} order by l.sort,l.Num
-                                            ) order by l.sort,l.Num", PlanCusSql.Replace("select l.Num", "select top " + pagesize + " l.Num"), strWhere, pagesize, page);
+                                            ) order by l.sort,l.Num", string.Format(PlanCusSql, "top " + pagesize), strWhere, pagesize, page);
             return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
         }
 
@@ -450,12 +450,12 @@ namespace DBUtility.WEBEditionName
         }
 
         /// <summary>
-        /// 删除整张计划：主表与明细标记删除(手机按修改时间同步)
+        /// 删除整张计划：主表标记删除(手机按修改时间同步)，明细删除
         /// </summary>
         public int DelCallPlanning(string billid, string DBName)
         {
             string strSql = @"update Belrator_EmBaiCusPlan set deleted='1',xiwamaxtime=@time where BillId=@BillId;
-                              update Belrator_EmBaiCusPlan_list set deleted='1',xiwamaxtime=@time where BillId=@BillId;";
+                              delete from Belrator_EmBaiCusPlan_list where BillId=@BillId;";
             return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql, new SqlParameter[] { new SqlParameter("@BillId", billid ?? ""), new SqlParameter("@time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) });
         }
 
@@ -464,12 +464,11 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public int DelCallPlanningCustomer(string billid, string customerid, string num, string DBName)
         {
-            string strSql = "update Belrator_EmBaiCusPlan_list set deleted='1',xiwamaxtime=@time where BillId=@BillId and Customerid=@Customerid and Num=@Num";
+            string strSql = "delete from Belrator_EmBaiCusPlan_list where BillId=@BillId and Customerid=@Customerid and Num=@Num";
             SqlParameter[] parameters = {
                 new SqlParameter("@BillId", billid ?? ""),
                 new SqlParameter("@Customerid", customerid ?? ""),
-                new SqlParameter("@Num", num ?? ""),
-                new SqlParameter("@time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) };
+                new SqlParameter("@Num", num ?? "") };
             return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql, parameters);
         }
         #endregion
@@ -506,7 +505,7 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetSimpleCallPlanningDetailList(string billid, string DBName)
         {
-            return SQLDBManger.getDbHelper(DBName).Query(PlanCusSql + " and l.BillId='" + ShopSqlText(billid) + "' order by l.sort,l.Num").Tables[0];
+            return SQLDBManger.getDbHelper(DBName).Query(string.Format(PlanCusSql, "") + " and l.BillId='" + ShopSqlText(billid) + "' order by l.sort,l.Num").Tables[0];
         }
 
         /// <summary>
@@ -590,7 +589,7 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetSimpleCustomeres(string customeres, string DBName)
         {
-            return SQLDBManger.getDbHelper(DBName).Query(LodeCusSql + " and c.loginid='" + ShopSqlText(customeres) + "' order by c.Lodeid,CAST(c.sort as int)").Tables[0];
+            return SQLDBManger.getDbHelper(DBName).Query(string.Format(LodeCusSql, "") + " and c.loginid='" + ShopSqlText(customeres) + "' order by c.Lodeid,CAST(c.sort as int)").Tables[0];
         }
         #endregion
 
@@ -608,49 +607,48 @@ namespace DBUtility.WEBEditionName
             total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_EmBaiCusPlan p where p.deleted='0' " + strWhere));
             string strSql = string.Format(@"select top {1} p.Num,p.BillId,p.ETypeid,p.ETypeName,p.BillDate,p.EndDate,
                                                 (select count(*) from Belrator_EmBaiCusPlan_list l where l.BillId=p.BillId and l.deleted='0') CusCount,
-                                                (select count(*) from Belrator_EmBaiCusPlan_list l where l.BillId=p.BillId and l.deleted='0' and exists({3})) VisitCount
+                                                (select count(*) from Belrator_EmBaiCusPlan_list l where l.BillId=p.BillId and l.deleted='0' and exists(select 1 {3})) VisitCount
                                                 from Belrator_EmBaiCusPlan p
                                             where p.deleted='0' {0} and p.Num not in
                                             (
                                                 select top {2} p.Num from Belrator_EmBaiCusPlan p where p.deleted='0' {0} order by p.BillDate desc,p.Num desc
-                                            ) order by p.BillDate desc,p.Num desc", strWhere, pagesize, page, VisitedSql);
+                                            ) order by p.BillDate desc,p.Num desc", strWhere, pagesize, page, string.Format(VisitSql, "SUBSTRING(p.BillDate,1,10)", "SUBSTRING(p.EndDate,1,10)"));
             return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
         }
 
         /// <summary>
-        /// 计划业务员在计划期间对客户 l.Customerid 的签到
+        /// 计划业务员在日期区间({0} 至 {1})内对客户 l.Customerid 的签到
         /// </summary>
-        private const string VisitedSql = @"select 1 from Belrator_Signing s where s.EmployeeID=p.ETypeid and s.BtypeID=l.Customerid
-                                                and SUBSTRING(s.[Time],1,10)>=SUBSTRING(p.BillDate,1,10) and SUBSTRING(s.[Time],1,10)<=SUBSTRING(p.EndDate,1,10)";
+        private const string VisitSql = @"from Belrator_Signing s where s.EmployeeID=p.ETypeid and s.BtypeID=l.Customerid
+                                                and SUBSTRING(s.[Time],1,10)>={0} and SUBSTRING(s.[Time],1,10)<={1}";
 
         /// <summary>
         /// 计划客户的拜访详情：state 1 已拜访、0 未拜访、其他全部；签到取区间内最早一次；page 为跳过的行数
         /// </summary>
         public DataTable GetVisitDetailList(int page, int pagesize, out int total, string state, string billid, string billdate, string enddate, string DBName)
         {
+            string strVisit = string.Format(VisitSql, "'" + ShopSqlText(billdate) + "'", "'" + ShopSqlText(enddate) + "'");
             string strWhere = " and l.BillId='" + ShopSqlText(billid) + "'";
             if (state == "1")
             {
-                strWhere += " and exists(" + VisitedSql + ")";
+                strWhere += " and exists(select 1 " + strVisit + ")";
             }
             else if (state == "0")
             {
-                strWhere += " and not exists(" + VisitedSql + ")";
+                strWhere += " and not exists(select 1 " + strVisit + ")";
             }
             string strFrom = " from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId where l.deleted='0' " + strWhere;
             total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) " + strFrom));
             string strSql = string.Format(@"select top {1} l.Num,l.Customerid,b.UserCode USERCODE,b.FullName FULLNAME,a.FullName AREA,b.Address BFADDRESS,
-                                                isnull(s.[Time],'') BILLDATE,isnull(s.Address,'') ADDRESS,isnull(s.Accuracy,'') ACCURACY
+                                                isnull(v.[Time],'') BILLDATE,isnull(v.Address,'') ADDRESS,isnull(v.Accuracy,'') ACCURACY
                                                 from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId
                                                 left join btype b on b.typeId=l.Customerid
                                                 left join AreaType a on a.typeId=b.AreaTypeID
-                                                outer apply (select top 1 s.[Time],s.Address,s.Accuracy from Belrator_Signing s
-                                                    where s.EmployeeID=p.ETypeid and s.BtypeID=l.Customerid
-                                                    and SUBSTRING(s.[Time],1,10)>='{3}' and SUBSTRING(s.[Time],1,10)<='{4}' order by s.[Time]) s
+                                                outer apply (select top 1 s.[Time],s.Address,s.Accuracy {3} order by s.[Time]) v
                                             where l.deleted='0' {0} and l.Num not in
                                             (
-                                                select top {2} l.Num {5} order by l.sort,l.Num
-                                            ) order by l.sort,l.Num", strWhere, pagesize, page, ShopSqlText(billdate), ShopSqlText(enddate), strFrom);
+                                                select top {2} l.Num {4} order by l.sort,l.Num
+                                            ) order by l.sort,l.Num", strWhere, pagesize, page, strVisit, strFrom);
             return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
         }
         #endregion
