@@ -543,7 +543,7 @@ namespace EVTAVIA.Controllers
             int total = 0;
             // Here the data call does the paging and hands back the full count through total for
             // the pager, unlike the in-memory slicing in GetPersonList.
-            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoRule(ptypeId, strDateLD, endDateLD, strDateCX, endDateCX, pageSize, page, out total,DBName);
+            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoRule(ptypeId, strDateLD, endDateLD, strDateCX, endDateCX, pageSize, page, ref total,DBName);
             return Content(DataToJson.ToJson(dt, total));
         }
 

@@ -68,7 +68,7 @@ namespace EVTAVIA.Controllers
                 billNid = Request["billNid"];
 
             int total = 0;
-            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoPtype(btypeid, billNid, pagesize, page, out total, DBName);
+            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoPtype(btypeid, billNid, pagesize, page, ref total, DBName);
             AjaxTableResult<object> list = new AjaxTableResult<object>();
             list.dTable = dt;
             list.Total = total;
@@ -130,7 +130,7 @@ namespace EVTAVIA.Controllers
                 billNid = Request["billNid"];
 
             int total = 0;//记录数
-            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoStock(btypeid, billNid, pagesize, page, out total, DBName);
+            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoStock(btypeid, billNid, pagesize, page, ref total, DBName);
             AjaxTableResult<object> list = new AjaxTableResult<object>();
             list.dTable = dt;
             list.Total = total;
@@ -164,7 +164,7 @@ namespace EVTAVIA.Controllers
                 billNid = Request["billNid"];
 
             int total = 0;//记录数
-            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoBtype(btypeid, billNid, pagesize, page, out total, DBName);
+            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoBtype(btypeid, billNid, pagesize, page, ref total, DBName);
             AjaxTableResult<object> list = new AjaxTableResult<object>();
             list.dTable = dt;
             list.Total = total;
@@ -191,7 +191,7 @@ namespace EVTAVIA.Controllers
                 billNid = Request["billNid"];
 
             int total = 0;
-            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoEtype(btypeid, billNid, pagesize, page, out total, DBName);
+            DataTable dt = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetPromoEtype(btypeid, billNid, pagesize, page, ref total, DBName);
             AjaxTableResult<object> list = new AjaxTableResult<object>();
             list.dTable = dt;
             list.Total = total;
