@@ -95,7 +95,7 @@ namespace EVTAVIA.Controllers
         {
             ViewBag.IsFzLimit = IsFzLimit();
             ViewBag.LoginID = Request["LoginID"];
-            ViewBag.isClothing = IsClothing(DBName);
+            ViewBag.isClothing = IsClothing(EditionName);
             ViewBag.isdistribution = IsDistribution(EditionName);
             System.Data.DataTable table = WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).GetFastCommodities(DBName);
             ViewBag.Fast = table;
