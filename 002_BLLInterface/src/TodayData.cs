@@ -21,5 +21,15 @@ namespace BLL.Interface
             DataTable dt = phoneinterfaceversion.GetListFZ(DbName, EditionName, STypeID_, BeginDate, EndDate, Type, LoginID, ref atypeDt, ref dts);
             return PageData.Set(dt, atypeDt, dts);
         }
+
+        /// <summary>
+        /// The other editions' day report: sales per day from BeginDate to EndDate in the
+        /// branches STypeID_ (quantity, amount, gross profit).
+        /// </summary>
+        public DataTable TodayyData(string DbName, string EditionName, string STypeID_, string BeginDate, string EndDate)
+        {
+            BasePhoneInterface phoneinterfaceversion = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName);
+            return phoneinterfaceversion.GetSaleTotalReport(DbName, STypeID_, BeginDate, EndDate);
+        }
     }
 }
