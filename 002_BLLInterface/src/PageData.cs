@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -73,6 +74,26 @@ namespace BLL.Interface
                 da.Fill(dt);
             }
             return dt;
+        }
+
+        /// <summary>
+        /// " and (column like @branch0+'%' or ...)" for the comma list of branch ids STypeID_,
+        /// adding one parameter per id; "" when the list is empty.
+        /// </summary>
+        public static string Branches(string column, string STypeID_, List<SqlParameter> parameters)
+        {
+            List<string> terms = new List<string>();
+            foreach (string id in (STypeID_ ?? "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (id.Trim() == "")
+                {
+                    continue;
+                }
+                string name = "@branch" + terms.Count;
+                parameters.Add(new SqlParameter(name, id.Trim()));
+                terms.Add(column + " like " + name + "+'%'");
+            }
+            return terms.Count == 0 ? "" : " and (" + string.Join(" or ", terms.ToArray()) + ")";
         }
     }
 }
