@@ -1,4 +1,3 @@
-using DBUtility.setting;
 using System;
 using System.Data;
 namespace DBUtility.PhoneInterface
@@ -7,17 +6,13 @@ namespace DBUtility.PhoneInterface
     /// Base for the phone report back ends. Subclasses build the report SQL; the two helpers here
     /// read the caller's permission flags and linked warehouse.
     /// </summary>
-    public abstract class BasePhoneInterface
+    public abstract partial class BasePhoneInterface
     {
-        public abstract DataTable GetSaleInfo(string DbName, string StypeId, string Cmode, string Operatorid);
-        public abstract DataTable GetSplit(string DbName, string STYPEID_, string OperatorId, string BillNumberId, string BillIndexType, string jj);
         public abstract DataTable GetPTypeSaleReport(string DbName, string SortID, string STypeID_, string BeginDate, string EndDate, string KTypeID_, string PTypeID_, string ETypeID, string BTypeID_, int j, string UserId, string PNum, string BNum, string DTypeID, string ENum, string KNum, int NotZreo, string GroupID);
         public abstract DataTable GetStockAreaReport(string DbName, string SortID, string KTypeID_, string PTypeID_, string STypeID_, string KNum, string LoginID, string CargoID, string ColorID, string SizeID);
         public abstract DataTable GetStockARTotalReport(string DbName, string stypeid, string KTypeID_, string Loginid);
         public abstract DataTable GetStockMXReport(string DbName, string KTypeID_, string PTypeID_, string ColorID, string SizeID, int flag, string LoginID, string PNum, string KNum, int NotZreo, string STypeID_);
-        public abstract DataTable GetSaleTotalReport(string DbName, string stypeid, string BeginDate, string EndDate);
         public abstract DataTable GetSaleDetailReport(string DbName, string SortID, string STypeID_, string BeginDate, string EndDate, string KTypeID_, string PTypeID_, string ETypeID, string BTypeID_, string UserId, string PNum, string BNum, string ENum, int NotZreo, string DTypeID);
-        public abstract bool GetReview(string DbName, string STypeID_, string OperatorId, string nBillID, string AudStat, string AudExplain, string BillIndexType, string strReturnBillCode);
         /// <summary>
         /// Doubles single quotes so a value can sit inside a T-SQL '...' literal. Null stays null,
         /// and concatenating null adds nothing to the SQL text.

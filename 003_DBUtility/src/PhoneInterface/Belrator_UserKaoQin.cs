@@ -6,7 +6,7 @@ using DBUtility;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
-using Model.JsonClass;
+using static Model.JsonClass;
 
 namespace DBUtility.PhoneInterface
 {

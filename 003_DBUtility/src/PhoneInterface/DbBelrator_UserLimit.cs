@@ -1,7 +1,6 @@
 namespace DBUtility.PhoneInterface
 {
     using DBUtility.DBManager;
-    using Model.PhoneInterface;
     using System;
     using System.Data;
     using System.Text;

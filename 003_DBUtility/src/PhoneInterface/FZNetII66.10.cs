@@ -495,11 +495,6 @@ namespace DBUtility.PhoneInterface
 
             return dt;
         }
-
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
         #endregion
         #endregion
     }

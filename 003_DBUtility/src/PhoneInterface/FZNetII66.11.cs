@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Text;
-using DBUtility.Control;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using DBUtility.DBManager;

@@ -1,5 +1,4 @@
 using DBUtility.DBManager;
-using Model.EnumModel;
 using System;
 using System.Data;
 using System.Linq;

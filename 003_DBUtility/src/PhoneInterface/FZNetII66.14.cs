@@ -6,18 +6,8 @@ using DBUtility.DBManager;
 
 namespace DBUtility.PhoneInterface
 {
-    internal class FZNetII66 : BasePhoneInterface
+    internal partial class FZNetII66 : BasePhoneInterface
     {
-        /// <summary>
-        /// Doubles each single quote so a value can sit inside a quoted SQL literal, e.g. O'Neil
-        /// becomes O''Neil. Null stays null, and concatenating null adds nothing, so the literal is
-        /// left empty.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// Runs three queries that share one set of filters. dts gets the warehouses that match,
         /// kdt gets ungrouped detail rows per warehouse, and the return value gets totals per

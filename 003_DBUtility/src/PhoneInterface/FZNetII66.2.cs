@@ -1,6 +1,6 @@
 using DBUtility.DBManager;
 using Model;
-using Model.JsonClass;
+using static Model.JsonClass;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +8,6 @@ using System.Text;
 using Newtonsoft.Json;
 using System.Data;
 using System.Data.SqlClient;
-using DBUtility.Other;
 using Newtonsoft.Json.Converters;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;

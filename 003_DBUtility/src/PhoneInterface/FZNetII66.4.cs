@@ -1,5 +1,4 @@
 using DBUtility.DBManager;
-using DBUtility.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;

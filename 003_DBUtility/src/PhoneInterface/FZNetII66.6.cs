@@ -3,14 +3,13 @@ using DBUtility;
 using System.Data;
 using System.Text;
 using Model;
-using Model.Search;
 using DBUtility.DBManager;
 using System.Text.RegularExpressions;
 using DBUtility.PhoneInterface;
 
 namespace DBUtility.PhoneInterface
 {
-    internal class FZNetII66 : BasePhoneInterface
+    internal partial class FZNetII66 : BasePhoneInterface
     {
         private static string SqlText(string value)
         {

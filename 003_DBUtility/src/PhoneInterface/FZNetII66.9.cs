@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using System.Web;
 using DBUtility.DBManager;
-using Common.ToolsHelper;
 using DBUtility;
 
 namespace DBUtility.PhoneInterface

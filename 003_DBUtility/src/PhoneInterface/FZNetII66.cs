@@ -1,5 +1,4 @@
 using DBUtility.DBManager;
-using DBUtility.SQLiteManager;
 using DBUtility.PhoneInterface;
 using System;
 using System.Collections.Generic;
@@ -17,7 +16,7 @@ using System.Drawing;
 
 namespace DBUtility.PhoneInterface
 {
-    class FZNetII66 : BasePhoneInterface
+    partial class FZNetII66 : BasePhoneInterface
     {
 		/// <summary>
         /// 获取抓拍单号【新版】

@@ -3,17 +3,13 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Text;
 
-using DBUtility.Data;
 using DBUtility.DBManager;
-using Model.File;
 
-using Aspose.Cells;
 using System.Drawing.Printing;
 using System.Linq;
 using System.Text.RegularExpressions;
 using ICSharpCode.SharpZipLib.Zip;
 using Model;
-using Model.WeChatEntryModel;
 using System.Security.Cryptography;
 
 

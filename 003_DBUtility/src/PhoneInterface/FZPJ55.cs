@@ -1,6 +1,6 @@
 using DBUtility;
 using DBUtility.DBManager;
-using Model.JsonClass;
+using static Model.JsonClass;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

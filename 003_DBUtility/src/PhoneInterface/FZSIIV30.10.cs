@@ -356,7 +356,7 @@ namespace DBUtility.PhoneInterface
             }
             if (!string.IsNullOrEmpty(ColorID))
             {
-                // SqlInList quotes each comma-separated id for the IN list.
+                // SqlInList quotes each comma-separated id for the IN list; numeric ids stay bare.
                 sqlcond = sqlcond + " and pc.ColorID in(" + SqlInList(ColorID) + ")";
             }
             if (!string.IsNullOrEmpty(SizeID))
@@ -405,26 +405,6 @@ namespace DBUtility.PhoneInterface
             sb.Append("  and pc.PtypeID=p.TypeID and ps.PtypeID=p.TypeID and pc.ColorID=c.ColorID and ps.SizeID=s.SizeId  " + sqlcond + "       group by  stock.TypeID   ,stock.FullName  , P.TypeID  ,P.ParID ,P.sonnum  ,p.UserCode  ,P.FullName  ,s.SizeId,c.ColorID,c.Name  ,s.Name  , P.Unit1  ,p.RetailPrice  order by  stock.TypeID ,c.ColorID ");
             dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sb.ToString()).Tables[0];
             return dt;
-        }
-
-        /// <summary>
-        /// Splits on commas, trims each item, removes one pair of surrounding quotes (un-doubling
-        /// inner quotes), then re-quotes it. For example "a, 'b'" becomes "'a','b'". An empty item
-        /// becomes ''.
-        /// </summary>
-        private static string SqlInList(string list)
-        {
-            string[] items = list.Split(',');
-            for (int i = 0; i < items.Length; i++)
-            {
-                string item = items[i].Trim();
-                if (item.Length >= 2 && item[0] == '\'' && item[item.Length - 1] == '\'')
-                {
-                    item = item.Substring(1, item.Length - 2).Replace("''", "'");
-                }
-                items[i] = "'" + SqlText(item) + "'";
-            }
-            return string.Join(",", items);
         }
 
         /// <summary>

@@ -7,11 +7,6 @@ namespace DBUtility.PhoneInterface
 {
     partial class FZSIIV30 : BasePhoneInterface
     {
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static string ToSqlInList(string value)
         {
             string[] items = value.Split(',');

@@ -194,7 +194,7 @@ namespace DBUtility.PhoneInterface
             }
             string ptype = "";
             string Ptype_Condition = "";
-            getUserPower(DbName, UserID, out PNum, out BNum, out KNum, out ANum, out SNum, out ENum);
+            getUserPower(DbName, UserID, ref PNum, ref BNum, ref KNum, ref ANum, ref SNum, ref ENum);
             #region 设置默认值
             BNum = "1";
             KNum = "1";
@@ -502,11 +502,6 @@ namespace DBUtility.PhoneInterface
             return dt;
         }
         #endregion
-
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
     }
 }

@@ -5,17 +5,10 @@ using System.Data;
 using System.Text;
 using DBUtility;
 using DBUtility.DBManager;
-using DBUtility.SQLDBManager;
-using DBUtility.SQLiteDBManager;
 namespace DBUtility.PhoneInterface
 {
     internal partial class FZSIIV30 : BasePhoneInterface
     {
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// 报表——配色销售统计查询
         /// </summary>

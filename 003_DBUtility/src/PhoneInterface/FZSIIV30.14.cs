@@ -4,7 +4,7 @@ using DBUtility.DBManager;
 
 namespace DBUtility.PhoneInterface
 {
-    class FZSIIV30 : BasePhoneInterface
+    partial class FZSIIV30 : BasePhoneInterface
     {
         #region FZ
 
@@ -419,16 +419,6 @@ namespace DBUtility.PhoneInterface
         }
 
         #endregion
-
-        /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        /// <param name="value">原始值</param>
-        /// <returns>可放入SQL字符串常量的值</returns>
-        private static string SqlText(string value)
-        {
-            return value == null ? value : value.Replace("'", "''");
-        }
 
         /// <summary>
         /// 对登陆密码进行加密

@@ -1,6 +1,6 @@
 using DBUtility.DBManager;
 using Model;
-using Model.JsonClass;
+using static Model.JsonClass;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ using System.Web;
 
 namespace DBUtility.PhoneInterface
 {
-    class FZSIIV30 : BasePhoneInterface
+    partial class FZSIIV30 : BasePhoneInterface
     {
 
 
@@ -454,11 +454,6 @@ namespace DBUtility.PhoneInterface
 
         }
         #endregion
-
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
 
     }
 }

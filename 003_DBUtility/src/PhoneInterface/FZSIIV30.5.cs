@@ -13,14 +13,6 @@ namespace DBUtility.PhoneInterface
 {
     partial class FZSIIV30 : BasePhoneInterface
     {
-        private static string SqlText(string value)
-        {
-            // Doubles single quotes so a value can sit inside a single-quoted SQL literal; null
-            // becomes an empty string, so a null filter turns a LIKE 'x%' test into LIKE '%',
-            // which matches every non-null value.
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
         #region 通用营销分析
         /// <summary>
         /// Sales, cost and margin per warehouse for the date range, one row per child of KTypeID_

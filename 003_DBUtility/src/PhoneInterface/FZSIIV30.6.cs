@@ -9,7 +9,7 @@ using System.Web;
 
 namespace DBUtility.PhoneInterface
 {
-    internal class FZSIIV30 : BasePhoneInterface
+    internal partial class FZSIIV30 : BasePhoneInterface
     {
         private static string EscapeSql(string value)
         {

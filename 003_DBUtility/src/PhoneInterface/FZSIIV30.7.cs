@@ -9,7 +9,7 @@ namespace DBUtility.PhoneInterface
 	/// bakdlydetail. Processed bills read DlyData, DlyDataDetail and DlyA. Orders read BakDlyOrder
 	/// and BakDlyOrderDetail.
 	/// </summary>
-	internal class FZSIIV30: BasePhoneInterface
+	internal partial class FZSIIV30: BasePhoneInterface
 	{	
        
         /// <summary>
@@ -23,7 +23,7 @@ namespace DBUtility.PhoneInterface
 
             System.Data.DataTable ds = new System.Data.DataTable();
             // Doubling single quotes lets BillTypeID sit inside a '...' literal, so 2'4 becomes
-            // 2''4. The equality checks below see the escaped text. A null type stays null,
+            // 2''4. The equality checks below see the escaped text. A null type becomes empty,
             // matches none of the named types, and is spliced in as vchtype=''.
             BillTypeID = EscapeSqlText(BillTypeID);
             // BillNumberList is built from the raw input before BillNumberID is overwritten. Each
@@ -363,14 +363,6 @@ namespace DBUtility.PhoneInterface
             // what the caller receives.
             ds = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table(StrSql.ToString(), ds);
             return ds;
-        }
-
-        /// <summary>
-        /// Doubles single quotes for use inside a SQL literal; null is returned as null.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.SQLite;
 using DBUtility.DBManager;
-using Aspose.Cells;
 using System.Data.OleDb;
 using Newtonsoft.Json;
 using System.Net;            //WebClient    
@@ -684,14 +683,6 @@ namespace DBUtility.PhoneInterface
             sbSql.Append("  ) B On BT.TypeID=SubString(B.BTypeID,1,len('" + BTypeID_ + "')+" + j + ") Where  (BT.ParID ='" + BTypeID_ + "' Or (BT.TypeID='" + BTypeID_ + "'  and BT.Sonnum='0')) and bt.usertype!='1' and bt.usertype!='0' and bt.usertype!='6' and bt.usertype!='7'  " + q);
             dt = SQLDBManger.getDbHelper(DbName).sql_table(sbSql.ToString(), dt);
             return dt;
-        }
-
-        private static string EscapeSqlLiteral(string value)
-        {
-            // Doubling each single quote keeps a value inside its quoted SQL literal, so O'Neil is
-            // sent as 'O''Neil'. Null passes through as null, and later calls like Trim or Split
-            // on that result throw.
-            return value == null ? null : value.Replace("'", "''");
         }
     }
 }

@@ -1,6 +1,6 @@
 #region FZSIIV30
 using DBUtility.DBManager;
-using Model.JsonClass;
+using static Model.JsonClass;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ using System.Drawing;
 using System.IO;
 namespace DBUtility.PhoneInterface
 {
-    class FZSIIV30 : BasePhoneInterface
+    partial class FZSIIV30 : BasePhoneInterface
     {
         /// <summary>
         /// 取得数据库的单据编号

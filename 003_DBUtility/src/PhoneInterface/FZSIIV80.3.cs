@@ -8,8 +8,6 @@ using DBUtility.DBManager;
 using System.Data.SQLite;
 using Model;
 using System.Data.OleDb;
-using DBUtility.Help;
-using DBUtility.InterfaceFactory;
 using System.Web;
 namespace DBUtility.PhoneInterface
 {

@@ -11,7 +11,7 @@ namespace DBUtility.PhoneInterface
     /// <summary>
     ///T+V8.0
     /// </summary>
-    class FZSIIV80 : FZSIIV30
+    partial class FZSIIV80 : FZSIIV30
     {
         #region 根据业务员提取业务单据列表（全部业务单据包括单据编号）(报表查询) 业务员单据查询报表
         /// <summary>

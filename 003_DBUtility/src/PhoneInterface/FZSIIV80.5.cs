@@ -353,14 +353,6 @@ namespace DBUtility.PhoneInterface
             return addt;
         }
 
-        private static string EscapeSqlLiteral(string value)
-        {
-            // Doubles each single quote so the value can sit inside a T-SQL string literal.
-            // Example: O'Neil becomes O''Neil. Null stays null, and concatenation then treats it
-            // as empty.
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         // value is a comma-separated list whose quotes are already doubled
         private static string ToSqlInList(string value)
         {

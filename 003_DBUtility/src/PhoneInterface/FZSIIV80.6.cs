@@ -10,7 +10,7 @@ namespace DBUtility.PhoneInterface
     /// <summary>
     /// 福州服装接口
     /// </summary>
-    internal class FZSIIV80 : FZSIIV30
+    internal partial class FZSIIV80 : FZSIIV30
     {
         /// <summary>
         /// 转义SQL字符串中的单引号

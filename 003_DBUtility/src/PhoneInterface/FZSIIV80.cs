@@ -4,7 +4,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Data;
 using DBUtility.DBManager;
-using Model.JsonClass;
+using static Model.JsonClass;
 using Newtonsoft.Json;
 using System.Web;
 using System.IO;
@@ -13,7 +13,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 namespace DBUtility.PhoneInterface
 {
-    class FZSIIV80 : FZSIIV30
+    partial class FZSIIV80 : FZSIIV30
     {
         private static string EscapeSql(string value)
         {

@@ -50,10 +50,10 @@ namespace DBUtility.PhoneInterface
                 string FnameTname = DbName + FnameDrandom + "_Pic.db";
                 string PhyDest = SqliteFileData + FnameTname;
                 string PhyDest2 = pathpath + FnameTname;
-                DBUtility.DbTable.CreateSqliteDbPic(PhyDest2);
+                DbTable.CreateSqliteDbPic(PhyDest2);
                 
 				
-                if(!DBUtility.DbTable.SQLServerReadToSQLitePic_Public(DbName, "Public", PhyDest,xiwamaxtime))
+                if(!DbTable.SQLServerReadToSQLitePic_Public(DbName, "Public", PhyDest,xiwamaxtime))
                 {
                     return strReturn;
                 }
@@ -157,14 +157,14 @@ namespace DBUtility.PhoneInterface
                 string FnameTname = DbName + FnameDrandom + ".db";
                 string PhyDest = SqliteFileData + FnameTname;
                 string PhyDest2 = pathpath + FnameTname;
-                DBUtility.DbTable.CreateSqliteDb(PhyDest2);
+                DbTable.CreateSqliteDb(PhyDest2);
 
 
 
                 BasePhoneInterface PhoneInterface1 = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName);
                 PhoneInterface1.Belrator_PriceType_BasicInfoData_FillSqlite(DbName, PhyDest, "2", EditionName);
 
-                if (!DBUtility.DbTable.SQLServerReadToSQLite_Public(EditionName, DbName, "Public", PhyDest, readataVirual()))
+                if (!DbTable.SQLServerReadToSQLite_Public(EditionName, DbName, "Public", PhyDest, readataVirual()))
                 {
                     return strReturn;
                 }
