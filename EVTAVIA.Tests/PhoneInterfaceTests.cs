@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Data.SQLite;
+using System.IO;
 using DBUtility;
 using DBUtility.PhoneInterface;
 using Xunit;
@@ -36,6 +40,55 @@ namespace EVTAVIA.Tests
         public void Difference_download_of_an_unknown_table_is_null_without_a_query()
         {
             Assert.Null(new UpdateRalmevelCYDatabase().GetRalmevelCYDatabase("FZNetII66", "db", "", "0", "NoSuchTable"));
+        }
+
+        [Fact]
+        public void Package_file_has_the_tables_with_the_columns_of_every_edition()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "phone_package_" + System.Guid.NewGuid().ToString("N") + ".db");
+            try
+            {
+                Assert.True(DbTable.CreateSqliteDb(path));
+                List<string> columns = new List<string>();
+                using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + path))
+                using (SQLiteCommand cmd = new SQLiteCommand("PRAGMA table_info(Department)", connection))
+                {
+                    connection.Open();
+                    using (SQLiteDataReader reader = cmd.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            columns.Add(reader["name"].ToString());
+                        }
+                    }
+                    // The Sysdata row that SQLServerReadToSQLite_Public rewrites right after its fill.
+                    cmd.CommandText = "insert into Belrator_Sysdata(TypeName,TypeValues) values('RegisterHardWareInfo','')";
+                    cmd.ExecuteNonQuery();
+                }
+                Assert.Contains("XiWaMaxNumber", columns);
+                Assert.Contains("IxveRixMaxNumber", columns);
+                Assert.Equal(1, DbHelperSQLite.ExecuteLSql("update Belrator_Sysdata set TypeValues='x' where TypeName='RegisterHardWareInfo';", "Data Source=" + path));
+            }
+            finally
+            {
+                System.GC.Collect();
+                System.GC.WaitForPendingFinalizers();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void Package_is_not_made_where_the_file_cannot_be_created()
+        {
+            Assert.False(DbTable.CreateSqliteDb(Path.Combine(Path.GetTempPath(), "no_such_folder_" + System.Guid.NewGuid().ToString("N"), "p.db")));
+        }
+
+        [Fact]
+        public void Approval_reaches_SQL_Server_and_reports_its_absence()
+        {
+            // The audit decision is written through the edition's helper; with no server the
+            // SqlException reaches the caller, which has no catch of its own.
+            Assert.Throws<SqlException>(() => new BLL.Interface.GetApproved().IsReview("db", "", "FZNetII66", "00001", "1", "1", "ok", "Sale", ""));
         }
     }
 }
