@@ -4,6 +4,8 @@ using System.Data.SqlClient;
 using System.Reflection;
 using System.Text;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("EVTAVIA.Tests")]
+
 namespace BLL.Interface
 {
     /// <summary>

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Data;
+using BLL.Interface;
+using BLL.Other;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace EVTAVIA.Tests
+{
+    public class BillServiceTests
+    {
+        private static DataTable Rows(int count)
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add("n", typeof(int));
+            for (int i = 0; i < count; i++)
+            {
+                dt.Rows.Add(i);
+            }
+            return dt;
+        }
+
+        [Fact]
+        public void Page_CountNubIsThePageNumberOfTwentyRows()
+        {
+            DataTable page = DbQuery.Page(Rows(45), "2");
+            Assert.Equal(20, page.Rows.Count);
+            Assert.Equal(20, page.Rows[0]["n"]);
+            Assert.Equal(5, DbQuery.Page(Rows(45), "3").Rows.Count);
+            Assert.Equal(0, DbQuery.Page(Rows(45), "4").Rows.Count);
+        }
+
+        [Theory]
+        [InlineData(null)]
+        [InlineData("")]
+        [InlineData("x")]
+        [InlineData("0")]
+        public void Page_BlankOrBadCountNubGivesTheFirstPage(string countNub)
+        {
+            DataTable page = DbQuery.Page(Rows(25), countNub);
+            Assert.Equal(20, page.Rows.Count);
+            Assert.Equal(0, page.Rows[0]["n"]);
+        }
+
+        [Fact]
+        public void Insert_MapsEachPropertyOfABillLineToAParameter()
+        {
+            Model.Belrator_BillIndex_List line = new Model.Belrator_BillIndex_List { BillNumberID = "B1", PTypeID_ = "00001", PDAQty = "2" };
+            string sql = DbQuery.InsertSql("Belrator_BillIndex_List", line);
+            var parameters = DbQuery.InsertParameters(line);
+            Assert.StartsWith("insert into Belrator_BillIndex_List([BillNumberID],", sql);
+            Assert.Contains("values (@BillNumberID,", sql);
+            Assert.Equal(typeof(Model.Belrator_BillIndex_List).GetProperties().Length, parameters.Length);
+            Assert.Equal("B1", Assert.Single(parameters, p => p.ParameterName == "@BillNumberID").Value);
+            Assert.Equal("2", Assert.Single(parameters, p => p.ParameterName == "@PDAQty").Value);
+            Assert.Equal(System.DBNull.Value, Assert.Single(parameters, p => p.ParameterName == "@Comment").Value);
+        }
+
+        [Fact]
+        public void Insert_DoesNotTakeTheMethodsOfAPictureBillAsColumns()
+        {
+            string sql = DbQuery.InsertSql("Belrator_UpLoadImage", new UploadImage { BillID = "1" });
+            Assert.Equal("insert into Belrator_UpLoadImage([BillID],[BtypeID],[BillDate],[ETypeID],[DeviceID],[GPS],[Comment],[Address]) values (@BillID,@BtypeID,@BillDate,@ETypeID,@DeviceID,@GPS,@Comment,@Address)", sql);
+        }
+
+        [Fact]
+        public void ToDataTable_ReadsTheUploadedPicturesOfARequest()
+        {
+            string json = "{\"EditionName\":\"FZSIIV30\",\"DbName\":\"db\",\"UPbillList\":[{\"Billid\":\"1\",\"ImageTypeid\":\"3\",\"ImgIn\":\"\",\"Times\":\"2020-01-02 10:11:12\"}]}";
+            Model.JsonClass.UploadImageRootObject uir = JsonConvert.DeserializeObject<Model.JsonClass.UploadImageRootObject>(json);
+            DataTable dt = new UploadImageData().ToDataTable(uir.UPbillList);
+            Assert.Equal(1, dt.Rows.Count);
+            Assert.Equal("3", dt.Rows[0]["ImageTypeid"]);
+            Assert.Equal("2020-01-02 10:11:12", dt.Rows[0]["Times"]);
+            Assert.Equal("", dt.Rows[0]["Detailrowid"]);
+        }
+
+        [Fact]
+        public void ToDataTable_NoPicturesGivesAnEmptyTableWithTheColumns()
+        {
+            DataTable dt = new UploadImageData().ToDataTable(null);
+            Assert.Equal(0, dt.Rows.Count);
+            Assert.True(dt.Columns.Contains("ImgIn"));
+        }
+
+        [Fact]
+        public void Distance_IsTheGreatCircleDistanceInKm()
+        {
+            Assert.Equal(111.2, BLL.Interface.Belrator_Signing.Distance("0", "0", "1", "0"), 1);
+            Assert.Equal(0, BLL.Interface.Belrator_Signing.Distance("", "0", "1", "0"));
+        }
+
+        [Fact]
+        public void Minutes_BetweenSignInAndSignOut()
+        {
+            Assert.Equal("90", BLL.Interface.Belrator_Signing.Minutes("2020-01-02 08:00:00", "2020-01-02 09:30:00"));
+            Assert.Equal("0", BLL.Interface.Belrator_Signing.Minutes(null, "2020-01-02 09:30:00"));
+        }
+
+        [Fact]
+        public void CargoCheck_WithoutCargoFailsBeforeTheDatabase()
+        {
+            Assert.False(new SubmitBill().GetCargoCheckDaata("db", "00001", ""));
+        }
+    }
+}
