@@ -102,5 +102,12 @@ namespace EVTAVIA.Tests
         {
             Assert.False(new SubmitBill().GetCargoCheckDaata("db", "00001", ""));
         }
+
+        [Fact]
+        public void StoredBillChecks_ReachTheAccountSetsServer_AndFailWithoutIt()
+        {
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => new BLL.Interface.Belrator_BillIndex().Exists("db", "B1"));
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => new BLL.Interface.Belrator_BillIndex().Insert_BillIndex("db", new Model.Belrator_BillIndex(), new List<Model.Belrator_BillIndex_List>(), "FZSIIV30"));
+        }
     }
 }
