@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Reflection;
@@ -118,6 +119,56 @@ namespace BLL.Interface
                 result.ImportRow(dt.Rows[i]);
             }
             return result;
+        }
+
+        /// <summary>
+        /// A page and the edition's side tables (totals and the like) in one set, named Table0,
+        /// Table1, … in the order given.
+        /// </summary>
+        public static DataSet Set(params DataTable[] tables)
+        {
+            DataSet ds = new DataSet();
+            for (int i = 0; i < tables.Length; i++)
+            {
+                DataTable dt = (tables[i] ?? new DataTable()).Copy();
+                dt.TableName = "Table" + i;
+                ds.Tables.Add(dt);
+            }
+            return ds;
+        }
+
+        /// <summary>
+        /// " and (col like @name0+'%' or col like @name1+'%' …)" for the comma-separated ids in
+        /// value, as the editions match ids by their start; their parameters go into parameters.
+        /// A blank value gives "" (every row).
+        /// </summary>
+        public static string Prefix(string col, string name, string value, List<SqlParameter> parameters)
+        {
+            if (string.IsNullOrEmpty(value) || value.Trim() == "")
+            {
+                return "";
+            }
+            string[] ids = value.Split(',');
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < ids.Length; i++)
+            {
+                sb.Append(i == 0 ? " and (" : " or ");
+                sb.Append(col + " like " + name + i + "+'%'");
+                parameters.Add(Param(name + i, ids[i].Trim()));
+            }
+            return sb.Append(")").ToString();
+        }
+
+        /// <summary>
+        /// Keeps the products in ptypeCol and the warehouses in ktypeCol (null: no warehouse
+        /// check) that @LoginID may see: login "00000" and employees whose PNum (KNum) is "1" see
+        /// all, the others what Belrator_PRight (Belrator_KRight) grants them.
+        /// </summary>
+        public static string Rights(string ptypeCol, string ktypeCol)
+        {
+            string all = " and (@LoginID='00000' or exists(select 1 from Employee where TypeID=@LoginID and {0}='1') or exists(select 1 from {1} where Etypeid=@LoginID and RightID={2}))";
+            string sql = string.Format(all, "PNum", "Belrator_PRight", ptypeCol);
+            return ktypeCol == null ? sql : sql + string.Format(all, "KNum", "Belrator_KRight", ktypeCol);
         }
 
         public static SqlParameter Param(string name, object value)
