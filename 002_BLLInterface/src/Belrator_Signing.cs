@@ -152,5 +152,18 @@ namespace BLL.Interface
         {
             return PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetListBySignType(DbName, StateSQl, SignType).Tables[0];
         }
+        /// <summary>
+        /// Totals of the employee UserID (LoginID when blank) from BeginDate to EndDate: minutes at
+        /// customers (BetweenTime), minutes on the road (LoadTime) and kilometres (Mileage).
+        /// </summary>
+        public DataTable GetSignTotalDatadal(string DbName, string EditionName, string BeginDate, string EndDate, string LoginID, string UserID)
+        {
+            string sql = "select cast(sum(cast(isnull(nullif(BetweenTime,''),'0') as decimal(18,2))) as int) SumBetweenTime,"
+                + "cast(sum(cast(isnull(nullif(LoadTime,''),'0') as decimal(18,2))) as int) SumLoadTime,"
+                + "cast(sum(cast(isnull(nullif(Mileage,''),'0') as decimal(18,2))) as decimal(18,2)) SumMileage"
+                + " from Belrator_Signing where EmployeeID=@EmployeeID and substring([Time],1,10)>=@BeginDate and substring([Time],1,10)<=@EndDate";
+            return DbQuery.Query(DbName, sql, DbQuery.Param("@EmployeeID", string.IsNullOrEmpty(UserID) ? LoginID : UserID),
+                DbQuery.Param("@BeginDate", BeginDate), DbQuery.Param("@EndDate", EndDate));
+        }
     }
 }
