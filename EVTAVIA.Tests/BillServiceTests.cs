@@ -109,5 +109,58 @@ namespace EVTAVIA.Tests
             Assert.Throws<System.Data.SqlClient.SqlException>(() => new BLL.Interface.Belrator_BillIndex().Exists("db", "B1"));
             Assert.Throws<System.Data.SqlClient.SqlException>(() => new BLL.Interface.Belrator_BillIndex().Insert_BillIndex("db", new Model.Belrator_BillIndex(), new List<Model.Belrator_BillIndex_List>(), "FZSIIV30"));
         }
+        [Fact]
+        public void Prefix_CommaSeparatedIdsMatchByTheirStart()
+        {
+            List<System.Data.SqlClient.SqlParameter> parameters = new List<System.Data.SqlClient.SqlParameter>();
+            Assert.Equal(" and (b.PtypeId like @P0+'%' or b.PtypeId like @P1+'%')", DbQuery.Prefix("b.PtypeId", "@P", "00001, 00002", parameters));
+            Assert.Equal(new[] { "00001", "00002" }, parameters.ConvertAll(x => (string)x.Value).ToArray());
+            Assert.Equal("", DbQuery.Prefix("b.PtypeId", "@P", " ", parameters));
+            Assert.Equal(2, parameters.Count);
+        }
+
+        [Fact]
+        public void Rights_ChecksTheWarehouseOnlyWhenAColumnIsGiven()
+        {
+            Assert.DoesNotContain("Belrator_KRight", DbQuery.Rights("p.TypeID", null));
+            string both = DbQuery.Rights("x.PtypeId", "x.KtypeId");
+            Assert.Contains("RightID=x.PtypeId", both);
+            Assert.Contains("Belrator_KRight where Etypeid=@LoginID and RightID=x.KtypeId", both);
+        }
+
+        [Fact]
+        public void Set_NamesThePageAndSideTablesInOrder()
+        {
+            DataSet ds = DbQuery.Set(Rows(2), null, Rows(1));
+            Assert.Equal(new[] { "Table0", "Table1", "Table2" }, new[] { ds.Tables[0].TableName, ds.Tables[1].TableName, ds.Tables[2].TableName });
+            Assert.Equal(0, ds.Tables[1].Rows.Count);
+        }
+
+        [Fact]
+        public void XNStock_ByClassCutsTheIdsAndByWarehouseKeepsThem()
+        {
+            List<System.Data.SqlClient.SqlParameter> parameters = new List<System.Data.SqlClient.SqlParameter>();
+            string byClass = GetStockReport.XNStockSql("1", "", "", "00000", 5, parameters);
+            Assert.Contains("substring(x.PtypeId,1,@Count)", byClass);
+            Assert.DoesNotContain("KTypeName", byClass);
+            Assert.DoesNotContain("@P0", byClass);
+            Assert.EndsWith("order by XNQty desc", byClass);
+            Assert.Single(parameters);
+
+            parameters.Clear();
+            string byWarehouse = GetStockReport.XNStockSql("", "", "00001,00002", "00003", 0, parameters);
+            Assert.Contains("k.FullName KTypeName", byWarehouse);
+            Assert.Contains("x.PtypeId like @P0+'%'", byWarehouse);
+            Assert.Equal(3, parameters.Count);
+        }
+
+        [Fact]
+        public void StockAndSerialJobs_ReachTheAccountSetsServer_AndFailWithoutIt()
+        {
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => new GetStockReport().GetStockDetailReport("FZSIIV30", "db", "1", "2020-01-01", "2020-01-31", "", "", "", "", "", "1", "00000"));
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => new GetStockReport().GetXNStockReport("FZSIIV30", "db", "", "", "", "00000", 5, "1", "00000"));
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => new GetSerialTrack().GetSerialStock("db", "FZSIIV30", "", "00001", "00002"));
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => new GetStockPDState().StockPDState("db", "FZSIIV30", "00001", "2020-01-01"));
+        }
     }
 }
