@@ -11,23 +11,6 @@ namespace DBUtility.WEBEditionName
     {
         #region 参数化查询
         /// <summary>
-        /// 带参数的查询，返回第一张表
-        /// </summary>
-        private static DataTable QueryParamTable(string DBName, string sql, params SqlParameter[] parameters)
-        {
-            DataTable dt = new DataTable();
-            using (SqlConnection connection = new SqlConnection(SQLDBManger.getDbHelper(DBName).connectionString))
-            using (SqlDataAdapter adapter = new SqlDataAdapter(sql, connection))
-            {
-                adapter.SelectCommand.Parameters.AddRange(parameters);
-                connection.Open();
-                adapter.Fill(dt);
-                adapter.SelectCommand.Parameters.Clear();
-            }
-            return dt;
-        }
-
-        /// <summary>
         /// 新建参数，null 作 DBNull
         /// </summary>
         private static SqlParameter NewParam(string name, object value)
@@ -46,7 +29,7 @@ namespace DBUtility.WEBEditionName
                                 from Belrator_PriceType p 
                                 left join (select distinct PriceType from Belrator_UserPriceLimit where LoginId=@LoginId) u on u.PriceType=p.PriceType 
                               order by p.PriceTypeID";
-            return QueryParamTable(DBName, strSql, NewParam("@LoginId", LoginID));
+            return QueryTable(DBName, strSql, NewParam("@LoginId", LoginID));
         }
 
         /// <summary>
@@ -92,7 +75,7 @@ namespace DBUtility.WEBEditionName
                                 from {1} a 
                                 left join {2} r on r.RightID=a.{0} and r.Etypeid=@loginid 
                               where a.deleted='0' and {3} order by a.{0}", keyColumn, typeTable, rightTable, where);
-            return QueryParamTable(DBName, strSql, NewParam("@parid", string.IsNullOrEmpty(parid) ? "00000" : parid),
+            return QueryTable(DBName, strSql, NewParam("@parid", string.IsNullOrEmpty(parid) ? "00000" : parid),
                 NewParam("@usercode", "%" + usercode + "%"), NewParam("@fullname", "%" + fullname + "%"), NewParam("@loginid", loginid));
         }
 
@@ -198,7 +181,7 @@ namespace DBUtility.WEBEditionName
                                 from AType a 
                                 left join Belrator_ARight r on r.RightID=a.TypeID and r.Etypeid=@loginid 
                               where a.deleted='0' and " + where + " order by a.TypeID";
-            return QueryParamTable(DBName, strSql, NewParam("@parid", typeids), NewParam("@loginid", LoginID));
+            return QueryTable(DBName, strSql, NewParam("@parid", typeids), NewParam("@loginid", LoginID));
         }
 
         /// <summary>
@@ -308,9 +291,9 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         private static DataTable QueryPage(string DBName, string columns, string from, string key, int pagesize, int page, ref int total, params SqlParameter[] parameters)
         {
-            total = Convert.ToInt32(QueryParamTable(DBName, "select count(*) from " + from, parameters).Rows[0][0]);
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from " + from, parameters).Rows[0][0]);
             string strSql = string.Format("select top {0} {1} from {2} and {3} not in (select top {4} {3} from {2} order by {3}) order by {3}", pagesize, columns, from, key, page);
-            return QueryParamTable(DBName, strSql, parameters);
+            return QueryTable(DBName, strSql, parameters);
         }
 
         public virtual DataTable GetRightsGroup(string DBName, int pagesize, int page, ref int total)
@@ -329,7 +312,7 @@ namespace DBUtility.WEBEditionName
         public virtual bool ExistEditLimitGroup(string LimitId, string limitCode, string limitName, string DBName)
         {
             string strSql = "select count(*) from Belrator_LimitGroup where (LimitCode=@code or LimitName=@name) and cast(LimitId as varchar(50))<>@id";
-            return Convert.ToInt32(QueryParamTable(DBName, strSql, NewParam("@code", limitCode), NewParam("@name", limitName), NewParam("@id", LimitId ?? "")).Rows[0][0]) > 0;
+            return Convert.ToInt32(QueryTable(DBName, strSql, NewParam("@code", limitCode), NewParam("@name", limitName), NewParam("@id", LimitId ?? "")).Rows[0][0]) > 0;
         }
 
         public virtual bool AddLimitGroup(string limitCode, string limitName, string comment, string DBName)
@@ -442,7 +425,7 @@ namespace DBUtility.WEBEditionName
         public virtual bool EditCheckPtypeCode(string ptypeId, string ptypeCode, string ptypeName, string DBName)
         {
             string strSql = "select count(*) from Belrator_PtypeGroup where (PtypeCode=@code or PtypeName=@name) and cast(PtypeId as varchar(50))<>@id";
-            return Convert.ToInt32(QueryParamTable(DBName, strSql, NewParam("@code", ptypeCode), NewParam("@name", ptypeName), NewParam("@id", ptypeId ?? "")).Rows[0][0]) > 0;
+            return Convert.ToInt32(QueryTable(DBName, strSql, NewParam("@code", ptypeCode), NewParam("@name", ptypeName), NewParam("@id", ptypeId ?? "")).Rows[0][0]) > 0;
         }
 
         public virtual bool AddPtypeGroup(string ptypeCode, string ptypeName, string comment, string DBName)
@@ -487,7 +470,7 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public virtual DataTable GetCommoditiesByGroup(string id, string DBName)
         {
-            return QueryParamTable(DBName, "select TypeID typeid from Belrator_PtypeGroupSet where PtypeId=@id order by TypeID", NewParam("@id", id));
+            return QueryTable(DBName, "select TypeID typeid from Belrator_PtypeGroupSet where PtypeId=@id order by TypeID", NewParam("@id", id));
         }
         #endregion
     }
