@@ -88,5 +88,22 @@ namespace EVTAVIA.Tests
             Assert.Throws<SqlException>(() => bll.GetBillTypeList(Db, "00001", "FZBANV55", "", "1", ""));
             Assert.Throws<SqlException>(() => bll.GetUserList("FZBANV55", Db, "wx-1"));
         }
+
+        [Fact]
+        public void ReportsHandedToTheEditionReachSqlServer()
+        {
+            Assert.Throws<SqlException>(() => new BLL.Interface.GetSaleInfo().GetMonthSaleInfo(Db, "FZSIIV30", "", "TotalAmount", ""));
+            Assert.Throws<SqlException>(() => new BLL.Interface.GetSaleInfo().GetTodaySaleInfo(Db, "FZSIIV30", "", "TotalAmount", "00001"));
+            Assert.Throws<SqlException>(() => new BLL.Interface.TodayData().TodayyData(Db, "FZSIIV30", "00001", "2024-01-01", "2024-01-31"));
+            Assert.Throws<SqlException>(() => new BLL.Interface.WeChatBaseBll().GetToDayReport("FZSIIV30", Db, "2024-01-01", "2024-01-31"));
+            Assert.Throws<SqlException>(() => new BLL.Interface.WeChatBaseBll().GetALLListWeChat("FZSIIV30", Db, "001"));
+        }
+
+        [Fact]
+        public void SalespersonAndExpenseReportsReadTheUsersRightsFirst()
+        {
+            Assert.Throws<SqlException>(() => new BLL.Interface.GetEmployeeSale().GetList("FZSIIV30", "3", "00001,00002", "2024-01-01", "2024-01-31", "", "00000", "", "", "1", "00001", 0, "1", "1", "1", "1", Db));
+            Assert.Throws<SqlException>(() => new BLL.Interface.GetCostReport().GetList(Db, "FZSIIV30", "00001", "2024-01-01", "2024-01-31", "", "", "1", "00001"));
+        }
     }
 }

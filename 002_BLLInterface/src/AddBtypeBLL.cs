@@ -82,7 +82,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetData(string DbName, string BTypeID_)
         {
-            return PageData.Query(DbName, "select Image1,Image2,Image3 from Belrator_UpdateCustomer where Btypeid=@Btypeid",
+            return DbQuery.Query(DbName, "select Image1,Image2,Image3 from Belrator_UpdateCustomer where Btypeid=@Btypeid",
                 new SqlParameter("@Btypeid", BTypeID_ ?? ""));
         }
     }

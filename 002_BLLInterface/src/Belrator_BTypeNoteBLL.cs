@@ -51,7 +51,7 @@ namespace BLL.Interface
                 + " from Belrator_BTypeNote n left join btype b on b.typeid=n.BTypeID left join Belrator_User u on u.LoginID=n.LoginID"
                 + " where SUBSTRING(n.NoteDate,1,10)>=@BeginDate and SUBSTRING(n.NoteDate,1,10)<=@EndDate"
                 + " and (@UserID='' or n.LoginID=@UserID) and (@BTypeID='' or n.BTypeID=@BTypeID) and (@State='' or @State='-1' or n.State=@State) order by n.NoteDate desc";
-            return PageData.Query(DbName, sql,
+            return DbQuery.Query(DbName, sql,
                 new SqlParameter("@BeginDate", BeginDate ?? ""),
                 new SqlParameter("@EndDate", EndDate ?? ""),
                 new SqlParameter("@UserID", UserID ?? ""),

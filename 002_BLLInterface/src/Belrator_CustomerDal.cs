@@ -44,7 +44,7 @@ namespace BLL.Interface
                 + " where p.deleted='0' and l.deleted='0' and p.ETypeid=@LoginID and SUBSTRING(p.BillDate,1,10)<=@Today and SUBSTRING(p.EndDate,1,10)>=@Today"
                 + " and l.Customerid not in (select BtypeID from Belrator_Signing where EmployeeID=@LoginID and SUBSTRING([Time],1,10)=@Today)"
                 + " and (@Condition='' or " + column + " like '%'+@Condition+'%') order by p.BillId,l.sort";
-            return PageData.Page(PageData.Query(DbName, sql,
+            return PageData.Page(DbQuery.Query(DbName, sql,
                 new SqlParameter("@LoginID", LoginID ?? ""),
                 new SqlParameter("@Today", DateTime.Now.ToString("yyyy-MM-dd")),
                 new SqlParameter("@Condition", Condition ?? "")), CountNub);

@@ -96,7 +96,7 @@ namespace BLL.Interface
                 + " from Belrator_EmBaiCusPlan p inner join Belrator_EmBaiCusPlan_list l on l.BillId=p.BillId"
                 + " where p.deleted='0' and l.deleted='0' and SUBSTRING(p.EndDate,1,10)>=@BeginDate and SUBSTRING(p.BillDate,1,10)<=@EndDate and (@LoginID='' or p.ETypeid=@LoginID)"
                 + " ) t group by t.ETypeid,t.ETypeName order by t.ETypeid";
-            return PageData.Query(DbName, sql, new SqlParameter("@BeginDate", BeginDate ?? ""), new SqlParameter("@EndDate", EndDate ?? ""), new SqlParameter("@LoginID", LoginID ?? ""));
+            return DbQuery.Query(DbName, sql, new SqlParameter("@BeginDate", BeginDate ?? ""), new SqlParameter("@EndDate", EndDate ?? ""), new SqlParameter("@LoginID", LoginID ?? ""));
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace BLL.Interface
             string sql = "select b.typeid BTypeID_,b.UserCode,b.FullName,b.Area Address,b.TelAndAddress,b.comment COMMENT,"
                 + "(select max(s.[Time]) from Belrator_Signing s where s.BtypeID=b.typeid) LastVisitTime,(select count(*) from Belrator_Signing s where s.BtypeID=b.typeid) VisitCount"
                 + " from btype b where b.typeid=@BTypeID";
-            return PageData.Query(DbName, sql, new SqlParameter("@BTypeID", BTypeID_ ?? ""));
+            return DbQuery.Query(DbName, sql, new SqlParameter("@BTypeID", BTypeID_ ?? ""));
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace BLL.Interface
             string sql = "select a.vchcode BillID,a.VchType BillTypeID,bn.name BillName,a.number BillCode,CONVERT(varchar(10),a.Date,121) BillDate,a.etypeid ETypeID,f.FullName EFullName,"
                 + "CAST(a.total as numeric(16,2)) Total,a.summary Comment from Dlyndx a join vchtype bn on a.vchtype=bn.vchtype left join employee f on f.typeid=a.etypeid"
                 + " where a.btypeid=@BTypeID and a.RedOld='F' and a.Date>=@BeginDate and a.Date<=@EndDate order by a.Date desc,a.vchcode desc";
-            return PageData.Query(DbName, sql, new SqlParameter("@BTypeID", BTypeID_ ?? ""), new SqlParameter("@BeginDate", BeginDate ?? ""), new SqlParameter("@EndDate", EndDate ?? ""));
+            return DbQuery.Query(DbName, sql, new SqlParameter("@BTypeID", BTypeID_ ?? ""), new SqlParameter("@BeginDate", BeginDate ?? ""), new SqlParameter("@EndDate", EndDate ?? ""));
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace BLL.Interface
                 + " and SUBSTRING(s.[Time],1,10)>=SUBSTRING(p.BillDate,1,10) and SUBSTRING(s.[Time],1,10)<=SUBSTRING(p.EndDate,1,10)) then 1 else 0 end Visited"
                 + " from Belrator_EmBaiCusPlan p inner join Belrator_EmBaiCusPlan_list l on l.BillId=p.BillId"
                 + " where p.deleted='0' and l.deleted='0' and l.Customerid=@BTypeID order by p.BillDate desc,p.Num desc";
-            return PageData.Query(DbName, sql, new SqlParameter("@BTypeID", BTypeID_ ?? ""));
+            return DbQuery.Query(DbName, sql, new SqlParameter("@BTypeID", BTypeID_ ?? ""));
         }
     }
 }

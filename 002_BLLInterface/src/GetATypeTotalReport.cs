@@ -26,7 +26,7 @@ namespace BLL.Interface
             BasePhoneInterface phoneinterfaceversion = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName);
             DataTable dtTotal = new DataTable();
             DataTable dt = PageData.Page(phoneinterfaceversion.GetATypeTotalDetailList(DbName, BeginDate, EndDate, STypeID_, ATypeID_, LoginID, ref dtTotal), CountNub);
-            return PageData.Set(dt, dtTotal);
+            return DbQuery.Set(dt, dtTotal);
         }
     }
 }

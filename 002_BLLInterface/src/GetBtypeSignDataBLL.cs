@@ -20,7 +20,7 @@ namespace BLL.Interface
                 + " from Belrator_Signing s left join btype c on c.typeid=s.BtypeID"
                 + " where s.BtypeID!='' and SUBSTRING(s.Time,1,10)>=@BeginDate and SUBSTRING(s.Time,1,10)<=@EndDate"
                 + " and (@EtypeID='' or s.EmployeeID=@EtypeID) and (@BTypeID='' or s.BtypeID=@BTypeID) order by s.EmployeeID,s.Time";
-            return PageData.Page(PageData.Query(DbName, sql,
+            return PageData.Page(DbQuery.Query(DbName, sql,
                 new SqlParameter("@BeginDate", BeginDate ?? ""),
                 new SqlParameter("@EndDate", EndDate ?? ""),
                 new SqlParameter("@EtypeID", EtypeID_ ?? ""),

@@ -23,7 +23,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetBillLookFujin(string EditionName, string DbName, string BillNumberID)
         {
-            return PageData.Query(DbName, "select l.* from Belrator_UpLoadImage u, Belrator_UpLoadImage_list l where u.BillId=l.BillId and u.BillId=@BillId",
+            return DbQuery.Query(DbName, "select l.* from Belrator_UpLoadImage u, Belrator_UpLoadImage_list l where u.BillId=l.BillId and u.BillId=@BillId",
                 new System.Data.SqlClient.SqlParameter("@BillId", BillNumberID ?? ""));
         }
 

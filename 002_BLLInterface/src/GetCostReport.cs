@@ -34,9 +34,9 @@ namespace BLL.Interface
                 + " where a.deleted<>1 and a.sonnum='0' and da.[date]>=@BeginDate and da.[date]<=@EndDate and dn.redold='F'"
                 + " and LEFT(da.atypeid,LEN(@ATypeID))=@ATypeID and (@ETypeID in ('','00000') or dn.EtypeId=@ETypeID)"
                 + " and (@ANum='1' or @LoginID='00000' or exists(select 1 from Belrator_ARight r where r.Etypeid=@LoginID and r.RightID=a.TypeID))"
-                + PageData.Branches("da.BranchID", STypeID_, parameters)
+                + DbQuery.Prefix("da.BranchID", "@branch", STypeID_, parameters)
                 + " group by a.TypeID,a.FullName order by Total desc";
-            return PageData.Page(PageData.Query(DbName, sql, parameters.ToArray()), CountNub);
+            return PageData.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
         }
     }
 }

@@ -44,10 +44,10 @@ namespace BLL.Interface
                 + " from DlyData S where S.[date]>=@BeginDate and S.[date]<=@EndDate and S.Redold='F' and S.vchtype IN (11,12,24,45,100,222,224) and (S.Vchtype NOT IN (222,224) OR S.usedtype='1')"
                 + " and (@ETypeID='00000' or S.EtypeId like @ETypeID+'%')"
                 + " and (@PTypeID in ('','00000') or S.PtypeId like @PTypeID+'%') and (@BTypeID in ('','00000') or S.BtypeId like @BTypeID+'%') and (@KTypeID in ('','00000') or S.KtypeId like @KTypeID+'%')"
-                + PageData.Branches("S.BranchID", STypeID_, parameters)
+                + DbQuery.Prefix("S.BranchID", "@branch", STypeID_, parameters)
                 + Right("PNum", "Belrator_PRight", "S.PtypeId") + Right("BNum", "Belrator_BRight", "S.BtypeId") + Right("KNum", "Belrator_KRight", "S.KtypeId") + Right("ENum", "Belrator_ERight", "S.EtypeId")
                 + " group by LEFT(S.EtypeId,LEN(@ETypeID)+@j)) t left join employee e on e.typeid=t.ETypeID" + Order(SortID);
-            DataTable dt = PageData.Query(DbName, sql, parameters.ToArray());
+            DataTable dt = DbQuery.Query(DbName, sql, parameters.ToArray());
             return PageData.Page(dt, CountNub);
         }
 

@@ -17,7 +17,7 @@ namespace BLL.Interface
             BasePhoneInterface phoneinterfaceversion = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName);
             DataTable SumDt = new DataTable();
             DataTable dt = phoneinterfaceversion.GetSaleOrderPTypeSumReport(DbName, LoginID, BeginDate, EndDate, JHBeginDate, JHEndDate, STypeID_, KTypeID_, BTypeID_, ETypeID_, PTypeID_, CountNub, NotZreo, ChakanType, ref SumDt);
-            return PageData.Set(dt, SumDt);
+            return DbQuery.Set(dt, SumDt);
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace BLL.Interface
             BasePhoneInterface phoneinterfaceversion = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName);
             DataTable SumDt = new DataTable();
             DataTable dt = phoneinterfaceversion.GetSaleOrderPTypeDetailReport(DbName, LoginID, BeginDate, EndDate, JHBeginDate, JHEndDate, STypeID_, KTypeID_, BTypeID_, ETypeID_, PTypeID_, CountNub, NotZreo, ChakanType, ref SumDt);
-            return PageData.Set(dt, SumDt);
+            return DbQuery.Set(dt, SumDt);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace BLL.Interface
         /// </summary>
         public bool GetLogin(string DbName, string LoginID, string PassWord)
         {
-            DataTable dt = PageData.Query(DbName, "select LoginID from Belrator_User where LoginID=@LoginID and PassWord=@PassWord and IsStop='0' and Deleted='0'",
+            DataTable dt = DbQuery.Query(DbName, "select LoginID from Belrator_User where LoginID=@LoginID and PassWord=@PassWord and IsStop='0' and Deleted='0'",
                 new SqlParameter("@LoginID", LoginID ?? ""), new SqlParameter("@PassWord", PassWord ?? ""));
             return dt.Rows.Count > 0;
         }

@@ -13,7 +13,7 @@ namespace BLL.Interface
         /// </summary>
         public bool Exists(string DbName, Model.Pigeon pigeon)
         {
-            return PageData.Query(DbName, "select count(*) from Belrator_Pigeon where IMIE=@IMIE", new SqlParameter("@IMIE", pigeon.IMIE ?? "")).Rows[0][0].ToString() != "0";
+            return DbQuery.Query(DbName, "select count(*) from Belrator_Pigeon where IMIE=@IMIE", new SqlParameter("@IMIE", pigeon.IMIE ?? "")).Rows[0][0].ToString() != "0";
         }
 
         /// <summary>

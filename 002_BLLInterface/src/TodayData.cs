@@ -19,7 +19,7 @@ namespace BLL.Interface
             DataTable atypeDt = new DataTable();
             DataTable dts = new DataTable();
             DataTable dt = phoneinterfaceversion.GetListFZ(DbName, EditionName, STypeID_, BeginDate, EndDate, Type, LoginID, ref atypeDt, ref dts);
-            return PageData.Set(dt, atypeDt, dts);
+            return DbQuery.Set(dt, atypeDt, dts);
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetBillTypeList(string DbName, string LoginID, string EditionName, string Billtype, string Type, string Typename)
         {
-            return PageData.Query(DbName, "Select SysID,BillType,BillTypeID,BillName,Type,TypeName,InOutType,Say,Comment From Belrator_BillName"
+            return DbQuery.Query(DbName, "Select SysID,BillType,BillTypeID,BillName,Type,TypeName,InOutType,Say,Comment From Belrator_BillName"
                 + " where (@BillType='' or BillType=@BillType) and (@Type='' or Type=@Type) and (@TypeName='' or TypeName=@TypeName)",
                 new SqlParameter("@BillType", Billtype ?? ""), new SqlParameter("@Type", Type ?? ""), new SqlParameter("@TypeName", Typename ?? ""));
         }
@@ -62,7 +62,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetUserList(string EditionName, string DbName, string WechatID)
         {
-            return PageData.Query(DbName, "Select STypeID_,LoginID,LoginName,TypeID_,SysType From Belrator_User Where IsStop='0' and deleted='0' and WechatID=@WechatID",
+            return DbQuery.Query(DbName, "Select STypeID_,LoginID,LoginName,TypeID_,SysType From Belrator_User Where IsStop='0' and deleted='0' and WechatID=@WechatID",
                 new SqlParameter("@WechatID", WechatID ?? ""));
         }
 
