@@ -11,14 +11,14 @@ namespace BLL
     public class NewLoginBLL
     {
         /// <summary>
-        /// The catalogue file: under HttpRuntime.AppDomainAppPath in the site, under the
-        /// AppDomain base directory elsewhere.
+        /// The catalogue file, under the application's base directory (the web root in the site,
+        /// the output folder in tests).
         /// </summary>
         public static string ZTInfoPath
         {
             get
             {
-                string root = System.Web.HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
+                string root = AppDomain.CurrentDomain.BaseDirectory;
                 return Path.Combine(root, "App_Data", "ZTInfo.xml");
             }
         }
