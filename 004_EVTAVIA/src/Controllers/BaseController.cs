@@ -1,3 +1,4 @@
+using System.Security.Principal;
 using System.Web.Mvc;
 using System.Web.Security;
 
@@ -14,8 +15,10 @@ namespace EVTAVIA.Controllers
         {
             get
             {
-                FormsIdentity identity = User == null ? null : User.Identity as FormsIdentity;
-                return identity == null || !identity.IsAuthenticated ? null : identity.Ticket;
+                // IIdentity's own IsAuthenticated: Mono's FormsIdentity does not derive from
+                // ClaimsIdentity as the reference assemblies say, so that override cannot be called.
+                IIdentity identity = User == null ? null : User.Identity;
+                return identity is FormsIdentity && identity.IsAuthenticated ? ((FormsIdentity)identity).Ticket : null;
             }
         }
 

@@ -1,0 +1,138 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace EVTAVIA.Tests
+{
+    /// <summary>
+    /// Starts the site with the README's start command (nginx + fastcgi-mono-server4 on 127.0.0.1) once for the class.
+    /// </summary>
+    public class SiteFixture : IDisposable
+    {
+        public readonly string Root;
+        private readonly Process start;
+
+        public SiteFixture()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "start.sh")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            int port = 18000 + Process.GetCurrentProcess().Id % 1000;
+            Root = "http://127.0.0.1:" + port + "/";
+            start = Process.Start(new ProcessStartInfo("bash", Path.Combine(dir, "start.sh") + " " + port) { UseShellExecute = false });
+            for (int i = 0; i < 120 && Get("AndroidWebSevice.asmx", null, null) == null; i++)
+            {
+                Thread.Sleep(500);
+            }
+        }
+
+        /// <summary>The answer's text, or null when nothing answers; an error status's text too.</summary>
+        public string Get(string path, string body, string contentType, string cookie = null)
+        {
+            try
+            {
+                using (WebClient client = new WebClient { Encoding = Encoding.UTF8 })
+                {
+                    if (cookie != null)
+                    {
+                        client.Headers[HttpRequestHeader.Cookie] = cookie;
+                    }
+                    if (body == null)
+                    {
+                        return client.DownloadString(Root + path);
+                    }
+                    client.Headers[HttpRequestHeader.ContentType] = contentType;
+                    return client.UploadString(Root + path, body);
+                }
+            }
+            catch (WebException ex)
+            {
+                if (ex.Response == null)
+                {
+                    return null;
+                }
+                using (StreamReader reader = new StreamReader(ex.Response.GetResponseStream()))
+                {
+                    return reader.ReadToEnd();
+                }
+            }
+        }
+
+        /// <summary>The forms-authentication cookie that a request's answer sets.</summary>
+        public string AuthCookie(string path)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Root + path);
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            {
+                foreach (string cookie in response.Headers.GetValues("Set-Cookie") ?? new string[0])
+                {
+                    if (cookie.StartsWith(".MONOAUTH=") || cookie.StartsWith(".ASPXAUTH="))
+                    {
+                        return cookie.Split(';')[0];
+                    }
+                }
+            }
+            return null;
+        }
+
+        public void Dispose()
+        {
+            Process.Start("kill", "-TERM " + start.Id).WaitForExit();
+            start.WaitForExit(10000);
+        }
+    }
+
+    public class SiteTests : IClassFixture<SiteFixture>
+    {
+        private readonly SiteFixture site;
+
+        public SiteTests(SiteFixture site)
+        {
+            this.site = site;
+        }
+
+        [Fact]
+        public void EchoTestAnswersFormAndJsonPosts()
+        {
+            Assert.Contains("this is hi test", site.Get("AndroidWebSevice.asmx/EchoTest", "aa=hi", "application/x-www-form-urlencoded"));
+            Assert.Equal("{\"d\":\"this is hi test\"}", site.Get("AndroidWebSevice.asmx/EchoTest", "{\"aa\":\"hi\"}", "application/json; charset=utf-8"));
+        }
+        [Fact]
+        public void LoginPageListsTheAccountSetsOfTheCatalogue()
+        {
+            string page = site.Get("Login/Default", null, null);
+            Assert.Contains("<option value=\"001\">", page);
+            Assert.Contains("getLogin", page);
+        }
+
+        [Fact]
+        public void LoginTicketChoosesTheEditionAndDatabaseOfTheBackOffice()
+        {
+            // Nobody logged in: no edition to pick, the action answers the manager's error.
+            Assert.Contains("Value cannot be null", site.Get("Home/Permissions?limit=A01", null, null));
+            string cookie = site.AuthCookie("Login/FormsAuthen?id=00007&name=wang&editionName=FZBANV55&dBName=FZBANV55_001&ztcode=001&pwd=pw&systype=2");
+            Assert.NotNull(cookie);
+            // Logged in: the edition from the ticket asks its database, which no server answers here.
+            Assert.Contains("Snix_Connect", site.Get("Home/Permissions?limit=A01", null, null, cookie));
+        }
+
+        [Fact]
+        public void WrongCodeWordIsRefusedAndTheRightOneListsTheAccountSets()
+        {
+            Assert.Contains("\"error\"", site.Get("AndroidWebSevice.asmx/GetZTData", "CodeWord=x", "application/x-www-form-urlencoded"));
+            Assert.Contains("FZBANV55_001", site.Get("AndroidWebSevice.asmx/GetZTData", "CodeWord=RalmevelWord", "application/x-www-form-urlencoded"));
+        }
+
+        [Fact]
+        public void BillThatIsNotJsonIsAnsweredFAI()
+        {
+            Assert.Contains("[{\"ReturnValues\":\"FAI\"}]", site.Get("AndroidWebSevice.asmx/UpLoadBelratorBillServer", "BelratorValue=notjson", "application/x-www-form-urlencoded"));
+        }
+    }
+}
