@@ -21,13 +21,14 @@ namespace EVTAVIA.Tests
         }
 
         [Fact]
-        public void Page_CountNubIsThePageNumberOfTwentyRows()
+        public void Page_CountNubPagesAsGetApprovedDoes()
         {
-            DataTable page = DbQuery.Page(Rows(45), "2");
+            // page 1 holds rows 0 to 17, each later page the next 20
+            DataTable page = PageData.Page(Rows(45), "2");
             Assert.Equal(20, page.Rows.Count);
-            Assert.Equal(20, page.Rows[0]["n"]);
-            Assert.Equal(5, DbQuery.Page(Rows(45), "3").Rows.Count);
-            Assert.Equal(0, DbQuery.Page(Rows(45), "4").Rows.Count);
+            Assert.Equal(18, page.Rows[0]["n"]);
+            Assert.Equal(7, PageData.Page(Rows(45), "3").Rows.Count);
+            Assert.Equal(0, PageData.Page(Rows(45), "4").Rows.Count);
         }
 
         [Theory]
@@ -37,8 +38,8 @@ namespace EVTAVIA.Tests
         [InlineData("0")]
         public void Page_BlankOrBadCountNubGivesTheFirstPage(string countNub)
         {
-            DataTable page = DbQuery.Page(Rows(25), countNub);
-            Assert.Equal(20, page.Rows.Count);
+            DataTable page = PageData.Page(Rows(25), countNub);
+            Assert.Equal(18, page.Rows.Count);
             Assert.Equal(0, page.Rows[0]["n"]);
         }
 

@@ -18,7 +18,7 @@ namespace BLL.Interface
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
             string sql = "select ptypeid_ PTypeID_,NubCount,Image from Belrator_PtypeImage where 1=1" + DbQuery.Prefix("ptypeid_", "@P", PTypeID_, parameters) + " order by ptypeid_,NubCount";
-            return DbQuery.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
+            return PageData.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
         }
     }
 }

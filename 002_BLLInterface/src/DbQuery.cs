@@ -103,25 +103,6 @@ namespace BLL.Interface
         }
 
         /// <summary>
-        /// One page of a result: CountNub is the page number (from 1) and a page holds 20 rows, as
-        /// GetApproved counts its pages. A blank or non-numeric CountNub gives the first page.
-        /// </summary>
-        public static DataTable Page(DataTable dt, string CountNub)
-        {
-            int page;
-            if (!int.TryParse(CountNub, out page) || page < 1)
-            {
-                page = 1;
-            }
-            DataTable result = dt.Clone();
-            for (int i = 20 * (page - 1); i < dt.Rows.Count && i < 20 * page; i++)
-            {
-                result.ImportRow(dt.Rows[i]);
-            }
-            return result;
-        }
-
-        /// <summary>
         /// A page and the edition's side tables (totals and the like) in one set, named Table0,
         /// Table1, … in the order given.
         /// </summary>

@@ -18,7 +18,7 @@ namespace BLL.Interface
             DataTable kdt = new DataTable();
             DataTable dts = new DataTable();
             DataTable dt = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetFZStockAreaReportList(DbName, LoginID, STypeID_, KTypeID_, PTypeID_, ChakanType, ref kdt, ref dts);
-            return DbQuery.Set(DbQuery.Page(dt, CountNub.ToString()), kdt, dts);
+            return DbQuery.Set(PageData.Page(dt, CountNub.ToString()), kdt, dts);
         }
     }
 }

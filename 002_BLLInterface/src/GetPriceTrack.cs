@@ -10,7 +10,7 @@ namespace BLL.Interface
     {
         public DataTable GetPriceTrackOnLine(string DbName, string EditionName, string PTypeID_, string BTypeID_, string STypeID_, string CountNub)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetPriceTrackOnLine(DbName, PTypeID_, BTypeID_, STypeID_), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetPriceTrackOnLine(DbName, PTypeID_, BTypeID_, STypeID_), CountNub);
         }
     }
 }

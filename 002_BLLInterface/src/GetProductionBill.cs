@@ -67,7 +67,7 @@ namespace BLL.Interface
                 parameters.Add(DbQuery.Param("@Comment", Comment));
             }
             sql += " order by a.[Date] desc,a.Vchcode desc";
-            return DbQuery.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
+            return PageData.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
         }
 
         /// <summary>

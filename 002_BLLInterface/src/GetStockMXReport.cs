@@ -10,7 +10,7 @@ namespace BLL.Interface
     {
         public DataTable GetList(string EditionName, string DbName, string KTypeID_, string PTypeID_, string ColorID, string SizeID, int Count, string CountNub, string LoginID, string PNum, string KNum, int NotZreo, string STypeID_)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockMXReport(DbName, KTypeID_, PTypeID_, ColorID, SizeID, Count, LoginID, PNum, KNum, NotZreo, STypeID_), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockMXReport(DbName, KTypeID_, PTypeID_, ColorID, SizeID, Count, LoginID, PNum, KNum, NotZreo, STypeID_), CountNub);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace BLL.Interface
     {
         public DataTable GetList(string EditionName, string DbName, string SortID, string KTypeID_, string PTypeID_, string STypeID_, int Count, string LoginID, string CountNub, int NotZreo)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockReport(DbName, SortID, KTypeID_, PTypeID_, STypeID_, Count, LoginID, NotZreo), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockReport(DbName, SortID, KTypeID_, PTypeID_, STypeID_, Count, LoginID, NotZreo), CountNub);
         }
 
         public DataTable GetStockARTotalReport(string EditionName, string DbName, string STypeID_, string KTypeID_, string LoginID)
@@ -28,7 +28,7 @@ namespace BLL.Interface
 
         public DataTable GetLinearList(string EditionName, string SortID, string KTypeID_, string PTypeID_, string STypeID_, int Count, string CountNub, string LoginID, string DbName, int NotZreo)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetLinearList(EditionName, SortID, KTypeID_, PTypeID_, STypeID_, Count, LoginID, DbName, NotZreo), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetLinearList(EditionName, SortID, KTypeID_, PTypeID_, STypeID_, Count, LoginID, DbName, NotZreo), CountNub);
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetStockAreaReport(string EditionName, string SortID, string KTypeID_, string PTypeID_, string STypeID_, string CountNub, string LoginID, string DbName, string CargoID, string ColorID, string SizeID)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockAreaReport(DbName, SortID, KTypeID_, PTypeID_, STypeID_, "", LoginID, CargoID, ColorID, SizeID), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockAreaReport(DbName, SortID, KTypeID_, PTypeID_, STypeID_, "", LoginID, CargoID, ColorID, SizeID), CountNub);
         }
         /// <summary>
         /// The edition's receivables of the customers (page CountNub as Table0) with its totals
@@ -52,7 +52,7 @@ namespace BLL.Interface
         {
             DataTable dtTotal = new DataTable();
             DataTable dt = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetReceivableListfz(DbName, STypeID_, BeginDate, EndDate, BTypeID_, ref dtTotal);
-            return DbQuery.Set(DbQuery.Page(dt, CountNub), dtTotal);
+            return DbQuery.Set(PageData.Page(dt, CountNub), dtTotal);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace BLL.Interface
         {
             DataTable dtTotal = new DataTable();
             DataTable dt = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetPayableListfz(DbName, STypeID_, BeginDate, EndDate, BTypeID_, ref dtTotal);
-            return DbQuery.Set(DbQuery.Page(dt, CountNub), dtTotal);
+            return DbQuery.Set(PageData.Page(dt, CountNub), dtTotal);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetBTypeAPTotalReport(string EditionName, string STypeID_, string BTypeID_, int radAccessory_, string CountNub, string LoginID, string isAccessory, string DbName, string isShowAPZero, string isShowARZero)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetBTypeAPTotalReport(DbName, STypeID_, BTypeID_, radAccessory_, CountNub, LoginID, isAccessory, isShowAPZero, isShowARZero), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetBTypeAPTotalReport(DbName, STypeID_, BTypeID_, radAccessory_, CountNub, LoginID, isAccessory, isShowAPZero, isShowARZero), CountNub);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetBTypeAPTotalLinerReport(string EditionName, string STypeID_, string BTypeID_, int radAccessory_, string CountNub, string LoginID, string DbName, string isShowAPZero, string isShowARZero)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetBTypeAPTotalLinerReport(DbName, STypeID_, BTypeID_, radAccessory_, LoginID, "", isShowAPZero, isShowARZero), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetBTypeAPTotalLinerReport(DbName, STypeID_, BTypeID_, radAccessory_, LoginID, "", isShowAPZero, isShowARZero), CountNub);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetXuyifang(string EditionName, string LoginID, string Date, string CountNub, string DbName)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetXuyifang(LoginID, Date, DbName), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetXuyifang(LoginID, Date, DbName), CountNub);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetWeifang(string EditionName, string LoginID, string Date, string CountNub, string DbName)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetWeifang(LoginID, Date, DbName), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetWeifang(LoginID, Date, DbName), CountNub);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetStockCargoReport(string EditionName, string DbName, string KTypeID_, string CountNub, string LoginID, string CargoID)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockAreaReport(DbName, "", KTypeID_, "", "", "", LoginID, CargoID, "", ""), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetStockAreaReport(DbName, "", KTypeID_, "", "", "", LoginID, CargoID, "", ""), CountNub);
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace BLL.Interface
                 + DbQuery.Prefix("a.EtypeId", "@E", ETypeID_, parameters) + DbQuery.Prefix("b.KtypeId", "@K", KTypeID_, parameters)
                 + DbQuery.Prefix("k.BranchId", "@S", STypeID_, parameters) + DbQuery.Rights("b.PtypeId", "b.KtypeId")
                 + " order by a.[Date]" + (SortID == "1" ? " desc" : "") + ",a.Number";
-            return DbQuery.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
+            return PageData.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace BLL.Interface
                 + DbQuery.Prefix("s.BranchId", "@S", STypeID_, parameters)
                 + " group by g.KtypeId,s.FullName,g.PtypeId,p.FullName,p.UserCode,p.Unit1,p.RetailPrice having sum(g.Qty)<>0"
                 + (SortID == "1" ? " order by Qty desc" : SortID == "2" ? " order by Qty" : " order by PTypeCode,KTypeID_");
-            return DbQuery.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
+            return PageData.Page(DbQuery.Query(DbName, sql, parameters.ToArray()), CountNub);
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetXNStockReport(string EditionName, string DbName, string SortID, string STypeID_, string KTypeID_, string PTypeID_, int Count, string CountNub, string LoginID)
         {
-            return DbQuery.Page(XNStock(DbName, SortID, STypeID_, KTypeID_, PTypeID_, Count, LoginID), CountNub);
+            return PageData.Page(XNStock(DbName, SortID, STypeID_, KTypeID_, PTypeID_, Count, LoginID), CountNub);
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace BLL.Interface
         /// </summary>
         public DataTable GetXNStockAreaReport(string EditionName, string SortID, string STypeID_, string KTypeID_, string PTypeID_, string CountNub, string LoginID, string DbName)
         {
-            return DbQuery.Page(XNStock(DbName, SortID, STypeID_, KTypeID_, PTypeID_, 0, LoginID), CountNub);
+            return PageData.Page(XNStock(DbName, SortID, STypeID_, KTypeID_, PTypeID_, 0, LoginID), CountNub);
         }
 
         /// <summary>

@@ -11,24 +11,24 @@ namespace BLL.Interface
     {
         public DataTable GetList(string DbName, string EditionName, string VipCardCode, string VipCardName, string VipCardPhone, string BeginDate, string EndDate, string STypeID_, string CardType, string CardZT, string CountNub)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCard(DbName, VipCardCode, VipCardName, VipCardPhone, BeginDate, EndDate, STypeID_, CardType, CardZT), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCard(DbName, VipCardCode, VipCardName, VipCardPhone, BeginDate, EndDate, STypeID_, CardType, CardZT), CountNub);
         }
         /// <summary>
         /// Cards whose holder's birthday ("MM-dd") lies between BeginDate and EndDate.
         /// </summary>
         public DataTable GetVipCardBirthday(string DbName, string EditionName, string STypeID_, string BeginDate, string EndDate, string CountNub)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCardBirthday(DbName, STypeID_, BeginDate, EndDate), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCardBirthday(DbName, STypeID_, BeginDate, EndDate), CountNub);
         }
 
         public DataTable GetVipCardConsumption(string DbName, string EditionName, string CardNO, string LoginId, string StartDate, string EndDate, string CardType, string VipCardName, string VipCardPhone, string CountNub)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCardConsumption(DbName, CardNO, LoginId, StartDate, EndDate, CardType, VipCardName, VipCardPhone), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCardConsumption(DbName, CardNO, LoginId, StartDate, EndDate, CardType, VipCardName, VipCardPhone), CountNub);
         }
 
         public DataTable GetVipCardRecharge(string DbName, string EditionName, string CardNO, string LoginId, string StartDate, string EndDate, string CountNub)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCardRecharge(DbName, CardNO, LoginId, StartDate, EndDate), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetVipCardRecharge(DbName, CardNO, LoginId, StartDate, EndDate), CountNub);
         }
 
         /// <summary>

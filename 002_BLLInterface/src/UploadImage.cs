@@ -20,7 +20,7 @@ namespace BLL.Interface
 
         public DataTable GetPhotoList(string EditionName, string DbName, string BeginDate, string EndDate, string ImageTypeID, string UserID, string BTypeID_, string SortID, string CountNub)
         {
-            return DbQuery.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetPhotoList(DbName, BeginDate, EndDate, ImageTypeID, UserID, BTypeID_, SortID), CountNub);
+            return PageData.Page(PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName).GetPhotoList(DbName, BeginDate, EndDate, ImageTypeID, UserID, BTypeID_, SortID), CountNub);
         }
     }
 }
