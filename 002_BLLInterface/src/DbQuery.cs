@@ -20,14 +20,7 @@ namespace BLL.Interface
         /// </summary>
         public static DataTable Query(string DbName, string sql, params SqlParameter[] parameters)
         {
-            using (SqlConnection conn = new SqlConnection(DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).connectionString))
-            using (SqlCommand cmd = new SqlCommand(sql, conn))
-            {
-                cmd.Parameters.AddRange(parameters);
-                DataTable dt = new DataTable();
-                new SqlDataAdapter(cmd).Fill(dt);
-                return dt;
-            }
+            return DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sql, parameters).Tables[0];
         }
 
         /// <summary>

@@ -101,12 +101,22 @@ namespace DBUtility
         /// </summary>
         public DataSet Query(string SQLString)
         {
+            return Query(SQLString, new SqlParameter[0]);
+        }
+
+        /// <summary>
+        /// 执行带参数的查询语句，返回DataSet
+        /// </summary>
+        public DataSet Query(string SQLString, params SqlParameter[] cmdParms)
+        {
             DataSet ds = new DataSet();
             using (SqlConnection connection = new SqlConnection(connectionString))
             using (SqlDataAdapter command = new SqlDataAdapter(SQLString, connection))
             {
+                command.SelectCommand.Parameters.AddRange(cmdParms);
                 connection.Open();
                 command.Fill(ds, "ds");
+                command.SelectCommand.Parameters.Clear();
             }
             return ds;
         }

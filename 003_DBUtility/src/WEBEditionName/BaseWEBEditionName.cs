@@ -72,18 +72,11 @@ namespace DBUtility.WEBEditionName
         #endregion
 
         /// <summary>
-        /// 带参数的查询：经getDbHelper取得该库的连接串，值全部以参数传入
+        /// 带参数的查询（该库的 DbHelperSQL.Query），值全部以参数传入
         /// </summary>
         protected static DataTable QueryTable(string DBName, string sql, params SqlParameter[] parameters)
         {
-            using (SqlConnection conn = new SqlConnection(SQLDBManger.getDbHelper(DBName).connectionString))
-            using (SqlDataAdapter da = new SqlDataAdapter(sql, conn))
-            {
-                da.SelectCommand.Parameters.AddRange(parameters);
-                DataTable dt = new DataTable();
-                da.Fill(dt);
-                return dt;
-            }
+            return SQLDBManger.getDbHelper(DBName).Query(sql, parameters).Tables[0];
         }
 
         #region 登录与首页
