@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
@@ -114,8 +115,8 @@ namespace DBUtility.PhoneInterface
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" select CONVERT(varchar(19),AB.AuditDate,120) BillDate,cast(AB.IfAudit as varchar(10)) Audstate,isnull(AB.ETypeID,'') ETypeid,isnull(e.FullName,'') FullName,isnull(AB.AudExplain,'') AudExp ");
             strSql.Append(" from AuditingBill AB left join employee e on AB.ETypeID=e.TypeId ");
-            strSql.Append(" where AB.VchCode='" + SqlText(Billid) + "' and AB.BillIndexType='1' order by AB.AuditDate desc ");
-            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString()).Tables[0];
+            strSql.Append(" where AB.VchCode=@VchCode and AB.BillIndexType='1' order by AB.AuditDate desc ");
+            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString(), new SqlParameter("@VchCode", Billid ?? "")).Tables[0];
         }
 
         /// <summary>
@@ -126,12 +127,15 @@ namespace DBUtility.PhoneInterface
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" select CONVERT(varchar(10),a.date,121) BillDate,isnull(e.fullname,'') FullName,isnull(e.fullname,'') EFullName ");
-            strSql.Append(" from dlyndx a left join employee e on a.etypeid=e.TypeId where a.vchcode='" + SqlText(BillNumberId) + "' ");
+            strSql.Append(" from dlyndx a left join employee e on a.etypeid=e.TypeId where a.vchcode=@vchcode ");
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            parameters.Add(new SqlParameter("@vchcode", BillNumberId ?? ""));
             if (!string.IsNullOrEmpty(BillIndexType))
             {
-                strSql.Append(" and a.vchtype='" + SqlText(BillIndexType) + "' ");
+                strSql.Append(" and a.vchtype=@vchtype ");
+                parameters.Add(new SqlParameter("@vchtype", BillIndexType));
             }
-            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString()).Tables[0];
+            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString(), parameters.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -141,8 +145,8 @@ namespace DBUtility.PhoneInterface
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" select isnull(AB.AudExplain,'') Reason, CASE AB.IfAudit WHEN 0 THEN '待审核' WHEN 1 THEN '审核通过' WHEN -1 THEN '审核未通过' ELSE '' END Auditing ");
-            strSql.Append(" from AuditingBill AB where AB.VchCode='" + SqlText(BillNumberId) + "' and AB.BillIndexType='1' order by AB.AuditDate desc ");
-            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString()).Tables[0];
+            strSql.Append(" from AuditingBill AB where AB.VchCode=@VchCode and AB.BillIndexType='1' order by AB.AuditDate desc ");
+            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString(), new SqlParameter("@VchCode", BillNumberId ?? "")).Tables[0];
         }
 
         /// <summary>
@@ -165,8 +169,8 @@ namespace DBUtility.PhoneInterface
         /// </summary>
         public virtual bool IsAudit(string DbName, string STypeID_, string OperatorId, string BillNumberId, string BillTypeID)
         {
-            string sql = " select count(*) from AuditingBill where VchCode='" + SqlText(BillNumberId) + "' and BillIndexType='1' and IfAudit=1 ";
-            DataTable dt = SQLDBManger.getDbHelper(DbName).Query(sql).Tables[0];
+            string sql = " select count(*) from AuditingBill where VchCode=@VchCode and BillIndexType='1' and IfAudit=1 ";
+            DataTable dt = SQLDBManger.getDbHelper(DbName).Query(sql, new SqlParameter("@VchCode", BillNumberId ?? "")).Tables[0];
             return dt.Rows.Count > 0 && Convert.ToInt32(dt.Rows[0][0]) > 0;
         }
 
@@ -175,8 +179,7 @@ namespace DBUtility.PhoneInterface
         /// </summary>
         public virtual DataTable IsNoApproved(string DbName, string STypeID_, string EditionName, string OperatorId, string StartDate, string EndDate, string BillCode, string BillTypeID, string Comment, string AudState)
         {
-            string state = string.IsNullOrEmpty(AudState) ? " and AB.IfAudit=0 " : " and AB.IfAudit='" + SqlText(AudState) + "' ";
-            return GetAuditBillList(DbName, STypeID_, StartDate, EndDate, BillCode, BillTypeID, Comment, state);
+            return GetAuditBillList(DbName, STypeID_, StartDate, EndDate, BillCode, BillTypeID, Comment, " and AB.IfAudit=0 ", AudState);
         }
 
         /// <summary>
@@ -185,16 +188,23 @@ namespace DBUtility.PhoneInterface
         /// </summary>
         public virtual DataTable IsApproved(string DbName, string STypeID_, string OperatorId, string StartDate, string EndDate, string BillCode, string BillTypeID, string Comment, string IfAudit)
         {
-            string state = string.IsNullOrEmpty(IfAudit) ? " and AB.IfAudit<>0 " : " and AB.IfAudit='" + SqlText(IfAudit) + "' ";
-            return GetAuditBillList(DbName, STypeID_, StartDate, EndDate, BillCode, BillTypeID, Comment, state);
+            return GetAuditBillList(DbName, STypeID_, StartDate, EndDate, BillCode, BillTypeID, Comment, " and AB.IfAudit<>0 ", IfAudit);
         }
 
         /// <summary>
         /// Bills with an audit row, in the columns the approval lists read. Empty filters are left
-        /// out; STypeID_ is a comma list of branch prefixes.
+        /// out; STypeID_ is a comma list of branch prefixes. IfAudit, when given, is the audit state
+        /// to list; otherwise the constant filter noState applies.
         /// </summary>
-        private DataTable GetAuditBillList(string DbName, string STypeID_, string StartDate, string EndDate, string BillCode, string BillTypeID, string Comment, string state)
+        private DataTable GetAuditBillList(string DbName, string STypeID_, string StartDate, string EndDate, string BillCode, string BillTypeID, string Comment, string noState, string IfAudit)
         {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string state = noState;
+            if (!string.IsNullOrEmpty(IfAudit))
+            {
+                state = " and AB.IfAudit=@IfAudit ";
+                parameters.Add(new SqlParameter("@IfAudit", IfAudit));
+            }
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" select a.vchcode BillNumberID,CONVERT(varchar(10),a.date,121) BillDate,a.number BillCode,a.vchtype BillType,v.name BillTypeName,a.total Totalmoney, ");
             strSql.Append(" isnull(a.summary,'') comment,isnull(AB.AudExplain,'') explain,isnull(e.fullname,'') Efullname,isnull(ck.fullname,'') CheckeName,a.etypeid ETypeId, ");
@@ -203,27 +213,32 @@ namespace DBUtility.PhoneInterface
             strSql.Append(" left join employee e on a.etypeid=e.TypeId left join employee ck on AB.ETypeID=ck.TypeId left join btype b on a.btypeid=b.typeid where 1=1 " + state);
             if (!string.IsNullOrEmpty(StartDate))
             {
-                strSql.Append(" and a.date>='" + SqlText(StartDate) + "' ");
+                strSql.Append(" and a.date>=@StartDate ");
+                parameters.Add(new SqlParameter("@StartDate", StartDate));
             }
             if (!string.IsNullOrEmpty(EndDate))
             {
-                strSql.Append(" and a.date<='" + SqlText(EndDate) + "' ");
+                strSql.Append(" and a.date<=@EndDate ");
+                parameters.Add(new SqlParameter("@EndDate", EndDate));
             }
             if (!string.IsNullOrEmpty(BillCode))
             {
-                strSql.Append(" and a.number like '%" + SqlText(BillCode) + "%' ");
+                strSql.Append(" and a.number like '%' + @BillCode + '%' ");
+                parameters.Add(new SqlParameter("@BillCode", BillCode));
             }
             if (!string.IsNullOrEmpty(BillTypeID))
             {
-                strSql.Append(" and a.vchtype='" + SqlText(BillTypeID) + "' ");
+                strSql.Append(" and a.vchtype=@BillTypeID ");
+                parameters.Add(new SqlParameter("@BillTypeID", BillTypeID));
             }
             if (!string.IsNullOrEmpty(Comment))
             {
-                strSql.Append(" and a.summary like '%" + SqlText(Comment) + "%' ");
+                strSql.Append(" and a.summary like '%' + @Comment + '%' ");
+                parameters.Add(new SqlParameter("@Comment", Comment));
             }
-            strSql.Append(BranchLike("a.BranchID", STypeID_));
+            strSql.Append(BranchLike("a.BranchID", STypeID_, parameters));
             strSql.Append(" order by a.date desc ");
-            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString()).Tables[0];
+            return SQLDBManger.getDbHelper(DbName).Query(strSql.ToString(), parameters.ToArray()).Tables[0];
         }
         #endregion
 
@@ -254,14 +269,15 @@ namespace DBUtility.PhoneInterface
                         break;
                 }
             }
-            string where = SaleLineWhere(StypeId, DateTime.Now.ToString("yyyy-MM-01"), DateTime.Now.ToString("yyyy-MM-dd"));
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string where = SaleLineWhere(StypeId, DateTime.Now.ToString("yyyy-MM-01"), DateTime.Now.ToString("yyyy-MM-dd"), parameters);
             if (!string.IsNullOrEmpty(Operatorid))
             {
-                where = where + " AND S.EtypeId='" + SqlText(Operatorid) + "' ";
+                where = where + " AND S.EtypeId=@EtypeId ";
+                parameters.Add(new SqlParameter("@EtypeId", Operatorid));
             }
             string sql = " SELECT CONVERT(varchar(10),S.[date],121) Date" + fields + " FROM DlyData S " + where + " GROUP BY CONVERT(varchar(10),S.[date],121) ORDER BY Date ";
-            DataTable dt = new DataTable();
-            return SQLDBManger.getDbHelper(DbName).sql_table(sql, dt);
+            return SQLDBManger.getDbHelper(DbName).Query(sql, parameters.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -269,36 +285,42 @@ namespace DBUtility.PhoneInterface
         /// </summary>
         public virtual DataTable GetSaleTotalReport(string DbName, string stypeid, string BeginDate, string EndDate)
         {
+            List<SqlParameter> parameters = new List<SqlParameter>();
             string sql = " SELECT CONVERT(varchar(10),S.[date],121) BillDate,CAST(SUM(-S.Qty) AS DECIMAL(18,2)) Qty,CAST(SUM(-S.Tax_Total) AS DECIMAL(18,2)) Total,CAST(SUM(-S.Total)-SUM(-S.CostTotal) AS DECIMAL(18,2)) MTotal FROM DlyData S "
-                + SaleLineWhere(stypeid, BeginDate, EndDate) + " GROUP BY CONVERT(varchar(10),S.[date],121) ORDER BY BillDate ";
-            DataTable dt = new DataTable();
-            return SQLDBManger.getDbHelper(DbName).sql_table(sql, dt);
+                + SaleLineWhere(stypeid, BeginDate, EndDate, parameters) + " GROUP BY CONVERT(varchar(10),S.[date],121) ORDER BY BillDate ";
+            return SQLDBManger.getDbHelper(DbName).Query(sql, parameters.ToArray()).Tables[0];
         }
 
         /// <summary>
         /// The sale lines the sale reports count (see GetKTypeSaleReport): the sale voucher types,
-        /// not red-reversed, 222/224 only when used, in the date range and branches.
+        /// not red-reversed, 222/224 only when used, in the date range and branches. The values go
+        /// into parameters (@BeginDate, @EndDate and the branch prefixes).
         /// </summary>
-        private static string SaleLineWhere(string STypeID_, string BeginDate, string EndDate)
+        private static string SaleLineWhere(string STypeID_, string BeginDate, string EndDate, List<SqlParameter> parameters)
         {
-            return " WHERE S.[date]>='" + SqlText(BeginDate) + "' AND S.[date]<='" + SqlText(EndDate) + "' AND S.Redold='F' AND S.vchtype IN (11,12,24,45,100,222,224) "
-                + " AND (S.Vchtype NOT IN (222,224) OR S.usedtype='1') " + BranchLike("S.BranchID", STypeID_);
+            parameters.Add(new SqlParameter("@BeginDate", BeginDate ?? ""));
+            parameters.Add(new SqlParameter("@EndDate", EndDate ?? ""));
+            return " WHERE S.[date]>=@BeginDate AND S.[date]<=@EndDate AND S.Redold='F' AND S.vchtype IN (11,12,24,45,100,222,224) "
+                + " AND (S.Vchtype NOT IN (222,224) OR S.usedtype='1') " + BranchLike("S.BranchID", STypeID_, parameters);
         }
 
         /// <summary>
-        /// " and (col like 'a%' or col like 'b%')" for a comma list of branch ids; "" when empty.
+        /// " and (col like @STypeID0 + '%' or col like @STypeID1 + '%')" for a comma list of branch
+        /// ids, each id added to parameters; "" when empty.
         /// </summary>
-        protected static string BranchLike(string column, string STypeID_)
+        protected static string BranchLike(string column, string STypeID_, List<SqlParameter> parameters)
         {
             if (string.IsNullOrEmpty(STypeID_) || STypeID_.Trim() == "")
             {
                 return "";
             }
             StringBuilder sb = new StringBuilder();
-            foreach (string id in STypeID_.Split(','))
+            string[] ids = STypeID_.Split(',');
+            for (int i = 0; i < ids.Length; i++)
             {
                 sb.Append(sb.Length == 0 ? " and (" : " or ");
-                sb.Append(column + " like '" + SqlText(id.Trim()) + "%'");
+                sb.Append(column + " like @STypeID" + i + " + '%'");
+                parameters.Add(new SqlParameter("@STypeID" + i, ids[i].Trim()));
             }
             return sb.Append(") ").ToString();
         }
@@ -311,8 +333,8 @@ namespace DBUtility.PhoneInterface
         public virtual object GetStockGoodsNumber(string DbName, string KTypeID_, string PTypeID_)
         {
             string sql = " Select KTypeID as KTypeID_,PTypeID as PTypeID_,GoodsOrder,CAST(SUM(Qty) AS DECIMAL(18,2)) Qty,CAST(SUM(Total) AS DECIMAL(18,2)) Total From GoodsStocks "
-                + " where KTypeID like '" + SqlText(KTypeID_) + "%' and PTypeID='" + SqlText(PTypeID_) + "' group by KTypeID,PTypeID,GoodsOrder order by KTypeID,GoodsOrder ";
-            return SQLDBManger.getDbHelper(DbName).Query(sql).Tables[0];
+                + " where KTypeID like @KTypeID + '%' and PTypeID=@PTypeID group by KTypeID,PTypeID,GoodsOrder order by KTypeID,GoodsOrder ";
+            return SQLDBManger.getDbHelper(DbName).Query(sql, new SqlParameter("@KTypeID", KTypeID_ ?? ""), new SqlParameter("@PTypeID", PTypeID_ ?? "")).Tables[0];
         }
 
         /// <summary>
@@ -321,12 +343,15 @@ namespace DBUtility.PhoneInterface
         /// </summary>
         public virtual object GetListWeChat(string DbName, string UserLimitType, string YZM)
         {
-            string sql = " Select Sort,SortName,LimitType,LimitName,LimitValue From Belrator_UserLimit where TypeID_='" + SqlText(YZM) + "' ";
+            string sql = " Select Sort,SortName,LimitType,LimitName,LimitValue From Belrator_UserLimit where TypeID_=@TypeID_ ";
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            parameters.Add(new SqlParameter("@TypeID_", YZM ?? ""));
             if (!string.IsNullOrEmpty(UserLimitType))
             {
-                sql = sql + " and Sort='" + SqlText(UserLimitType) + "' ";
+                sql = sql + " and Sort=@Sort ";
+                parameters.Add(new SqlParameter("@Sort", UserLimitType));
             }
-            return SQLDBManger.getDbHelper(DbName).Query(sql + " order by Sort,LimitType ").Tables[0];
+            return SQLDBManger.getDbHelper(DbName).Query(sql + " order by Sort,LimitType ", parameters.ToArray()).Tables[0];
         }
 
         #region 客户修改上报
@@ -335,8 +360,8 @@ namespace DBUtility.PhoneInterface
         /// </summary>
         public bool UpdateCustomerifexists(string DbName, string BTypeid)
         {
-            string sql = " select count(*) from Belrator_UpdateCustomer where Btypeid='" + SqlText(BTypeid) + "' ";
-            DataTable dt = SQLDBManger.getDbHelper(DbName).Query(sql).Tables[0];
+            string sql = " select count(*) from Belrator_UpdateCustomer where Btypeid=@Btypeid ";
+            DataTable dt = SQLDBManger.getDbHelper(DbName).Query(sql, new SqlParameter("@Btypeid", BTypeid ?? "")).Tables[0];
             return dt.Rows.Count > 0 && Convert.ToInt32(dt.Rows[0][0]) > 0;
         }
 
