@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
@@ -11,14 +12,6 @@ namespace DBUtility.WEBEditionName
     /// </summary>
     public abstract partial class BaseWEBEditionName
     {
-        /// <summary>
-        /// 转义查询语句中的字符串常量(Query 不带参数)，null 变为空串
-        /// </summary>
-        private static string ShopSqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
         #region 草单开发
         /// <summary>
         /// 删除草单：主表标记删除，品种删除
@@ -53,13 +46,17 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetHttpBillindex(string btypeid, string date, string endate, int pagesize, int page, out int total, string DBName)
         {
-            string strWhere = " and SUBSTRING(h.BillDate,1,10)>='" + ShopSqlText(date) + "' and SUBSTRING(h.BillDate,1,10)<='" + ShopSqlText(endate) + "'";
+            string strWhere = " and SUBSTRING(h.BillDate,1,10)>=@date and SUBSTRING(h.BillDate,1,10)<=@endate";
             if (!string.IsNullOrEmpty(btypeid))
             {
-                strWhere += " and h.BTypeid='" + ShopSqlText(btypeid) + "'";
+                strWhere += " and h.BTypeid=@BTypeid";
             }
+            SqlParameter[] parameters = {
+                new SqlParameter("@date", date ?? ""),
+                new SqlParameter("@endate", endate ?? ""),
+                new SqlParameter("@BTypeid", btypeid ?? "") };
             string sqlCount = "select count(*) from Belrator_HttpBillindex h where h.deleted='0' " + strWhere;
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell(sqlCount));
+            total = Convert.ToInt32(QueryTable(DBName, sqlCount, parameters).Rows[0][0]);
             string strSql = string.Format(@"select top {1} h.num,h.BillId,h.Billhttpname,h.BTypeid,b.UserCode busercode,b.FullName bfullname,h.BillDate,h.BillArriveDate,h.Etypeid,u.LoginName,h.comment
                                                 from Belrator_HttpBillindex h
                                                 left join btype b on b.typeId=h.BTypeid
@@ -68,7 +65,7 @@ namespace DBUtility.WEBEditionName
                                             (
                                                 select top {2} h.num from Belrator_HttpBillindex h where h.deleted='0' {0} order by h.num desc
                                             ) order by h.num desc", strWhere, pagesize, page);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters);
         }
 
         /// <summary>
@@ -79,27 +76,39 @@ namespace DBUtility.WEBEditionName
             if (!string.IsNullOrEmpty(BtypeId))
             {
                 StringBuilder typewhere = new StringBuilder();
+                List<SqlParameter> parameters = new List<SqlParameter>();
+                parameters.Add(new SqlParameter("@BillId", billNid ?? ""));
+                parameters.Add(new SqlParameter("@time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
                 foreach (string item in BtypeId.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     string strID = item.IndexOf(',') > 0 ? item.Substring(0, item.IndexOf(',')) : item;
                     typewhere.Append(typewhere.Length == 0 ? "" : " or ");
-                    typewhere.Append(strID == "00000" ? " p.soncount=0" : " (p.typeId like '" + ShopSqlText(strID) + "%' and p.soncount=0)");
+                    if (strID == "00000")
+                    {
+                        typewhere.Append(" p.soncount=0");
+                    }
+                    else
+                    {
+                        string name = "@typeId" + parameters.Count;
+                        typewhere.Append(" (p.typeId like " + name + " + '%' and p.soncount=0)");
+                        parameters.Add(new SqlParameter(name, strID));
+                    }
                 }
                 string strInsert = string.Format(@"insert into Belrator_HttpBillindex_list(BillId,PTypeid,httpprice,httpqty,comment,deleted,isstop,xiwamaxtime)
                                                     select @BillId,p.typeId,isnull(i.recPrice,0),1,'','0','0',@time
                                                         from ptype p left join Belrator_PTypeUnits i on i.PTypeID_=p.typeId and i.IsDefault='1'
                                                     where p.deleted='0' and ({0}) and p.typeId not in (select PTypeid from Belrator_HttpBillindex_list where BillId=@BillId)", typewhere);
-                SQLDBManger.getDbHelper(DBName).ExecuteSql(strInsert, new SqlParameter[] { new SqlParameter("@BillId", billNid ?? ""), new SqlParameter("@time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) });
+                SQLDBManger.getDbHelper(DBName).ExecuteSql(strInsert, parameters.ToArray());
             }
-            string strBill = ShopSqlText(billNid);
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_HttpBillindex_list where deleted='0' and BillId='" + strBill + "'"));
+            SqlParameter[] billParameters = { new SqlParameter("@BillId", billNid ?? "") };
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_HttpBillindex_list where deleted='0' and BillId=@BillId", billParameters).Rows[0][0]);
             string strSql = string.Format(@"select top {0} l.Num,l.BillId,l.PTypeid,p.UserCode,p.FullName,p.Standard,p.Type,l.httpprice,l.httpqty,l.comment
                                                 from Belrator_HttpBillindex_list l left join ptype p on p.typeId=l.PTypeid
-                                            where l.deleted='0' and l.BillId='{2}' and l.Num not in
+                                            where l.deleted='0' and l.BillId=@BillId and l.Num not in
                                             (
-                                                select top {1} Num from Belrator_HttpBillindex_list where deleted='0' and BillId='{2}' order by Num
-                                            ) order by l.Num", pagesize, page, strBill);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+                                                select top {1} Num from Belrator_HttpBillindex_list where deleted='0' and BillId=@BillId order by Num
+                                            ) order by l.Num", pagesize, page);
+            return QueryTable(DBName, strSql, billParameters);
         }
 
         /// <summary>
@@ -138,8 +147,8 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public bool BoolHttpBillBtype(string billnumberId, string DBName)
         {
-            string strSql = "select count(*) from Belrator_HttpBillindex_list where BillId='" + ShopSqlText(billnumberId) + "' and deleted='0' and CAST(httpqty as float)<=0";
-            return Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell(strSql)) > 0;
+            string strSql = "select count(*) from Belrator_HttpBillindex_list where BillId=@BillId and deleted='0' and CAST(httpqty as float)<=0";
+            return Convert.ToInt32(QueryTable(DBName, strSql, new SqlParameter("@BillId", billnumberId ?? "")).Rows[0][0]) > 0;
         }
 
         /// <summary>
@@ -260,8 +269,8 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public int ifExistLodeName(string lodename, string operation, string salesman, string DBName)
         {
-            string strSql = "select count(*) from Belrator_BtypeLode where FullName='" + ShopSqlText(lodename) + "' and ETypeId='" + ShopSqlText(salesman) + "'";
-            return Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell(strSql));
+            string strSql = "select count(*) from Belrator_BtypeLode where FullName=@FullName and ETypeId=@ETypeId";
+            return Convert.ToInt32(QueryTable(DBName, strSql, new SqlParameter("@FullName", lodename ?? ""), new SqlParameter("@ETypeId", salesman ?? "")).Rows[0][0]);
         }
 
         /// <summary>
@@ -372,27 +381,31 @@ namespace DBUtility.WEBEditionName
         public DataTable GetCallPlanningList(int page, int pagesize, out int total, string strloginid, string date, string endDate, string DBName)
         {
             string strWhere = "";
+            List<SqlParameter> parameters = new List<SqlParameter>();
             if (!string.IsNullOrEmpty(strloginid))
             {
-                strWhere += " and p.ETypeid='" + ShopSqlText(strloginid) + "'";
+                strWhere += " and p.ETypeid=@ETypeid";
+                parameters.Add(new SqlParameter("@ETypeid", strloginid));
             }
             if (!string.IsNullOrEmpty(date))
             {
-                strWhere += " and SUBSTRING(p.BillDate,1,10)>='" + ShopSqlText(date) + "'";
+                strWhere += " and SUBSTRING(p.BillDate,1,10)>=@date";
+                parameters.Add(new SqlParameter("@date", date));
             }
             if (!string.IsNullOrEmpty(endDate))
             {
-                strWhere += " and SUBSTRING(p.BillDate,1,10)<='" + ShopSqlText(endDate) + "'";
+                strWhere += " and SUBSTRING(p.BillDate,1,10)<=@endDate";
+                parameters.Add(new SqlParameter("@endDate", endDate));
             }
-            return GetPlanPage(page, pagesize, out total, strWhere, DBName);
+            return GetPlanPage(page, pagesize, out total, strWhere, DBName, parameters.ToArray());
         }
 
         /// <summary>
-        /// 计划主表分页(含客户数)，strWhere 作用于别名 p
+        /// 计划主表分页(含客户数)，strWhere 作用于别名 p，其中的值由 parameters 传入
         /// </summary>
-        private static DataTable GetPlanPage(int page, int pagesize, out int total, string strWhere, string DBName)
+        private static DataTable GetPlanPage(int page, int pagesize, out int total, string strWhere, string DBName, params SqlParameter[] parameters)
         {
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_EmBaiCusPlan p where p.deleted='0' " + strWhere));
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_EmBaiCusPlan p where p.deleted='0' " + strWhere, parameters).Rows[0][0]);
             string strSql = string.Format(@"select top {1} p.Num,p.BillId,p.ETypeid,p.ETypeName,p.BillDate,p.EndDate,p.Days,
                                                 (select count(*) from Belrator_EmBaiCusPlan_list l where l.BillId=p.BillId and l.deleted='0') CusCount
                                                 from Belrator_EmBaiCusPlan p
@@ -400,7 +413,7 @@ namespace DBUtility.WEBEditionName
                                             (
                                                 select top {2} p.Num from Belrator_EmBaiCusPlan p where p.deleted='0' {0} order by p.BillDate desc,p.Num desc
                                             ) order by p.BillDate desc,p.Num desc", strWhere, pagesize, page);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters);
         }
 
         /// <summary>
@@ -417,14 +430,15 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetCallPlanningDetailList(int page, int pagesize, out int total, string strEtypeId, string strBilldate, string DBName)
         {
-            string strWhere = " and p.ETypeid='" + ShopSqlText(strEtypeId) + "' and SUBSTRING(p.BillDate,1,10)='" + ShopSqlText(strBilldate) + "'";
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId where l.deleted='0' and p.deleted='0' " + strWhere));
+            string strWhere = " and p.ETypeid=@ETypeid and SUBSTRING(p.BillDate,1,10)=@BillDate";
+            SqlParameter[] parameters = { new SqlParameter("@ETypeid", strEtypeId ?? ""), new SqlParameter("@BillDate", strBilldate ?? "") };
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId where l.deleted='0' and p.deleted='0' " + strWhere, parameters).Rows[0][0]);
             string strSql = string.Format(@"{0} {1} and l.Num not in
                                             (
                                                 select top {3} l.Num from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId
                                                 where l.deleted='0' and p.deleted='0' {1} order by l.sort,l.Num
                                             ) order by l.sort,l.Num", string.Format(PlanCusSql, "top " + pagesize), strWhere, pagesize, page);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters);
         }
 
         /// <summary>
@@ -480,24 +494,29 @@ namespace DBUtility.WEBEditionName
         public DataTable GetSimpleCallPlanningList(string begindate, string enddate, string etypeid, string customerid, string DBName)
         {
             string strWhere = "";
+            List<SqlParameter> parameters = new List<SqlParameter>();
             if (!string.IsNullOrEmpty(begindate))
             {
-                strWhere += " and SUBSTRING(p.EndDate,1,10)>='" + ShopSqlText(begindate) + "'";
+                strWhere += " and SUBSTRING(p.EndDate,1,10)>=@begindate";
+                parameters.Add(new SqlParameter("@begindate", begindate));
             }
             if (!string.IsNullOrEmpty(enddate))
             {
-                strWhere += " and SUBSTRING(p.BillDate,1,10)<='" + ShopSqlText(enddate) + "'";
+                strWhere += " and SUBSTRING(p.BillDate,1,10)<=@enddate";
+                parameters.Add(new SqlParameter("@enddate", enddate));
             }
             if (!string.IsNullOrEmpty(etypeid))
             {
-                strWhere += " and p.ETypeid='" + ShopSqlText(etypeid) + "'";
+                strWhere += " and p.ETypeid=@ETypeid";
+                parameters.Add(new SqlParameter("@ETypeid", etypeid));
             }
             if (!string.IsNullOrEmpty(customerid))
             {
-                strWhere += " and p.BillId in (select BillId from Belrator_EmBaiCusPlan_list where deleted='0' and Customerid='" + ShopSqlText(customerid) + "')";
+                strWhere += " and p.BillId in (select BillId from Belrator_EmBaiCusPlan_list where deleted='0' and Customerid=@Customerid)";
+                parameters.Add(new SqlParameter("@Customerid", customerid));
             }
             int total;
-            return GetPlanPage(0, int.MaxValue, out total, strWhere, DBName);
+            return GetPlanPage(0, int.MaxValue, out total, strWhere, DBName, parameters.ToArray());
         }
 
         /// <summary>
@@ -505,7 +524,7 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetSimpleCallPlanningDetailList(string billid, string DBName)
         {
-            return SQLDBManger.getDbHelper(DBName).Query(string.Format(PlanCusSql, "") + " and l.BillId='" + ShopSqlText(billid) + "' order by l.sort,l.Num").Tables[0];
+            return QueryTable(DBName, string.Format(PlanCusSql, "") + " and l.BillId=@BillId order by l.sort,l.Num", new SqlParameter("@BillId", billid ?? ""));
         }
 
         /// <summary>
@@ -555,8 +574,8 @@ namespace DBUtility.WEBEditionName
             string strSql = string.Format(@"select * from (
                                                 select distinct b.typeId TypeID_,b.UserCode,b.FullName,b.Area address
                                                     from Belrator_BtypeCusLode lode inner join btype b on b.typeId=lode.Btypeid {0}
-                                            ) t where TypeID_ not in (select Customerid from Belrator_EmBaiCusPlan_list where deleted='0' and BillId='{1}')", sql, ShopSqlText(sid));
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+                                            ) t where TypeID_ not in (select Customerid from Belrator_EmBaiCusPlan_list where deleted='0' and BillId=@BillId)", sql);
+            return QueryTable(DBName, strSql, new SqlParameter("@BillId", sid ?? ""));
         }
 
         /// <summary>
@@ -564,9 +583,9 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetEmBaiCusPlanById(string sid, out int total, string DBName)
         {
-            string strBill = ShopSqlText(sid);
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_EmBaiCusPlan_list where deleted='0' and BillId='" + strBill + "'"));
-            return SQLDBManger.getDbHelper(DBName).Query("select BillId,ETypeid,ETypeName,BillDate,EndDate,Days from Belrator_EmBaiCusPlan where deleted='0' and BillId='" + strBill + "'").Tables[0];
+            SqlParameter[] parameters = { new SqlParameter("@BillId", sid ?? "") };
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_EmBaiCusPlan_list where deleted='0' and BillId=@BillId", parameters).Rows[0][0]);
+            return QueryTable(DBName, "select BillId,ETypeid,ETypeName,BillDate,EndDate,Days from Belrator_EmBaiCusPlan where deleted='0' and BillId=@BillId", parameters);
         }
 
         /// <summary>
@@ -575,13 +594,17 @@ namespace DBUtility.WEBEditionName
         public DataTable GetSelectCustomersToSimple(string cusids, string sid, string DBName)
         {
             StringBuilder ids = new StringBuilder();
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            parameters.Add(new SqlParameter("@BillId", sid ?? ""));
             foreach (string id in cusids.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                ids.Append(ids.Length == 0 ? "'" : ",'").Append(ShopSqlText(id)).Append("'");
+                string name = "@typeId" + parameters.Count;
+                ids.Append(ids.Length == 0 ? "" : ",").Append(name);
+                parameters.Add(new SqlParameter(name, id));
             }
             string strSql = string.Format(@"select typeId btypeid,UserCode,FullName bFullName,Area address from btype
-                                            where typeId in ({0}) and typeId not in (select Customerid from Belrator_EmBaiCusPlan_list where deleted='0' and BillId='{1}')", ids, ShopSqlText(sid));
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+                                            where typeId in ({0}) and typeId not in (select Customerid from Belrator_EmBaiCusPlan_list where deleted='0' and BillId=@BillId)", ids);
+            return QueryTable(DBName, strSql, parameters.ToArray());
         }
 
         /// <summary>
@@ -589,7 +612,7 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetSimpleCustomeres(string customeres, string DBName)
         {
-            return SQLDBManger.getDbHelper(DBName).Query(string.Format(LodeCusSql, "") + " and c.loginid='" + ShopSqlText(customeres) + "' order by c.Lodeid,CAST(c.sort as int)").Tables[0];
+            return QueryTable(DBName, string.Format(LodeCusSql, "") + " and c.loginid=@loginid order by c.Lodeid,CAST(c.sort as int)", new SqlParameter("@loginid", customeres ?? ""));
         }
         #endregion
 
@@ -599,12 +622,16 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetViewCusBaiFangList(int page, int pagesize, out int total, string etypeid, string begindate, string enddate, string DBName)
         {
-            string strWhere = " and SUBSTRING(p.EndDate,1,10)>='" + ShopSqlText(begindate) + "' and SUBSTRING(p.BillDate,1,10)<='" + ShopSqlText(enddate) + "'";
+            string strWhere = " and SUBSTRING(p.EndDate,1,10)>=@begindate and SUBSTRING(p.BillDate,1,10)<=@enddate";
             if (!string.IsNullOrEmpty(etypeid))
             {
-                strWhere += " and p.ETypeid='" + ShopSqlText(etypeid) + "'";
+                strWhere += " and p.ETypeid=@ETypeid";
             }
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_EmBaiCusPlan p where p.deleted='0' " + strWhere));
+            SqlParameter[] parameters = {
+                new SqlParameter("@begindate", begindate ?? ""),
+                new SqlParameter("@enddate", enddate ?? ""),
+                new SqlParameter("@ETypeid", etypeid ?? "") };
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_EmBaiCusPlan p where p.deleted='0' " + strWhere, parameters).Rows[0][0]);
             string strSql = string.Format(@"select top {1} p.Num,p.BillId,p.ETypeid,p.ETypeName,p.BillDate,p.EndDate,
                                                 (select count(*) from Belrator_EmBaiCusPlan_list l where l.BillId=p.BillId and l.deleted='0') CusCount,
                                                 (select count(*) from Belrator_EmBaiCusPlan_list l where l.BillId=p.BillId and l.deleted='0' and exists(select 1 {3})) VisitCount
@@ -613,7 +640,7 @@ namespace DBUtility.WEBEditionName
                                             (
                                                 select top {2} p.Num from Belrator_EmBaiCusPlan p where p.deleted='0' {0} order by p.BillDate desc,p.Num desc
                                             ) order by p.BillDate desc,p.Num desc", strWhere, pagesize, page, string.Format(VisitSql, "SUBSTRING(p.BillDate,1,10)", "SUBSTRING(p.EndDate,1,10)"));
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters);
         }
 
         /// <summary>
@@ -627,8 +654,12 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetVisitDetailList(int page, int pagesize, out int total, string state, string billid, string billdate, string enddate, string DBName)
         {
-            string strVisit = string.Format(VisitSql, "'" + ShopSqlText(billdate) + "'", "'" + ShopSqlText(enddate) + "'");
-            string strWhere = " and l.BillId='" + ShopSqlText(billid) + "'";
+            string strVisit = string.Format(VisitSql, "@billdate", "@enddate");
+            string strWhere = " and l.BillId=@BillId";
+            SqlParameter[] parameters = {
+                new SqlParameter("@billdate", billdate ?? ""),
+                new SqlParameter("@enddate", enddate ?? ""),
+                new SqlParameter("@BillId", billid ?? "") };
             if (state == "1")
             {
                 strWhere += " and exists(select 1 " + strVisit + ")";
@@ -638,7 +669,7 @@ namespace DBUtility.WEBEditionName
                 strWhere += " and not exists(select 1 " + strVisit + ")";
             }
             string strFrom = " from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId where l.deleted='0' " + strWhere;
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) " + strFrom));
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) " + strFrom, parameters).Rows[0][0]);
             string strSql = string.Format(@"select top {1} l.Num,l.Customerid,b.UserCode USERCODE,b.FullName FULLNAME,a.FullName AREA,b.Address BFADDRESS,
                                                 isnull(v.[Time],'') BILLDATE,isnull(v.Address,'') ADDRESS,isnull(v.Accuracy,'') ACCURACY
                                                 from Belrator_EmBaiCusPlan_list l inner join Belrator_EmBaiCusPlan p on p.BillId=l.BillId
@@ -649,7 +680,7 @@ namespace DBUtility.WEBEditionName
                                             (
                                                 select top {2} l.Num {4} order by l.sort,l.Num
                                             ) order by l.sort,l.Num", strWhere, pagesize, page, strVisit, strFrom);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters);
         }
         #endregion
 
@@ -659,7 +690,7 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetBelratorUser(int page, int pagesize, out int total, string p3, string DBName)
         {
-            return GetUserPage(page, pagesize, out total, " and SysType='" + ShopSqlText(p3) + "'", DBName);
+            return GetUserPage(page, pagesize, out total, " and SysType=@SysType", DBName, new SqlParameter("@SysType", p3 ?? ""));
         }
 
         /// <summary>
@@ -667,18 +698,18 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetBelratorUserRight(int page, int pagesize, out int total, string LoginId, string DBName)
         {
-            return GetUserPage(page, pagesize, out total, " and LoginID in (select RightID from Belrator_UserRight where LoginID='" + ShopSqlText(LoginId) + "')", DBName);
+            return GetUserPage(page, pagesize, out total, " and LoginID in (select RightID from Belrator_UserRight where LoginID=@LoginID)", DBName, new SqlParameter("@LoginID", LoginId ?? ""));
         }
 
-        private static DataTable GetUserPage(int page, int pagesize, out int total, string strWhere, string DBName)
+        private static DataTable GetUserPage(int page, int pagesize, out int total, string strWhere, string DBName, params SqlParameter[] parameters)
         {
             strWhere = " where Deleted='0' and IsStop='0' " + strWhere;
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_User" + strWhere));
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_User" + strWhere, parameters).Rows[0][0]);
             string strSql = string.Format(@"select top {1} Num,LoginID,LoginName,SysType from Belrator_User {0} and Num not in
                                             (
                                                 select top {2} Num from Belrator_User {0} order by Num
                                             ) order by Num", strWhere, pagesize, page);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters);
         }
 
         /// <summary>
@@ -686,15 +717,16 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetData(int page, int pagesize, out int total, string etypeid, string DBName)
         {
-            string strWhere = " where r.LoginID='" + ShopSqlText(etypeid) + "'";
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_UserRight r" + strWhere));
+            string strWhere = " where r.LoginID=@LoginID";
+            SqlParameter[] parameters = { new SqlParameter("@LoginID", etypeid ?? "") };
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_UserRight r" + strWhere, parameters).Rows[0][0]);
             string strSql = string.Format(@"select top {1} r.Num,r.LoginID,r.RightID,u.LoginName
                                                 from Belrator_UserRight r left join Belrator_User u on u.LoginID=r.RightID
                                             {0} and r.Num not in
                                             (
                                                 select top {2} r.Num from Belrator_UserRight r {0} order by r.Num
                                             ) order by r.Num", strWhere, pagesize, page);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters);
         }
 
         /// <summary>
