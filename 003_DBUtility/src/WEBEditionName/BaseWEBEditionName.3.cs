@@ -28,8 +28,8 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetHolidayList(string type, string DBName)
         {
-            string sql = " select Num,KaoqinDate,Type,Xiwamaxtime from Belrator_userkaoqindate where Type='" + (type ?? "").Replace("'", "''") + "' order by KaoqinDate";
-            return SQLDBManger.getDbHelper(DBName).Query(sql).Tables[0];
+            string sql = " select Num,KaoqinDate,Type,Xiwamaxtime from Belrator_userkaoqindate where Type=@Type order by KaoqinDate";
+            return QueryTable(DBName, sql, new SqlParameter("@Type", type ?? ""));
         }
 
         /// <summary>
@@ -136,14 +136,13 @@ namespace DBUtility.WEBEditionName
             SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString(), parameters.ToArray());
 
             // page is the number of rows skipped, as in the other promotion lists.
-            string bill = (billNid ?? "").Replace("'", "''");
             string strSql = string.Format(@"select top {0} * from PromoPtype_List
-                                            where BillNumberID='{2}' AND Nub NOT IN
+                                            where BillNumberID=@BillNumberID AND Nub NOT IN
                                             (
-                                                select top {1} Nub from PromoPtype_List where BillNumberID='{2}' order by Nub
-                                            ) order by Nub", pagesize, page, bill);
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from PromoPtype_List where BillNumberID='" + bill + "'"));
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+                                                select top {1} Nub from PromoPtype_List where BillNumberID=@BillNumberID order by Nub
+                                            ) order by Nub", pagesize, page);
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from PromoPtype_List where BillNumberID=@BillNumberID", new SqlParameter("@BillNumberID", billNid ?? "")).Rows[0][0]);
+            return QueryTable(DBName, strSql, new SqlParameter("@BillNumberID", billNid ?? ""));
         }
 
         /// <summary>
@@ -304,18 +303,34 @@ namespace DBUtility.WEBEditionName
         public DataTable GetPromoGive(string ptypeId, string strDateLD, string endDateLD, string strDateCX, string endDateCX, int pageSize, int page, out int total, string DBName)
         {
             StringBuilder where = new StringBuilder(" r.PromoType='" + PromoGiveType + "' and r.deleted='0'");
+            List<SqlParameter> parameters = new List<SqlParameter>();
             if (!string.IsNullOrEmpty(ptypeId))
-                where.Append(" and r.BillNumberID in (select BillNumberID from Belrator_PromoPtype where ptypeId='" + ptypeId.Replace("'", "''") + "')");
+            {
+                where.Append(" and r.BillNumberID in (select BillNumberID from Belrator_PromoPtype where ptypeId=@ptypeId)");
+                parameters.Add(new SqlParameter("@ptypeId", ptypeId));
+            }
             if (!string.IsNullOrEmpty(strDateLD))
-                where.Append(" and r.CreateDate>='" + strDateLD.Replace("'", "''") + "'");
+            {
+                where.Append(" and r.CreateDate>=@strDateLD");
+                parameters.Add(new SqlParameter("@strDateLD", strDateLD));
+            }
             if (!string.IsNullOrEmpty(endDateLD))
-                where.Append(" and r.CreateDate<='" + endDateLD.Replace("'", "''") + "'");
+            {
+                where.Append(" and r.CreateDate<=@endDateLD");
+                parameters.Add(new SqlParameter("@endDateLD", endDateLD));
+            }
             if (!string.IsNullOrEmpty(strDateCX))
-                where.Append(" and r.StartDate>='" + strDateCX.Replace("'", "''") + "'");
+            {
+                where.Append(" and r.StartDate>=@strDateCX");
+                parameters.Add(new SqlParameter("@strDateCX", strDateCX));
+            }
             if (!string.IsNullOrEmpty(endDateCX))
-                where.Append(" and r.EndDate<='" + endDateCX.Replace("'", "''") + "'");
+            {
+                where.Append(" and r.EndDate<=@endDateCX");
+                parameters.Add(new SqlParameter("@endDateCX", endDateCX));
+            }
 
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from Belrator_PromoRule r where" + where));
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_PromoRule r where" + where, parameters.ToArray()).Rows[0][0]);
             // page is the number of rules skipped; every gift line of a listed rule comes along.
             string strSql = string.Format(@"select r.Nub,r.BillNumberID,r.BillCode,r.PromoName,r.Loginid,r.CreateDate,r.StartDate,r.EndDate,
                                                    r.StartTime,r.EndTime,r.PromoDays,r.PromoDayDetail,r.PromoPtypeQty,r.Commet,
@@ -326,7 +341,7 @@ namespace DBUtility.WEBEditionName
                                                 order by r.Nub
                                             ) r left join Belrator_PromoRule_list l on l.BillNumberID=r.BillNumberID
                                             order by r.Nub,l.Nub", pageSize, page, where);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters.ToArray());
         }
         #endregion
 
@@ -357,33 +372,36 @@ namespace DBUtility.WEBEditionName
         public DataTable GetCommoditiesInfo(int page, int pagesize, out int total, string parid, string typeid, string con, string search, string DBName)
         {
             StringBuilder where = new StringBuilder(" p.deleted='0' and p.typeId<>'00000'");
+            List<SqlParameter> parameters = new List<SqlParameter>();
             if (!string.IsNullOrEmpty(search))
             {
-                string text = search.Replace("'", "''");
                 if (con == "1")
-                    where.Append(" and p.sonnum='0' and p.UserCode like '%" + text + "%'");
+                    where.Append(" and p.sonnum='0' and p.UserCode like '%'+@search+'%'");
                 else if (con == "2")
-                    where.Append(" and p.sonnum='0' and p.FullName like '%" + text + "%'");
+                    where.Append(" and p.sonnum='0' and p.FullName like '%'+@search+'%'");
                 else
-                    where.Append(" and p.sonnum='0' and (p.UserCode like '%" + text + "%' or p.FullName like '%" + text + "%' or p.Standard like '%" + text + "%')");
+                    where.Append(" and p.sonnum='0' and (p.UserCode like '%'+@search+'%' or p.FullName like '%'+@search+'%' or p.Standard like '%'+@search+'%')");
+                parameters.Add(new SqlParameter("@search", search));
             }
             else if (!string.IsNullOrEmpty(typeid))
             {
-                where.Append(" and p.sonnum='0' and p.typeId like '" + typeid.Replace("'", "''") + "%'");
+                where.Append(" and p.sonnum='0' and p.typeId like @typeid+'%'");
+                parameters.Add(new SqlParameter("@typeid", typeid));
             }
             else
             {
-                where.Append(" and p.ParId='" + (string.IsNullOrEmpty(parid) ? "00000" : parid.Replace("'", "''")) + "'");
+                where.Append(" and p.ParId=@parid");
+                parameters.Add(new SqlParameter("@parid", string.IsNullOrEmpty(parid) ? "00000" : parid));
             }
 
-            total = Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell("select count(*) from ptype p where" + where));
+            total = Convert.ToInt32(QueryTable(DBName, "select count(*) from ptype p where" + where, parameters.ToArray()).Rows[0][0]);
             string strSql = string.Format(@"select top {0} p.typeId TypeID_,p.ParId ParID,p.UserCode,p.FullName,p.Standard,p.Type,p.Unit1,p.Comment,p.sonnum Sonnum,
                                                    wp.HaveStandard,wp.NoStandard,'' obligatetag
                                             from ptype p left join Belrator_PType wp on wp.TypeID_=p.typeId
                                             where {2} and p.typeId not in
                                             (select top {1} p.typeId from ptype p where {2} order by p.typeId)
                                             order by p.typeId", pagesize, page, where);
-            return SQLDBManger.getDbHelper(DBName).Query(strSql).Tables[0];
+            return QueryTable(DBName, strSql, parameters.ToArray());
         }
 
         /// <summary>
@@ -416,8 +434,8 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetUnitName(string typeid, string DBName)
         {
-            string sql = " select UnitID_,UnitName from Belrator_PTypeUnits where PTypeID_='" + (typeid ?? "").Replace("'", "''") + "' order by IsDefault desc,UnitNum";
-            return SQLDBManger.getDbHelper(DBName).Query(sql).Tables[0];
+            string sql = " select UnitID_,UnitName from Belrator_PTypeUnits where PTypeID_=@PTypeID order by IsDefault desc,UnitNum";
+            return QueryTable(DBName, sql, new SqlParameter("@PTypeID", typeid ?? ""));
         }
         #endregion
 
@@ -427,8 +445,8 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable GetPhotosWallList(string ptypeid, string DBName)
         {
-            string sql = " select Nub,PtypeID_,NubCount,Image,xiwamaxtime from Belrator_PtypeImage where PtypeID_='" + (ptypeid ?? "").Replace("'", "''") + "' order by cast(NubCount as int)";
-            return SQLDBManger.getDbHelper(DBName).Query(sql).Tables[0];
+            string sql = " select Nub,PtypeID_,NubCount,Image,xiwamaxtime from Belrator_PtypeImage where PtypeID_=@PtypeID order by cast(NubCount as int)";
+            return QueryTable(DBName, sql, new SqlParameter("@PtypeID", ptypeid ?? ""));
         }
 
         /// <summary>
@@ -478,8 +496,8 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public int TagsIsExitsts(string classname, string DBName)
         {
-            string sql = "select count(*) from Belrator_PtypeClass where deleted='0' and classname='" + (classname ?? "").Replace("'", "''") + "'";
-            return Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell(sql));
+            string sql = "select count(*) from Belrator_PtypeClass where deleted='0' and classname=@classname";
+            return Convert.ToInt32(QueryTable(DBName, sql, new SqlParameter("@classname", classname ?? "")).Rows[0][0]);
         }
 
         /// <summary>
@@ -515,8 +533,8 @@ namespace DBUtility.WEBEditionName
         public string GetTagsName(string typeid, string DBName)
         {
             string sql = @"select c.classname from Belrator_PtypeClass_Related r inner join Belrator_PtypeClass c on c.nub=r.PtypeclassId
-                           where r.deleted='0' and c.deleted='0' and r.Ptypeid_='" + (typeid ?? "").Replace("'", "''") + "' order by c.classname";
-            DataTable dt = SQLDBManger.getDbHelper(DBName).Query(sql).Tables[0];
+                           where r.deleted='0' and c.deleted='0' and r.Ptypeid_=@Ptypeid_ order by c.classname";
+            DataTable dt = QueryTable(DBName, sql, new SqlParameter("@Ptypeid_", typeid ?? ""));
             List<string> names = new List<string>();
             foreach (DataRow row in dt.Rows)
             {
@@ -539,9 +557,11 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public int ExistsRelationship(string typeid, string classid, string DBName)
         {
-            string sql = "select count(*) from Belrator_PtypeClass_Related where deleted='0' and Ptypeid_='" + (typeid ?? "").Replace("'", "''")
-                + "' and PtypeclassId='" + (classid ?? "").Replace("'", "''") + "'";
-            return Convert.ToInt32(SQLDBManger.getDbHelper(DBName).GetFirstCell(sql));
+            string sql = "select count(*) from Belrator_PtypeClass_Related where deleted='0' and Ptypeid_=@Ptypeid_ and PtypeclassId=@PtypeclassId";
+            SqlParameter[] parameters = {
+                new SqlParameter("@Ptypeid_", typeid ?? ""),
+                new SqlParameter("@PtypeclassId", classid ?? "") };
+            return Convert.ToInt32(QueryTable(DBName, sql, parameters).Rows[0][0]);
         }
 
         /// <summary>
