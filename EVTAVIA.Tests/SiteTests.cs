@@ -26,7 +26,8 @@ namespace EVTAVIA.Tests
             int port = 18000 + Process.GetCurrentProcess().Id % 1000;
             Root = "http://127.0.0.1:" + port + "/";
             start = Process.Start(new ProcessStartInfo("bash", Path.Combine(dir, "start.sh") + " " + port) { UseShellExecute = false });
-            for (int i = 0; i < 120 && Get("AndroidWebSevice.asmx", null, null) == null; i++)
+            // nginx answers 502 until the Mono server is up: wait for the service's own page
+            for (int i = 0; i < 240 && !(Get("AndroidWebSevice.asmx", null, null) ?? "").Contains("AndroidWebSevice Web Service"); i++)
             {
                 Thread.Sleep(500);
             }
