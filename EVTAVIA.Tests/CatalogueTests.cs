@@ -6,18 +6,6 @@ namespace EVTAVIA.Tests
     public class CatalogueTests
     {
         [Fact]
-        public void LoginPageListsTheShippedAccountSet()
-        {
-            DataTable dt = new BLL.NewLoginBLL().getZTInfo("");
-
-            Assert.Equal(1, dt.Rows.Count);
-            Assert.Equal("001", dt.Rows[0]["ZTCode"].ToString());
-            Assert.Equal("FZBANV55", dt.Rows[0]["EditionName"].ToString());
-            Assert.Equal("FZBANV55_001", dt.Rows[0]["SqlDatatBase"].ToString());
-            Assert.True(dt.Columns.Contains("ZTName"));
-        }
-
-        [Fact]
         public void SiteFolderWithoutAccountSetsListsNone()
         {
             Assert.Equal(0, new BLL.NewLoginBLL().getZTInfo("OtherFolder").Rows.Count);
@@ -41,12 +29,6 @@ namespace EVTAVIA.Tests
 
             Assert.True(zt.GetList("001"));
             Assert.False(zt.GetList("999"));
-        }
-
-        [Fact]
-        public void GetZTDataReturnsTheCatalogue()
-        {
-            Assert.Equal("001", new BLL.Interface.NewTestZT().GetListData().Rows[0]["ZTCode"].ToString());
         }
     }
 

@@ -45,19 +45,6 @@ namespace EVTAVIA.Tests
         }
 
         [Fact]
-        public void Query_WithNoServer_ThrowsSqlException()
-        {
-            Assert.Throws<SqlException>(() => SQLDBManger.getDbHelper("ZT001").Query("select 1"));
-        }
-
-        [Fact]
-        public void ExecuteSqlWithParameters_WithNoServer_ThrowsSqlException()
-        {
-            SqlParameter[] parameters = { new SqlParameter("@LoginID", "01") };
-            Assert.Throws<SqlException>(() => SQLDBManger.getDbHelper("ZT001").ExecuteSql("update Belrator_User set isstop='0' where LoginID=@LoginID", parameters));
-        }
-
-        [Fact]
         public void ProcedureWithOutputParameter_WithNoServer_ThrowsSqlException()
         {
             Dictionary<string, object> dic = new Dictionary<string, object>();

@@ -21,7 +21,7 @@ namespace BLL.Interface
         /// </summary>
         public bool AddPigeon(string DbName, Model.Pigeon pigeon)
         {
-            return DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql("insert into Belrator_Pigeon(IMIE,AccessId,SecretKey,DeviceToken,LoginId,LoginName,TAG,Logindate) values(@IMIE,@AccessId,@SecretKey,@DeviceToken,@LoginId,@LoginName,@TAG,@Logindate)", Parameters(pigeon)) > 0;
+            return DbQuery.Insert(DbName, "Belrator_Pigeon", pigeon) > 0;
         }
 
         /// <summary>

@@ -66,31 +66,6 @@ namespace DBUtility.WEBEditionName
         private const string PromoGiveType = "1";
 
         /// <summary>
-        /// Creates the working tables PromoPtype (products taking part) and PromoPtype_List (gift
-        /// lines) when missing, with the column layout the edition's InsertIntoPromo fills.
-        /// </summary>
-        private static string PromoGiveTablesSql()
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (string table in new[] { "PromoPtype", "PromoPtype_List" })
-            {
-                sb.Append(" if not exists(select * from sysobjects where name='" + table + "') CREATE TABLE " + table + " (  ");
-                sb.Append(" [Nub]  [int] IDENTITY (1, 1) NOT NULL ,   ");
-                sb.Append(" [BillNumberID]  [varchar] (500) default '' ,  ");
-                sb.Append(" [price]  [varchar] (500) default '' ,  ");
-                sb.Append(" [unitid]  [varchar] (500) default '' ,  ");
-                sb.Append(" [unitname]  [varchar] (500) default '' ,  ");
-                sb.Append(" [comment]  [varchar] (500) default '' ,  ");
-                sb.Append(" [FullName]  [varchar] (500) default '' ,  ");
-                sb.Append(" [UserCode]  [varchar] (500) default '' ,  ");
-                sb.Append(" [ParId]  [varchar] (500) default '' ,  ");
-                sb.Append(" [qty]  [varchar] (500) default '' ,  ");
-                sb.Append(" [TypeId_]  [varchar] (100) default '' );  ");
-            }
-            return sb.ToString();
-        }
-
-        /// <summary>
         /// 清空促销临时表
         /// </summary>
         public void ClearPromo(string DBName)
@@ -108,7 +83,9 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public DataTable SavePromoGive(out int total, string btypeid, string billNid, int pagesize, int page, string DBName)
         {
-            StringBuilder sb = new StringBuilder(PromoGiveTablesSql());
+            CreatePromoPtype(DBName);
+            CreatePromoPtype_List(DBName);
+            StringBuilder sb = new StringBuilder();
             List<SqlParameter> parameters = new List<SqlParameter> { new SqlParameter("@BillNumberID", billNid ?? "") };
             if (!string.IsNullOrEmpty(btypeid))
             {
@@ -280,7 +257,9 @@ namespace DBUtility.WEBEditionName
         {
             string rules = @" select BillNumberID from Belrator_PromoRule where PromoType='" + PromoGiveType + @"' and deleted='0'
                               and Loginid=@Loginid and StartDate<=@EndDate and EndDate>=@StartDate ";
-            string sql = PromoGiveTablesSql() + @"
+            CreatePromoPtype(DBName);
+            CreatePromoPtype_List(DBName);
+            string sql = @"
                 insert into PromoPtype(BillNumberID,price,unitid,unitname,comment,FullName,UserCode,ParId,qty,TypeId_)
                     select w.BillNumberID,w.price,w.unitid,w.unitname,w.comment,p.FullName,p.UserCode,p.ParId,w.qty,w.ptypeId
                     from Belrator_PromoPtype w left join ptype p on p.typeId=w.ptypeId

@@ -21,6 +21,8 @@ namespace DBUtility.WEBEditionName
         public abstract bool DelImageSealsGy(string DBName);
         public abstract int DelPersonData(string LoginID, string DBName);
         public abstract bool DelPrmnotionData(string Id, string DBName);
+        public abstract bool CreatePromoPtype(string DBName);
+        public abstract bool CreatePromoPtype_List(string DBName);
         public abstract bool DelPromoBtypeByID(string btypeid, string billnumberId, string DBName);
         public abstract bool DelPromoEtype(string typeid, string billNumberID, string DBName);
         public abstract bool DelPromoPtypeByID(string typeid, string billNumberID, string DBName);

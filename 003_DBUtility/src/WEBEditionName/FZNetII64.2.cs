@@ -421,7 +421,7 @@ namespace DBUtility.WEBEditionName
         /// <summary>
         /// 创建促销商品表
         /// </summary>
-        public bool CreatePromoPtype(string DBName)
+        public override bool CreatePromoPtype(string DBName)
         {
             StringBuilder sb = new StringBuilder();
             string count = "-1";

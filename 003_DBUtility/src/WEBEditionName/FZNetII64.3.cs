@@ -9,7 +9,7 @@ namespace DBUtility.WEBEditionName
         /// <summary>
         /// 创建赠品表：结构取自促销商品表PromoPtype(InsertIntoPromo按列名写入)
         /// </summary>
-        public bool CreatePromoPtype_List(string DBName)
+        public override bool CreatePromoPtype_List(string DBName)
         {
             string strSql = "Select Count(*) From sysobjects where name='PromoPtype_List'";
             if (SQLDBManger.getDbHelper(DBName).GetFirstCell(strSql).ToString() == "1")
