@@ -105,11 +105,28 @@ namespace EVTAVIA.Tests
             Assert.Equal("{\"d\":\"this is hi test\"}", site.Get("AndroidWebSevice.asmx/EchoTest", "{\"aa\":\"hi\"}", "application/json; charset=utf-8"));
         }
         [Fact]
-        public void LoginPageListsTheAccountSetsOfTheCatalogue()
+        public void LoginFormSendsTheAccountSetAndReachesItsDatabase()
         {
             string page = site.Get("Login/Default", null, null);
-            Assert.Contains("<option value=\"001\">", page);
-            Assert.Contains("getLogin", page);
+            Assert.Contains("<option value=\"001\" data-zt=\"示例帐套\">", page);
+            Assert.Contains("<input type=\"hidden\" name=\"zt\" />", page);
+            // the fields as the form posts them: past the filtering, the edition's login asks the database
+            string reply = site.Get("Login/getLogin", "zt=%E7%A4%BA%E4%BE%8B%E5%B8%90%E5%A5%97&ztcode=001&username=wang&password=pw", "application/x-www-form-urlencoded");
+            Assert.Contains("Snix_Connect", reply);
+            Assert.DoesNotContain("NullReferenceException", reply);
+        }
+
+        [Fact]
+        public void IpadLoginEndsOnTheQualalixPage()
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(site.Root + "IPAD/Login?LoginID=00007&LoginName=wang&EditionName=FZBANV55&DBName=FZBANV55_001&ZtCode=001&PassWord=pw&SysType=2&ViewUrl=IpadUserSet");
+            request.CookieContainer = new CookieContainer();
+            WebException ex = Assert.Throws<WebException>(() => request.GetResponse());
+            // redirected with the ticket to IPAD/IpadUserSet, whose QUALALIX action asks the database
+            Assert.Equal(site.Root + "IPAD/IpadUserSet", ex.Response.ResponseUri.ToString());
+            string page = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
+            Assert.Contains("QUALALIXController.IpadUserSet", page);
+            Assert.Contains("Snix_Connect", page);
         }
 
         [Fact]

@@ -16,6 +16,9 @@ namespace EVTAVIA
             routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
             // the phone app's services: /AndroidWebSevice.asmx/Method is not an MVC route
             routes.IgnoreRoute("{resource}.asmx/{*pathInfo}");
+            // the iPad pages: IPAD/Login writes the ticket, then IPAD/{ViewUrl} is served by QUALALIX
+            routes.MapRoute("IPAD", "IPAD/{action}/{id}", new { controller = "QUALALIX", id = UrlParameter.Optional },
+                new { action = "(?!Login$).*" });
             routes.MapRoute("Default", "{controller}/{action}/{id}",
                 new { controller = "Login", action = "Default", id = UrlParameter.Optional });
         }
