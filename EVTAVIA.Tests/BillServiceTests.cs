@@ -31,6 +31,26 @@ namespace EVTAVIA.Tests
             Assert.Equal(0, PageData.Page(Rows(45), "4").Rows.Count);
         }
 
+        /// <summary>An edition whose sales orders by product are 45 rows, with one totals row.</summary>
+        private class SaleOrderEdition : global::DBUtility.PhoneInterface.FZNetII66
+        {
+            public override DataTable GetSaleOrderPTypeSumReport(string DbName, string LoginID, string BeginDate, string EndDate, string JHBeginDate, string JHEndDate, string STypeID_, string KTypeID_, string BTypeID_, string ETypeID_, string PTypeID_, int CountNub, int NotZreo, int j, ref DataTable SumDt)
+            {
+                SumDt = Rows(1);
+                return Rows(45);
+            }
+        }
+
+        [Fact]
+        public void SaleOrderPTypeReport_AnswersThePageCountNub()
+        {
+            global::DBUtility.PhoneInterface.PhoneInterfaceManger.operClassesDict["SaleOrderEdition"] = new SaleOrderEdition();
+            DataSet ds = new GetSaleOrderPTypeReport().GetSaleOrderPTypeSumReportList("SaleOrderEdition", "db", "00001", "", "", "", "", "", "", "", "", "", 2, 0, 0);
+            Assert.Equal(20, ds.Tables[0].Rows.Count);
+            Assert.Equal(18, ds.Tables[0].Rows[0]["n"]);
+            Assert.Single(ds.Tables[1].Rows);
+        }
+
         [Theory]
         [InlineData(null)]
         [InlineData("")]

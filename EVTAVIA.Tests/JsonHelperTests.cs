@@ -46,15 +46,20 @@ namespace EVTAVIA.Tests
         }
 
         [Fact]
-        public void PicJsonListsOnlyNonEmptyAddresses()
+        public void PicJsonHasOnePictureForEachPhotoRow()
         {
+            // the rows of GetUpdateCustomerImage: one photo a row
             DataTable dt = new DataTable();
-            dt.Columns.Add("Image1");
-            dt.Columns.Add("Image2");
-            dt.Rows.Add("/UserData/KeHu/a.jpg", "");
+            dt.Columns.Add("src");
+            dt.Columns.Add("thumb");
+            dt.Columns.Add("alt");
+            dt.Columns.Add("pid", typeof(int));
+            dt.Rows.Add("/UserData/KeHu/a.jpg", "/UserData/KeHu/a.jpg", "", 1);
+            dt.Rows.Add("/UserData/KeHu/b.jpg", "/UserData/KeHu/b.jpg", "", 1);
             JObject album = JObject.Parse(new JsonHelper().DataTableToPicJson(dt));
-            Assert.Single(album["data"]);
-            Assert.Equal("/UserData/KeHu/a.jpg", (string)album["data"][0]["src"]);
+            Assert.Equal(2, ((JArray)album["data"]).Count);
+            Assert.Equal("/UserData/KeHu/b.jpg", (string)album["data"][1]["src"]);
+            Assert.Equal("/UserData/KeHu/b.jpg", (string)album["data"][1]["thumb"]);
         }
     }
 }

@@ -82,11 +82,18 @@ namespace EVTAVIA.Tests
         }
 
         [Fact]
-        public void AddFastSetRightsGroupBuildsOneUserLimitUpdate()
+        public void FastRightsStatementsBindTheirValuesAndRunAsOneBatch()
         {
-            string sql = Edition("FZNetII97").AddFastSetRightsGroup("001", "A01", "1");
-            Assert.StartsWith(" update Belrator_UserLimit set LimitValue='1',xiwamaxtime='", sql);
-            Assert.EndsWith("' where TypeID_='001' and LimitType='A01' ; ", sql);
+            BaseWEBEditionName edition = Edition("FZNetII97");
+            string first = edition.AddFastSetRightsGroup("001", "A01", "1");
+            Assert.Equal(" update Belrator_UserLimit set LimitValue=@LimitValue0,xiwamaxtime=@xiwamaxtime0 where TypeID_=@TypeID_0 and LimitType=@LimitType0 ; ", first);
+            string sql = first + edition.AddFastSetRightsGroup("001", "A02", "1");
+            Assert.EndsWith("where TypeID_=@TypeID_4 and LimitType=@LimitType4 ; ", sql);
+            Assert.ThrowsAny<SqlException>(() => edition.UpdateFastSetRightsGroup(sql, "db"));
+            // the batch's values are spent: the next request's statements number from 0 again
+            string next = edition.AddFastSetRightsGroup("001", "A03", "1");
+            Assert.Contains("@LimitType0 ;", next);
+            Assert.ThrowsAny<SqlException>(() => edition.UpdateFastSetRightsGroup(next, "db"));
         }
     }
 }

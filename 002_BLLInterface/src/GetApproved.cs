@@ -462,7 +462,7 @@ namespace BLL.Interface
 
 
         /// <summary>
-        /// Reports whether the bill is audited, using the edition interface's answer as is.
+        /// Reverses the bill's audit (back to waiting) and passes back the interface's result unchanged.
         /// </summary>
         public bool IsAudit(string DbName,string STypeID_, string name, string OperatorId, string BillNumberId, string BillType)
         {

@@ -10,25 +10,25 @@ namespace BLL.Interface
     public class GetSaleOrderPTypeReport
     {
         /// <summary>
-        /// The edition's page CountNub of the sums (Table0) with its totals (Table1).
+        /// Page CountNub of the edition's sums (Table0) with its totals (Table1).
         /// </summary>
         public DataSet GetSaleOrderPTypeSumReportList(string EditionName, string DbName, string LoginID, string BeginDate, string EndDate, string JHBeginDate, string JHEndDate, string STypeID_, string KTypeID_, string BTypeID_, string ETypeID_, string PTypeID_, int CountNub, int NotZreo, int ChakanType)
         {
             BasePhoneInterface phoneinterfaceversion = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName);
             DataTable SumDt = new DataTable();
             DataTable dt = phoneinterfaceversion.GetSaleOrderPTypeSumReport(DbName, LoginID, BeginDate, EndDate, JHBeginDate, JHEndDate, STypeID_, KTypeID_, BTypeID_, ETypeID_, PTypeID_, CountNub, NotZreo, ChakanType, ref SumDt);
-            return DbQuery.Set(dt, SumDt);
+            return DbQuery.Set(PageData.Page(dt, CountNub.ToString()), SumDt);
         }
 
         /// <summary>
-        /// The edition's page CountNub of the details (Table0) with its totals (Table1).
+        /// Page CountNub of the edition's details (Table0) with its totals (Table1).
         /// </summary>
         public DataSet GetSaleOrderPTypeDetailReportList(string EditionName, string DbName, string LoginID, string BeginDate, string EndDate, string JHBeginDate, string JHEndDate, string STypeID_, string KTypeID_, string BTypeID_, string ETypeID_, string PTypeID_, int CountNub, int NotZreo, int ChakanType)
         {
             BasePhoneInterface phoneinterfaceversion = PhoneInterfaceManger.getPhoneInterfaceVersion(EditionName);
             DataTable SumDt = new DataTable();
             DataTable dt = phoneinterfaceversion.GetSaleOrderPTypeDetailReport(DbName, LoginID, BeginDate, EndDate, JHBeginDate, JHEndDate, STypeID_, KTypeID_, BTypeID_, ETypeID_, PTypeID_, CountNub, NotZreo, ChakanType, ref SumDt);
-            return DbQuery.Set(dt, SumDt);
+            return DbQuery.Set(PageData.Page(dt, CountNub.ToString()), SumDt);
         }
     }
 }

@@ -165,13 +165,16 @@ namespace DBUtility.PhoneInterface
         }
 
         /// <summary>
-        /// True when the bill has passed its audit.
+        /// Reverses the audit (the inverse of GetReview): the bill's audited row goes back to
+        /// waiting, by the operator. False when the bill has no audited row.
         /// </summary>
         public virtual bool IsAudit(string DbName, string STypeID_, string OperatorId, string BillNumberId, string BillTypeID)
         {
-            string sql = " select count(*) from AuditingBill where VchCode=@VchCode and BillIndexType='1' and IfAudit=1 ";
-            DataTable dt = SQLDBManger.getDbHelper(DbName).Query(sql, new SqlParameter("@VchCode", BillNumberId ?? "")).Tables[0];
-            return dt.Rows.Count > 0 && Convert.ToInt32(dt.Rows[0][0]) > 0;
+            string sql = " update AuditingBill set IfAudit=0,ETypeID=@ETypeID,AuditDate=getdate() where VchCode=@VchCode and BillIndexType='1' and IfAudit<>0 ";
+            SqlParameter[] parameters = {
+                new SqlParameter("@ETypeID", OperatorId ?? ""),
+                new SqlParameter("@VchCode", BillNumberId ?? "") };
+            return SQLDBManger.getDbHelper(DbName).ExecuteSql(sql, parameters) > 0;
         }
 
         /// <summary>

@@ -90,8 +90,8 @@ namespace DBUtility.WEBEditionName
             if (!string.IsNullOrEmpty(btypeid))
             {
                 // Entries are "id,name" or a bare id, separated by ';'. Each id takes every leaf
-                // below it; "00000" takes every leaf. The default unit gives unit and price (1.00
-                // when there is none), qty starts at 1, and gifts already on the bill are skipped.
+                // below it; "00000" takes every leaf. The default unit gives the unit, ptype's recPrice
+                // the price (1.00 when there is none), qty starts at 1, and gifts already on the bill are skipped.
                 List<string> typewhere = new List<string>();
                 string[] entries = btypeid.Split(';');
                 for (int i = 0; i < entries.Length; i++)
@@ -106,11 +106,11 @@ namespace DBUtility.WEBEditionName
                     parameters.Add(new SqlParameter("@TypeID" + i, strID));
                 }
                 sb.Append(@" insert into PromoPtype_List(BillNumberID,price,unitid,unitname,comment,FullName,UserCode,ParId,qty,TypeId_)
-                             select @BillNumberID,isnull(nullif(cast(i.recPrice as varchar(50)),''),'1.00'),isnull(i.UnitID_,''),isnull(i.UnitName,''),' ',p.FullName,p.UserCode,p.ParId,'1',p.typeId
+                             select @BillNumberID,isnull(nullif(cast(p.recPrice as varchar(50)),''),'1.00'),isnull(i.UnitID_,''),isnull(i.UnitName,''),' ',p.FullName,p.UserCode,p.ParId,'1',p.typeId
                              from ptype p left join Belrator_PTypeUnits i on i.PTypeID_=p.typeId and i.IsDefault='1'
                              where (" + string.Join(" or ", typewhere) + @") and p.typeId not in (select TypeId_ from PromoPtype_List where BillNumberID=@BillNumberID);");
+                SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString(), parameters.ToArray());
             }
-            SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString(), parameters.ToArray());
 
             // page is the number of rows skipped, as in the other promotion lists.
             string strSql = string.Format(@"select top {0} * from PromoPtype_List

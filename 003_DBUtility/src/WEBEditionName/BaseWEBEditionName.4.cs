@@ -69,7 +69,7 @@ namespace DBUtility.WEBEditionName
         }
 
         /// <summary>
-        /// 草单品种列表。BtypeId 为选中的商品("id,名称;id,名称")，不为空时先把其中未在草单里的末级商品加入(默认单位价格，数量1)
+        /// 草单品种列表。BtypeId 为选中的商品("id,名称;id,名称")，不为空时先把其中未在草单里的末级商品加入(价格为 ptype 的 recPrice，数量1)
         /// </summary>
         public DataTable GetHttpPtype(string BtypeId, string billNid, int pagesize, int page, out int total, string DBName)
         {
@@ -95,8 +95,8 @@ namespace DBUtility.WEBEditionName
                     }
                 }
                 string strInsert = string.Format(@"insert into Belrator_HttpBillindex_list(BillId,PTypeid,httpprice,httpqty,comment,deleted,isstop,xiwamaxtime)
-                                                    select @BillId,p.typeId,isnull(i.recPrice,0),1,'','0','0',@time
-                                                        from ptype p left join Belrator_PTypeUnits i on i.PTypeID_=p.typeId and i.IsDefault='1'
+                                                    select @BillId,p.typeId,isnull(p.recPrice,0),1,'','0','0',@time
+                                                        from ptype p
                                                     where p.deleted='0' and ({0}) and p.typeId not in (select PTypeid from Belrator_HttpBillindex_list where BillId=@BillId)", typewhere);
                 SQLDBManger.getDbHelper(DBName).ExecuteSql(strInsert, parameters.ToArray());
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using DBUtility.DBManager;
@@ -324,19 +325,38 @@ namespace DBUtility.WEBEditionName
         }
 
         /// <summary>
-        /// 生成设置一项用户权限值的SQL(参数由调用方转义)，交UpdateFastSetRightsGroup执行
+        /// AddFastSetRightsGroup的参数值，等本线程(本次请求)的UpdateFastSetRightsGroup执行时绑定
+        /// </summary>
+        [ThreadStatic]
+        private static List<SqlParameter> fastSetParameters;
+
+        /// <summary>
+        /// 生成设置一项用户权限值的SQL(值为参数，参数值留待UpdateFastSetRightsGroup绑定执行)
         /// </summary>
         public string AddFastSetRightsGroup(string LoginID, string LimitType, string LimitValue)
         {
-            return string.Format(" update Belrator_UserLimit set LimitValue='{2}',xiwamaxtime='{3}' where TypeID_='{0}' and LimitType='{1}' ; ", LoginID, LimitType, LimitValue, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            fastSetParameters = fastSetParameters ?? new List<SqlParameter>();
+            int n = fastSetParameters.Count;
+            fastSetParameters.Add(new SqlParameter("@LimitValue" + n, LimitValue ?? ""));
+            fastSetParameters.Add(new SqlParameter("@xiwamaxtime" + n, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+            fastSetParameters.Add(new SqlParameter("@TypeID_" + n, LoginID ?? ""));
+            fastSetParameters.Add(new SqlParameter("@LimitType" + n, LimitType ?? ""));
+            return string.Format(" update Belrator_UserLimit set LimitValue=@LimitValue{0},xiwamaxtime=@xiwamaxtime{0} where TypeID_=@TypeID_{0} and LimitType=@LimitType{0} ; ", n);
         }
 
         /// <summary>
-        /// 执行AddFastSetRightsGroup拼成的SQL
+        /// 执行AddFastSetRightsGroup拼成的SQL，绑定其参数
         /// </summary>
         public int UpdateFastSetRightsGroup(string sql, string DBName)
         {
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql);
+            try
+            {
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(sql, (fastSetParameters ?? new List<SqlParameter>()).ToArray());
+            }
+            finally
+            {
+                fastSetParameters = null;
+            }
         }
 
         /// <summary>

@@ -40,22 +40,15 @@ namespace EVTAVIA.DBUtility
         }
 
         /// <summary>
-        /// The photo viewer's album: every non-empty value of the table is a picture's address,
-        /// {"title":"","id":0,"start":0,"data":[{"alt":column,"pid":n,"src":address},..]}.
+        /// The photo viewer's album: one picture a row, from the columns src, thumb, alt and pid
+        /// (as GetUpdateCustomerImage returns them), {"title":"","id":0,"start":0,"data":[{"alt":..,"pid":..,"src":..,"thumb":..},..]}.
         /// </summary>
         public string DataTableToPicJson(DataTable dtES)
         {
             List<object> data = new List<object>();
             foreach (DataRow dr in dtES.Rows)
             {
-                foreach (DataColumn dc in dtES.Columns)
-                {
-                    string src = dr[dc].ToString().Trim();
-                    if (src != "")
-                    {
-                        data.Add(new { alt = dc.ColumnName, pid = data.Count, src = src });
-                    }
-                }
+                data.Add(new { alt = dr["alt"].ToString(), pid = dr["pid"], src = dr["src"].ToString(), thumb = dr["thumb"].ToString() });
             }
             return JsonConvert.SerializeObject(new { title = "", id = 0, start = 0, data = data });
         }
