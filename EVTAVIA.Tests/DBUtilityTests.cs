@@ -115,6 +115,51 @@ namespace EVTAVIA.Tests
         }
 
         [Fact]
+        public void Package_TakesBTypeQueryWithRepeatedRowIndexAndAddress()
+        {
+            string file = NewDbFile();
+            Assert.True(DbTable.CreateSqliteDb(file));
+            // The columns of FZBANV55's BType query as the data adapter names them.
+            DataTable dt = new DataTable();
+            foreach (string c in ("STypeID_,TypeID_,ParID,Leveal,Sonnum,Soncount,UserCode,FullName,Area,Tel,Person,MoPhone,PostCode,TaxNumber,BankAccount,BankName,Fax,Email,NamePy,PriceType,Comment,"
+                + "ROWINDEX,ARTotal,APTotal,ArApDate,IsClient,Address,ZT,ROWINDEX1,Address1,XiWaMaxNumber,ETypeID,DiscountType,ARLimit").Split(','))
+            {
+                dt.Columns.Add(c);
+            }
+            DataRow row = dt.NewRow();
+            row["TypeID_"] = "0000100001";
+            row["Address"] = "";
+            row["Address1"] = "长安街1号";
+            dt.Rows.Add(row);
+
+            Assert.True(SQLiteFill.FillTable(dt, "BType", "Data Source=" + file));
+
+            DataTable back = ReadSqlite(file, "select TypeID_,Address from BType");
+            Assert.Equal("0000100001", back.Rows[0]["TypeID_"]);
+            Assert.Equal("", back.Rows[0]["Address"]);
+        }
+
+        [Fact]
+        public void Package_TakesPriceTypesWithIsDiscount()
+        {
+            string file = NewDbFile();
+            Assert.True(DbTable.CreateSqliteDb(file));
+            DataTable dt = new DataTable();
+            foreach (string c in new[] { "PriceTypeID", "PriceType", "PriceName", "Type", "SaleOrBuy", "FullName", "Comment", "isDiscount" })
+            {
+                dt.Columns.Add(c);
+            }
+            dt.Rows.Add("RetailPrice", "RetailPrice", "RetailPrice", "DefaultSalePrice", "Sale", "零售价", "零售价", "0");
+            dt.Rows.Add("ZK1", "ZK1", "", "", "Sale", "折扣", "折扣", "1");
+
+            Assert.True(SQLiteFill.FillTable(dt, "Belrator_PriceType", "Data Source=" + file));
+
+            DataTable back = ReadSqlite(file, "select PriceTypeID,isDiscount from Belrator_PriceType order by PriceTypeID");
+            Assert.Equal(2, back.Rows.Count);
+            Assert.Equal("1", back.Rows[1]["isDiscount"]);
+        }
+
+        [Fact]
         public void PictureRows_ReachImageTableAsBase64()
         {
             string file = NewDbFile();

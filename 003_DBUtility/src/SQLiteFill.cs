@@ -59,10 +59,23 @@ namespace DBUtility
         }
 
         /// <summary>
-        /// dt 的所有行在一个事务中插入 SQLite 表 tableName（列名与 dt 相同）
+        /// dt 的所有行在一个事务中插入 SQLite 表 tableName（列名与 dt 相同）；表中没有的列
+        /// （如查询中重复、被数据适配器改名为 ROWINDEX1、Address1 的列）先从 dt 中去掉
         /// </summary>
         internal static bool FillTable(DataTable dt, string tableName, string connectstr)
         {
+            DataTable info = new DataTable();
+            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter("PRAGMA table_info([" + tableName + "])", connectstr))
+            {
+                adapter.Fill(info);
+            }
+            for (int i = dt.Columns.Count - 1; i >= 0; i--)
+            {
+                if (info.Select("name = '" + dt.Columns[i].ColumnName + "'").Length == 0)
+                {
+                    dt.Columns.RemoveAt(i);
+                }
+            }
             StringBuilder columns = new StringBuilder();
             StringBuilder values = new StringBuilder();
             for (int i = 0; i < dt.Columns.Count; i++)

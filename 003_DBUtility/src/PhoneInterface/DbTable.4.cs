@@ -51,7 +51,7 @@ namespace DBUtility.PhoneInterface
             "Belrator_UserLimit:Num,TypeID_,Sort,SortName,LimitType,LimitName,LimitValue,Comment,xiwamaxtime",
             "Belrator_BillName:SysID,BillType,BillTypeID,BillName,Type,TypeName,InOutType,Say,Comment",
             "Belrator_Units:UnitID_,UserCode,FullName,Comment,xiwamaxtime",
-            "Belrator_PriceType:PriceTypeID,PriceType,PriceName,Type,SaleOrBuy,FullName,Comment",
+            "Belrator_PriceType:PriceTypeID,PriceType,PriceName,Type,SaleOrBuy,FullName,Comment,isDiscount",
             "Belrator_BRight:Etypeid,RightID,RState,xiwamaxtime",
             "Belrator_ERight:Etypeid,RightID,RState,xiwamaxtime",
             "Belrator_PRight:Etypeid,RightID,RState,xiwamaxtime",
