@@ -65,9 +65,10 @@ namespace EVTAVIA.Tests
             }
         }
 
-        /// <summary>The forms-authentication cookie that a request's answer sets.</summary>
+        /// <summary>The forms-authentication cookie that a request's answer sets, with its session cookie (TempData lives in the session).</summary>
         public string AuthCookie(string path)
         {
+            string auth = null, session = "";
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Root + path);
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             {
@@ -75,11 +76,15 @@ namespace EVTAVIA.Tests
                 {
                     if (cookie.StartsWith(".MONOAUTH=") || cookie.StartsWith(".ASPXAUTH="))
                     {
-                        return cookie.Split(';')[0];
+                        auth = cookie.Split(';')[0];
+                    }
+                    if (cookie.StartsWith("ASP.NET_SessionId="))
+                    {
+                        session = "; " + cookie.Split(';')[0];
                     }
                 }
             }
-            return null;
+            return auth == null ? null : auth + session;
         }
 
         public void Dispose()
@@ -121,6 +126,15 @@ namespace EVTAVIA.Tests
             Assert.NotNull(cookie);
             // Logged in: the edition from the ticket asks its database, which no server answers here.
             Assert.Contains("Snix_Connect", site.Get("Home/Permissions?limit=A01", null, null, cookie));
+        }
+
+        [Fact]
+        public void TaggingSavesTheCommoditiesThatTheTagListKept()
+        {
+            string cookie = site.AuthCookie("Login/FormsAuthen?id=00007&name=wang&editionName=FZBANV55&dBName=FZBANV55_001&ztcode=001&pwd=pw&systype=2");
+            // The tag list keeps the chosen commodities in TempData; SaveTagsSetting reads them in the next request of the session.
+            site.Get("RALMEVELManage/GetTagsTableList", "page=0&pagesize=10&typeids=00001,00002", "application/x-www-form-urlencoded", cookie);
+            Assert.Contains("Snix_Connect", site.Get("RALMEVELManage/SaveTagsSetting", "nubs=n1", "application/x-www-form-urlencoded", cookie));
         }
 
         [Fact]

@@ -570,6 +570,7 @@ namespace EVTAVIA.Controllers
         {
             try
             {
+                TempData["typeids"] = Request["typeids"];
                 int total = 0;
                 StringBuilder strwhere = new StringBuilder();
                 strwhere.Append(" AND DELETED = '0'");
