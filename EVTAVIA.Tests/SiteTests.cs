@@ -155,6 +155,14 @@ namespace EVTAVIA.Tests
         }
 
         [Fact]
+        public void PeriodPromotionGridAsksTheDatabaseForTheSavedRules()
+        {
+            string cookie = site.AuthCookie("Login/FormsAuthen?id=00007&name=wang&editionName=FZBANV55&dBName=FZBANV55_001&ztcode=001&pwd=pw&systype=2");
+            // The grid's own request: the edition lists the period promotions from its database.
+            Assert.Contains("Snix_Connect", site.Get("RALMEVELManage/GetPromoRule", "ptypeId=00001&strDateLD=2026-01-01&endDateLD=2026-12-31&strDateCX=&endDateCX=&pageSize=20&page=0", "application/x-www-form-urlencoded", cookie));
+        }
+
+        [Fact]
         public void WrongCodeWordIsRefusedAndTheRightOneListsTheAccountSets()
         {
             Assert.Contains("\"error\"", site.Get("AndroidWebSevice.asmx/GetZTData", "CodeWord=x", "application/x-www-form-urlencoded"));

@@ -276,13 +276,13 @@ namespace DBUtility.WEBEditionName
         }
 
         /// <summary>
-        /// 赠品条款列表：每条条款与其赠品行（条款→赠品），按条款分页；
-        /// LD 为录单日期，CX 为促销期，ptypeId 为参与商品，空值不过滤
+        /// The filter of the promotion rule lists (r = Belrator_PromoRule) for one PromoType: ptypeId is a
+        /// commodity among the rule's lines, LD the entry date, CX the promotion period; an empty value filters nothing.
         /// </summary>
-        public DataTable GetPromoGive(string ptypeId, string strDateLD, string endDateLD, string strDateCX, string endDateCX, int pageSize, int page, out int total, string DBName)
+        protected static string PromoRuleWhere(string promoType, string ptypeId, string strDateLD, string endDateLD, string strDateCX, string endDateCX, List<SqlParameter> parameters)
         {
-            StringBuilder where = new StringBuilder(" r.PromoType='" + PromoGiveType + "' and r.deleted='0'");
-            List<SqlParameter> parameters = new List<SqlParameter>();
+            StringBuilder where = new StringBuilder(" r.PromoType=@PromoType and r.deleted='0'");
+            parameters.Add(new SqlParameter("@PromoType", promoType));
             if (!string.IsNullOrEmpty(ptypeId))
             {
                 where.Append(" and r.BillNumberID in (select BillNumberID from Belrator_PromoPtype where ptypeId=@ptypeId)");
@@ -308,6 +308,17 @@ namespace DBUtility.WEBEditionName
                 where.Append(" and r.EndDate<=@endDateCX");
                 parameters.Add(new SqlParameter("@endDateCX", endDateCX));
             }
+            return where.ToString();
+        }
+
+        /// <summary>
+        /// 赠品条款列表：每条条款与其赠品行（条款→赠品），按条款分页；
+        /// LD 为录单日期，CX 为促销期，ptypeId 为参与商品，空值不过滤
+        /// </summary>
+        public DataTable GetPromoGive(string ptypeId, string strDateLD, string endDateLD, string strDateCX, string endDateCX, int pageSize, int page, out int total, string DBName)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string where = PromoRuleWhere(PromoGiveType, ptypeId, strDateLD, endDateLD, strDateCX, endDateCX, parameters);
 
             total = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_PromoRule r where" + where, parameters.ToArray()).Rows[0][0]);
             // page is the number of rules skipped; every gift line of a listed rule comes along.

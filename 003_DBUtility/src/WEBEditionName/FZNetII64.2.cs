@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data.SQLite;
@@ -169,8 +170,17 @@ namespace DBUtility.WEBEditionName
 
         public override DataTable GetPromoRule(string ptypeId, string strDateLD, string endDateLD, string strDateCX, string endDateCX, int pageSize, int page, ref int counts, string DBName)
         {
-            DataTable dt = new DataTable();
-            return dt;
+            // Period promotions are the rules saved with PromoType '0', one row each; page is the
+            // number of rules skipped, and counts gets the total for the pager.
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string where = PromoRuleWhere("0", ptypeId, strDateLD, endDateLD, strDateCX, endDateCX, parameters);
+            counts = Convert.ToInt32(QueryTable(DBName, "select count(*) from Belrator_PromoRule r where" + where, parameters.ToArray()).Rows[0][0]);
+            string strSql = string.Format(@"select top {0} r.Nub,r.BillNumberID,r.BillCode,r.PromoName,r.Loginid,r.CreateDate,r.StartDate,r.EndDate,
+                                                   r.StartTime,r.EndTime,r.PromoDays,r.PromoDayDetail,r.PromoPtypeQty,r.Commet
+                                            from Belrator_PromoRule r where {2} and r.Nub not in
+                                            (select top {1} r.Nub from Belrator_PromoRule r where {2} order by r.Nub)
+                                            order by r.Nub", pageSize, page, where);
+            return QueryTable(DBName, strSql, parameters.ToArray());
         }
 
         public override bool ImportPeriodPromotionData(string billCode, string staDate, string endDate1, string btypeids, string LoginId, string DBName)
