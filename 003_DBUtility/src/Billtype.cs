@@ -263,8 +263,8 @@ namespace DBUtility
                     }
                     else if (BillType == "7")
                     {
-                        // In the HH group 7 is BuyOrder and 8 is SaleOrder. In the FZ group below,
-                        // the two codes are read the other way round.
+                        // In the HH group 7 is BuyOrder and 8 is SaleOrder. The FZ group below
+                        // reads the two codes the same way.
                         Type = "BuyOrder";
                     }
                     else if (BillType == "8")
@@ -436,11 +436,11 @@ namespace DBUtility
                     {
                         Type = "Sale";
                     }
-                    else if (BillType == "8")
+                    else if (BillType == "7")
                     {
                         Type = "BuyOrder";
                     }
-                    else if (BillType == "7")
+                    else if (BillType == "8")
                     {
                         Type = "SaleOrder";
                     }
@@ -1633,8 +1633,8 @@ namespace DBUtility
                     case "CMBV170":
                     case "CMBV145J":
                     case "CMNET148":
-                        // CMNET151 is in the other CM lists but not in this one, so its rows keep
-                        // their original name.
+                    case "CMNET151":
+                        // CMNET151 is listed here as in the other CM lists.
                         if (dr["BillTypeID"].ToString() == "34")
                         {
                             dr["BillTypeName"] = "Buy";
