@@ -330,7 +330,7 @@ namespace DBUtility.PhoneInterface
                 else
                 {
                     // Editions without a known price mapping send an empty price type.
-                    sql = " Select num,STypeID_,LoginID,LoginName,TypeID_,PassWord,SysType as SysID,IsStop,LoginSet,Deleted,xiwamaxtime,Btypeid,Btypename,''  AS   BTypePriceType,loginuserid ETypeID_ ,loginusername EFullName    From Belrator_DealersUser left join BType on  Belrator_DealersUser.Btypeid=BType.typeid Where  IsStop ='0' and deleted='0' and SysType<>'8'";
+                    sql = " Select num,STypeID_,LoginID,LoginName,TypeID_,PassWord,SysType as SysID,IsStop,LoginSet,Belrator_DealersUser.Deleted,xiwamaxtime,Btypeid,Btypename,''  AS   BTypePriceType,loginuserid ETypeID_ ,loginusername EFullName    From Belrator_DealersUser left join BType on  Belrator_DealersUser.Btypeid=BType.typeid Where  IsStop ='0' and Belrator_DealersUser.deleted='0' and SysType<>'8'";
 
                     yanzen = SQLiteFill.SQLiteDataFill(SQLDBManger.getDbHelper(DbName), sql, "Belrator_DealersUser", connectstr, EditionName);
                     if (!yanzen)
