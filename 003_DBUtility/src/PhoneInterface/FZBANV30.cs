@@ -551,12 +551,12 @@ namespace DBUtility.PhoneInterface
                 }
 
 
-                // The product id is compared against other products' barcodes, not against the
-                // incoming barcode.
-                Selectsql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + EscapeSqlValue(p.PTypeID_) + "' and TypeID!='" + EscapeSqlValue(p.PTypeID_) + "'  ";
+                // The incoming barcode is compared against other products' barcodes. An empty
+                // barcode is not checked.
+                Selectsql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + EscapeSqlValue(p.Barcode) + "' and TypeID!='" + EscapeSqlValue(p.PTypeID_) + "'  ";
                 dtSelect = DBManager.SQLDBManger.getDbHelper(DbName).Query(Selectsql).Tables[0];
 
-                if (int.Parse(dtSelect.Rows[0][0].ToString()) > 0)
+                if (p.Barcode.ToString() != "" && int.Parse(dtSelect.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -1048,7 +1048,7 @@ namespace DBUtility.PhoneInterface
                 SucType = "FAI";
             }
 
-            SucType = "SUC";
+            if (SucType != "FAI") SucType = "SUC";
             return SucType;
         }
         /// <summary>
@@ -1072,12 +1072,12 @@ namespace DBUtility.PhoneInterface
                 {
                     return "商品编号重复!";
                 }
-                // As in UpdatePtypeFZ, the product id, not a barcode, is checked against other
+                // As in UpdatePtypeFZ, the incoming barcode is checked against other
                 // products' barcodes.
-                Selectsql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + EscapeSqlValue(p.PtypeID) + "' and TypeID!='" + EscapeSqlValue(p.PtypeID) + "'  ";
+                Selectsql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + EscapeSqlValue(p.Barcode) + "' and TypeID!='" + EscapeSqlValue(p.PtypeID) + "'  ";
                 dtSelect = DBManager.SQLDBManger.getDbHelper(DbName).Query(Selectsql).Tables[0];
 
-                if (int.Parse(dtSelect.Rows[0][0].ToString()) > 0)
+                if (p.Barcode.ToString() != "" && int.Parse(dtSelect.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -1178,9 +1178,9 @@ namespace DBUtility.PhoneInterface
             // customers are skipped.
             sb.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From BType a where not exists(select b.TypeID_ from Belrator_Customer b where b.TypeID_=a.typeid)and a.TypeID<>'00000' and a.deleted='0' ; ");
             sb.Append("  Insert Into Belrator_Employee(TypeID_,ParID,leveal,sonnum,Soncount,UserCode,FullName,NamePy) ");
-            // This not-exists clause has no correlation, so employees are copied only while
-            // Belrator_Employee is empty. Only leaf employees and 00000 are copied.
-            sb.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From Employee a  where not exists(select b.TypeID_ from Belrator_Employee b) and a.deleted='0'  and( a.sonnum='0' or a.typeid='00000');  ");
+            // Only employees that are not yet present are added. Only leaf employees and 00000
+            // are copied.
+            sb.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From Employee a  where not exists(select b.TypeID_ from Belrator_Employee b where b.TypeID_=a.TypeID) and a.deleted='0'  and( a.sonnum='0' or a.typeid='00000');  ");
             count = DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql(sb.ToString());
 
             if (count < 0)
@@ -1236,11 +1236,11 @@ namespace DBUtility.PhoneInterface
             //将本地单位价格更新过去
             try
             {
-                // The procedure receives the char '1' and the char '0'. Its result becomes brl,
+                // The procedure receives the text "1" and the text "0". Its result becomes brl,
                 // but a failure here does not stop the copy.
                 IDataParameter[] parameters3 = {
-                                               new SqlParameter("@SysType", '1'), 
-                                               new SqlParameter("@IxveRixMaxNum", '0')};
+                                               new SqlParameter("@SysType", "1"), 
+                                               new SqlParameter("@IxveRixMaxNum", "0")};
 
                 brl = DBManager.SQLDBManger.getDbHelper(DbName).IsRunProcedure("pr_Belrator_Updateunitsprice", parameters3);
 
@@ -1462,9 +1462,15 @@ namespace DBUtility.PhoneInterface
                 String tag = "";
                 if (dataTable.Rows.Count > 0)
                 {
-                    // When the procedure returns a row, its first column is the result. In that
-                    // branch the picture is not stored.
+                    // When the procedure returns a row, its first column is the result. A picture
+                    // is stored when that result is not empty.
                     tag = dataTable.Rows[0][0].ToString().Trim();
+                    if (tag != "" && !string.IsNullOrEmpty(back.Graph))
+                    {
+                        byte[] mBytes = Convert.FromBase64String(back.Graph);
+                        string s1 = "  insert into VIPGraph(CardID,Graph) values('" + EscapeSqlValue(tag) + "',@image ) ";
+                        SQLDBManger.getDbHelper(DbName).Writre(s1, mBytes);
+                    }
                 }
                 else
                 {
@@ -1476,7 +1482,7 @@ namespace DBUtility.PhoneInterface
                     if (dtC.Rows.Count > 0)
                     {
                         tag = dtC.Rows[0][0].ToString();
-                        // The picture is stored only when the card was found by this lookup.
+                        // The picture is stored when the card was found by this lookup.
                         // Invalid Base64 throws and returns "-1".
                         if (!string.IsNullOrEmpty(back.Graph))
                         {
