@@ -546,7 +546,7 @@ namespace DBUtility.PhoneInterface
             else
             {
                 st = " Belrator_PRight W left join PType P on W.RightID=P.typeId and w.Etypeid='" + UserId + "'";
-                trdqx = "AND B.TypeID=w.rightid";
+                trdqx = "AND B.PTypeID=w.rightid";
             }
 
 
@@ -876,7 +876,7 @@ namespace DBUtility.PhoneInterface
             //仓库，数量，金额。卡片
 
             strSql.Append(@"  SELECT stock.FullName kTypeName,STOCK.UserCode KTypeCode, stock.SonNum Sonnum,stock.ParID ParID, kk.KtypeID KTypeID_,kk.price Price,");
-            strSql.Append(@" CAST(kk.Qty AS DECIMAL(10,2)) Qty,CAST(kk.Total  AS  DECIMAL(10,2) ) Total,CAST(kk.Total-kk.CostTotal AS DECIMAL(10,2) ) MTotal,cast((kk.Total-kk.CostTotal)/kk.Total*100 as dec(18,2))   AS MlRate FROM  stock " + wHrKtype + " LEFT JOIN (");
+            strSql.Append(@" CAST(kk.Qty AS DECIMAL(10,2)) Qty,CAST(kk.Total  AS  DECIMAL(10,2) ) Total,CAST(kk.Total-kk.CostTotal AS DECIMAL(10,2) ) MTotal,cast((kk.Total-kk.CostTotal)/NULLIF(kk.Total,0)*100 as dec(18,2))   AS MlRate FROM  stock " + wHrKtype + " LEFT JOIN (");
             strSql.Append(@" SELECT  SubString(S.Ktypeid,1,len('" + KTypeID_ + "')+" + j + ")   AS KtypeID,SUM(-S.[Qty]) AS [Qty] ,CASE WHEN SUM(-S.[Qty])='0' THEN '0' ELSE CAST(SUM(-S.[Tax_Total])/SUM(-S.[Qty]) AS DECIMAL(10,2)) END price, SUM(-S.[Tax_Total]) AS [Total],SUM(-S.total) AS ZQTotal ,");
             strSql.Append(@"    SUM(-S.[Tax_Total]) AS [Tax_Total] , SUM(-S.[TaxTotal]) AS [TaxTotal] ,SUM(-S.[CostTotal]) AS [CostTotal] , SUM(-s.Total) AS [BeginDiscountTotal]  ");
             strSql.Append(@" FROM    DlyData S   " + sb + "");
@@ -892,7 +892,7 @@ namespace DBUtility.PhoneInterface
             strSql.Append(@" AND (  s.Vchtype NOT IN (222, 224)  OR usedtype = '1' ) ");
             strSql.Append(@" GROUP BY SubString(S.Ktypeid,1,len('" + KTypeID_ + "')+" + j + ")  )kk ON kk.KtypeID=stock.TypeID  ");
             strSql.Append(@" WHERE  ((stock.typeid = '" + KTypeID_ + "' AND   stock.sonnum = 0 ) OR stock.parid = '" + KTypeID_ + "')  " + wHrKtype1 + "");
-            strSql.Append(@" AND     (stock.typeid NOT LIKE '00004%')  AND (stock.typeid  NOT LIKE '99999%') " + wHrZero + "");
+            strSql.Append(@" AND     (stock.typeid NOT LIKE '00004%')  AND (stock.typeid  NOT LIKE '99999%') " + wHrZero + wOrder + "");
 
             dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table(strSql.ToString(), dt);
             return dt;
@@ -923,7 +923,7 @@ namespace DBUtility.PhoneInterface
             {
                 if (dt1.Rows[0][0].ToString() != "")
                 {
-                    str = @"      select c.Customerid,c.ETypeid,g.FullName ,g.area Address,g.comment COMMENT,g.TelAndAddress  from(       SELECT aa.etypeid,b.Customerid FROM Belrator_EmBaiCusPlan aa,  Belrator_EmBaiCusPlan_list b WHERE aa.billid=b.billid " + etidin + "  and aa.BillDate='" + edate + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + edate + "'  " + etidin1 + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid where SUBSTRING(s.[Time],1,11)='" + edate + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
+                    str = @"      select c.Customerid,c.ETypeid,g.FullName ,g.area Address,g.comment COMMENT,g.TelAndAddress  from(       SELECT aa.etypeid,b.Customerid FROM Belrator_EmBaiCusPlan aa,  Belrator_EmBaiCusPlan_list b WHERE aa.billid=b.billid " + etidin + "  and aa.BillDate='" + edate + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + edate + "'  " + etidin1 + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid and SUBSTRING(s.[Time],1,11)='" + edate + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
                 }
                 else
                 {
@@ -987,7 +987,7 @@ namespace DBUtility.PhoneInterface
                 Sqlite_SqlStr.Append("  Insert Into Belrator_Customer(TypeID_,ParID,Leveal,Sonnum,Soncount,UserCode,FullName,namepy) ");
                 Sqlite_SqlStr.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From BType a where not exists(select b.TypeID_ from Belrator_Customer b where b.TypeID_=a.typeid)and a.TypeID<>'00000' and a.deleted='0' ; ");
                 Sqlite_SqlStr.Append("  Insert Into Belrator_Employee(TypeID_,ParID,leveal,sonnum,Soncount,UserCode,FullName,NamePy) ");
-                Sqlite_SqlStr.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From Employee a  where not exists(select b.TypeID_ from Belrator_Employee b) and a.deleted='0'  and( a.sonnum='0' or a.typeid='00000');  ");
+                Sqlite_SqlStr.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From Employee a  where not exists(select b.TypeID_ from Belrator_Employee b where b.TypeID_=a.typeid) and a.deleted='0'  and( a.sonnum='0' or a.typeid='00000');  ");
                 row = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql(Sqlite_SqlStr.ToString());
                 if (row < 0)
                 {
@@ -1036,7 +1036,7 @@ namespace DBUtility.PhoneInterface
                 try
                 {
                     //调用存储过程刷新商品-多单位表
-                    IDataParameter[] paras = { new SqlParameter("@SysType", '1'), new SqlParameter("@XiWaMaxNum", '0') };
+                    IDataParameter[] paras = { new SqlParameter("@SysType", "1"), new SqlParameter("@XiWaMaxNum", "0") };
                     Dictionary<string, object> parameters = new Dictionary<string, object>();
                     result = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).IsRunProcedure("pr_Belrator_Updateunitsprice", paras);
                 }
@@ -1298,7 +1298,7 @@ namespace DBUtility.PhoneInterface
             }
 
 
-            if (ANum == "1")
+            else if (ANum == "1")
             {
                 st3 = " DlyA    ";
             }
@@ -1362,9 +1362,13 @@ namespace DBUtility.PhoneInterface
             }
 
             //日期
-            if (bdate.Trim() != "" || edate.Trim() != "")
+            if (bdate.Trim() != "")
             {
-                userIdwherw = " and substring(u.billdate,0,11) between '" + bdate + "' and  '" + edate + "' ";
+                userIdwherw = " and substring(u.billdate,0,11) >= '" + bdate + "' ";
+            }
+            if (edate.Trim() != "")
+            {
+                userIdwherw = userIdwherw + " and substring(u.billdate,0,11) <= '" + edate + "' ";
             }
             if (btypeid.Trim() != "")
             {
@@ -1458,6 +1462,12 @@ namespace DBUtility.PhoneInterface
                 if (dt.Rows.Count > 0)
                 {
                     cardid = dt.Rows[0][0].ToString().Trim();
+                    if (cardid != "" && !string.IsNullOrEmpty(back.Graph))
+                    {
+                        byte[] barr = Convert.FromBase64String(back.Graph);
+                        string str = "  insert into VIPGraph(CardID,Graph) values('" + SqlQuote(cardid) + "',@image ) ";
+                        DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Writre(str, barr);
+                    }
                 }
                 else
                 {
@@ -1740,9 +1750,9 @@ namespace DBUtility.PhoneInterface
                     IssueDate = dt1.Rows[0]["IssueDate"].ToString();
                     StopDate = dt1.Rows[0]["StopDate"].ToString();
                 }
-                sql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlQuote(namejLB.PTypeID_) + "' and TypeID!='" + SqlQuote(namejLB.PTypeID_) + "'  ";
+                sql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlQuote(namejLB.Barcode) + "' and TypeID!='" + SqlQuote(namejLB.PTypeID_) + "'  ";
                 dt1 = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sql).Tables[0];
-                if (int.Parse(dt1.Rows[0][0].ToString()) > 0)
+                if (namejLB.Barcode.ToString() != "" && int.Parse(dt1.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -1955,6 +1965,7 @@ namespace DBUtility.PhoneInterface
                 }
                 catch
                 {
+                    return "FAI";
                 }
                 //添加erp自有条码 与erp的条码不一致则需要更改erp条码
                 string sqlfe = "select typeid from ptype where usercode='" + SqlQuote(namejLB.UserCode) + "' and fullname='" + SqlQuote(namejLB.FullName) + "' ";
@@ -2114,9 +2125,9 @@ namespace DBUtility.PhoneInterface
                                 if (namejLB.SalePrice6 != "")
                                 {
                                     parameters = new Dictionary<string, object>();
-                                    parameters["priceTypeid"] = "YSSJ5";
+                                    parameters["priceTypeid"] = "YSSJ6";
                                     parameters["Ptypeid"] = namejLB.PTypeID_;
-                                    parameters["price"] = namejLB.SalePrice5;
+                                    parameters["price"] = namejLB.SalePrice6;
                                     bool b8 = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table_runfzz("fzWriteBasePrice", parameters); ;
                                 }
                                 if (namejLB.BuyPrice1 != "")
@@ -2150,8 +2161,9 @@ namespace DBUtility.PhoneInterface
                                 {
                                     System.IO.Directory.CreateDirectory(str);
                                 }
-                                string s1 = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + namejLB.FullName + namejLB.UserCode + ".jpg";
-                                string sTruePath = "UserData/ptype/" + namejLB.FullName + namejLB.UserCode + ".jpg";
+                                string imgName = string.Concat((namejLB.FullName + namejLB.UserCode).Split(Path.GetInvalidFileNameChars())).Replace("\\", "");
+                                string s1 = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + imgName + ".jpg";
+                                string sTruePath = "UserData/ptype/" + imgName + ".jpg";
 
                                 m_Image.Save(System.Web.HttpContext.Current.Server.MapPath(sTruePath));
                                 m_Image.Dispose();
@@ -2215,7 +2227,10 @@ namespace DBUtility.PhoneInterface
             {
                 aa= "FAI";
             }
-            aa = "SUC";
+            if (aa != "FAI")
+            {
+                aa = "SUC";
+            }
             return aa;
 
         }
