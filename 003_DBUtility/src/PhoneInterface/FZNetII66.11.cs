@@ -138,6 +138,7 @@ namespace DBUtility.PhoneInterface
             }
 
           
+            builder.Append("  Select * from ( ");
             builder.Append("  Select stock.TypeID  KTypeID_,stock.FullName KTypeName, P.TypeID as PTypeID_,P.ParID as ParID_,P.sonnum as Sonnum,p.UserCode as BarCode,P.FullName as PTypeName,c.ColorID,c.Name AS ColorName,s.SizeId,s.Name as SizeName, P.Unit1 as  Unit,    ");
             // Whole quantities are shown with 2 decimals and others with 5, as text: 3 becomes
             // "3.00" and 2.5 becomes "2.50000".
@@ -154,9 +155,9 @@ namespace DBUtility.PhoneInterface
             // comma-separated FROM can only see tables in its own join chain.
             builder.Append("  From Color c,Size s,PtypeSize ps,  PtypeColor Pc , PType P ,stock  ,GoodsStocks gs " + Wps + Wpss + ", Goodsstockdetail gss  ");
             builder.Append("  Where  P.Deleted='0' and gss.orderid=gs.orderid AND gs.KtypeId=stock.TypeID   and  ps.SizeID=gss.SizeID and pc.ColorID=gss.ColorID and gs.ptypeid=p.typeid  " + ktype + Wkss + valueWhere);
-            // Rows are ordered by warehouse, then colour, with one row for each warehouse,
-            // product, colour and size.
-            builder.Append("  and pc.PtypeID=p.TypeID and ps.PtypeID=p.TypeID and pc.ColorID=c.ColorID and ps.SizeID=s.SizeId " + ptypeid + "   group by stock.TypeID ,stock.FullName, P.TypeID  ,P.ParID ,P.sonnum  ,p.UserCode  ,P.FullName  ,s.SizeId,c.ColorID,c.Name  ,s.Name  , P.Unit1   , p.RetailPrice  order by  stock.TypeID ,c.ColorID  ");
+            // Rows are ordered by SortID, else by warehouse, then colour, with one row for each
+            // warehouse, product, colour and size.
+            builder.Append("  and pc.PtypeID=p.TypeID and ps.PtypeID=p.TypeID and pc.ColorID=c.ColorID and ps.SizeID=s.SizeId " + ptypeid + "   group by stock.TypeID ,stock.FullName, P.TypeID  ,P.ParID ,P.sonnum  ,p.UserCode  ,P.FullName  ,s.SizeId,c.ColorID,c.Name  ,s.Name  , P.Unit1   , p.RetailPrice  ) a " + (orderby == "" ? " order by  KTypeID_ ,ColorID  " : orderby));
 
             return SQLDBManger.getDbHelper(DbName).Query(builder.ToString()).Tables[0];
         }
@@ -186,7 +187,7 @@ namespace DBUtility.PhoneInterface
             {
                 ptypeid += " and s.sizeid='" + SafeSql(SizeID) + "' ";
             }      
-            if (!string.IsNullOrEmpty(KTypeID_))
+            if (!string.IsNullOrEmpty(KTypeID_) && !KTypeID_.Contains(","))
             {
                 ptypeid += " and gs.KTypeID   like '" + SafeSql(KTypeID_) + "%'  ";
             }
@@ -316,7 +317,7 @@ namespace DBUtility.PhoneInterface
             // Matching gss on colour and size gives one row for each product, listed colour and
             // listed size, even with no stock; such rows sum to 0.
             builder.Append(" LEFT  JOIN goodsStockdetail gss ON gss.orderid = gs.orderid  AND gss.ColorID = c.ColorId  AND gss.SizeID = s.SizeID " + Wpss);         
-            builder.Append("  Where  P.Deleted='0'   " + ptypeid + Wkss + valueWhere + ktype);
+            builder.Append("  Where  P.Deleted='0'   " + ptypeid + Wkss + valueWhere + ktype + stype);
             builder.Append("  group by P.TypeID  ,P.ParID ,P.sonnum  ,p.UserCode  ,P.FullName  ,s.SizeId,c.ColorID,c.Name  ,s.Name  , P.Unit1  ,p.RetailPrice    ");
             builder.Append("  )a  " + qtyq);
 
@@ -436,6 +437,7 @@ namespace DBUtility.PhoneInterface
             }
             //指定分类ID
             string ptypeid = "";
+            string PLenID_ = PTypeID_.Split(',')[0];
             if (PTypeID_.ToString().Trim() == "")
             {
                 ptypeid = "   and (P.ParID like '" + SafeSql(PTypeID_) + "%'  Or (P.TypeID like '" + SafeSql(PTypeID_) + "%' and P.sonnum='0'))   ";
@@ -538,10 +540,10 @@ namespace DBUtility.PhoneInterface
             builder.Append("    Cast(IsNull(GS.RetailTotal,'0')  as decimal(18,2))  AveTotal,case when GS.Qty='0' then  Cast(gs.Retailtotal as decimal(18,2)) else Cast(gs.Retailtotal/GS.Qty as decimal(18,2)) end  RetailPrice ");
 
             builder.Append("  From " + k1 + "  Left Join  ");
-            // Stock is rolled up to the first len(PTypeID_)+j characters of the product id and
+            // Stock is rolled up to the first len(PLenID_)+j characters of the product id and
             // joined back to P.TypeID, so each row is the product or category at that id length.
-            // For PTypeID_ "00001" and j 5, ids are cut to 10 characters.
-            builder.Append(" ( Select SubString(GS.PTypeID,1,len('" + SafeSql(PTypeID_) + "')+" + j + ") as PTypeID,ISnull(Sum((GS.Qty)),'0') as Qty,     ");
+            // For PTypeID_ "00001" or "00001,00002" and j 5, ids are cut to 10 characters.
+            builder.Append(" ( Select SubString(GS.PTypeID,1,len('" + SafeSql(PLenID_) + "')+" + j + ") as PTypeID,ISnull(Sum((GS.Qty)),'0') as Qty,     ");
             builder.Append(" Case When Sum(GS.Qty)<>0 Then ISnull(Sum(Total)/Sum(GS.Qty),'0') Else '0' End as Price,    ");
             // Retail value is summed at NUMERIC(24,10), then rounded to a whole number.
             builder.Append(" ISnull(Sum(Total),'0') as Total, ROUND(CONVERT(NUMERIC(24,10),SUM(CONVERT(NUMERIC(24,10),p.retailprice)*CONVERT(NUMERIC(24,10),Qty))),0) AS RetailTotal  ");
@@ -550,7 +552,7 @@ namespace DBUtility.PhoneInterface
             // clauses use gs, and an ON in a comma-separated FROM can only see tables in its own
             // join chain.
             builder.Append("  From stock st ," + "GoodsStocks GS " + m + "      where " + ktype + "     and  p.TypeID=gs.PtypeId and gs.ktypeid=st.typeid  " + stypeid + valueWhere + NotZreoSql);
-            builder.Append("  Group By SubString(GS.PTypeID,1,len('" + SafeSql(PTypeID_) + "')+" + j + ")   )GS On SubString(GS.PTypeID,1,len('" + SafeSql(PTypeID_) + "')+" + j + ")=P.TypeID");
+            builder.Append("  Group By SubString(GS.PTypeID,1,len('" + SafeSql(PLenID_) + "')+" + j + ")   )GS On SubString(GS.PTypeID,1,len('" + SafeSql(PLenID_) + "')+" + j + ")=P.TypeID");
             // The row with id "00000" is left out of the results.
             builder.Append("  Where  P.Deleted='0'  " + k + "  AND p.TypeID<>'00000'   ");
             builder.Append(ptypeid + NotZreoSql + "   order by P.TypeID    ");
