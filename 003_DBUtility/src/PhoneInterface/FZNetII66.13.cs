@@ -39,7 +39,7 @@ namespace DBUtility.PhoneInterface
                 sTab = " BType B ";
                 sWhere = " where ";
             }
-            if (BNum == "1")
+            else if (BNum == "1")
             {
                 sTab = " BType B ";
                 sWhere = " where ";
@@ -159,7 +159,7 @@ namespace DBUtility.PhoneInterface
             string where4 = "";
             string sWhere = "";
             string sWhere2 = "";
-            if (BTypeID_ == "00000")
+            if (PNum == "1" && BNum == "1")
             {
                 stab1 = " PType P ";
                 stab2 = " where ";
@@ -242,7 +242,7 @@ namespace DBUtility.PhoneInterface
             sb.Append(" SELECT " +
                       "  p.typeid AS ptypeid,p.SonNum,d.qty1 OrderQty,d.qty2 OrderToQty,d.Total OrderTotal, " +
                       " d.qty1 - d.qty2 AS qty3,G.qty AS Stockqty,CosTTotal StockTotal, " +
-                      " cast(d.qty2/(case d.qty1 when 0 then 0 else d.qty1 end)*100 as dec(18,2)) CompleteRate,p.Unit1 Unit,p.FullName PFullName,p.UserCode PUserCode " +
+                      " cast((case d.qty1 when 0 then 0 else d.qty2/d.qty1 end)*100 as dec(18,2)) CompleteRate,p.Unit1 Unit,p.FullName PFullName,p.UserCode PUserCode " +
                       " FROM  " + stab1);
 
             sb.Append("   left JOIN ( SELECT  SUBSTRING(Ptypeid,1,len('" + PTypeID_ + "')+" + j + ") AS PtypeID,SUM(qty1) AS qty1, " + "  SUM(qty2) AS qty2,SUM(total) AS total "+
@@ -318,6 +318,7 @@ namespace DBUtility.PhoneInterface
             STypeID_ = EscapeSqlText(STypeID_);
             KTypeID_ = EscapeSqlText(KTypeID_);
             BTypeID_ = EscapeSqlText(BTypeID_);
+            ETypeID_ = EscapeSqlText(ETypeID_);
             PTypeID_ = EscapeSqlText(PTypeID_);
             DataTable dt = new DataTable();
             StringBuilder sb = new StringBuilder();
@@ -326,7 +327,7 @@ namespace DBUtility.PhoneInterface
             string sWhere2 = "";
             string sWhere3 = "";
             string sWhere4 = "";
-            if (PTypeID_ == "00000")
+            if (PNum == "1" && BNum == "1")
             {
                 sTab = " PType Pa ";
                 sWhere = " where ";
@@ -391,6 +392,10 @@ namespace DBUtility.PhoneInterface
             {
                 sWhere3 += " AND dx.ToDate <= '" + JHEndDate + "' ";
             }
+            if (!string.IsNullOrEmpty(ETypeID_))
+            {
+                sWhere3 += " AND d.EtypeId LIKE '" + ETypeID_ + "%' ";
+            }
 
             sb.Append(" SELECT p.ptypeid AS ptypeid, ");
             sb.Append("  ISNULL(qty1, 0) AS  OrderQty, ");
@@ -401,7 +406,7 @@ namespace DBUtility.PhoneInterface
             sb.Append("  CosTTotal StockTotal,   G.qty,p.Unit,p.PFullName,p.PUserCode,   ");
 
             sb.Append(" s.SizeId,s.Name SizeName,s.BarCode SizeCode,c.ColorID,c.Name ColorName,c.BarCode ColorCode, ");
-            sb.Append("  cast(d.qty2/(case d.qty1 when 0 then 0 else d.qty1 end)*100 as dec(18,2)) CompleteRate ");
+            sb.Append("  cast((case d.qty1 when 0 then 0 else d.qty2/d.qty1 end)*100 as dec(18,2)) CompleteRate ");
 
             sb.Append("  FROM    ( SELECT    typeid ptypeid,   ps.sizeid,pc.colorid,porder,pa.Unit1 Unit,pa.FullName PFullName,pa.UserCode PUserCode  ");
             sb.Append("  FROM   " + sTab);
@@ -455,11 +460,11 @@ namespace DBUtility.PhoneInterface
             }
             sb.Append("  GROUP BY g.ptypeid,  sizeid, colorid ");
 
-            sb.Append("   ) G ON p.ptypeid = g.ptypeid ");
+            sb.Append("   ) G ON p.ptypeid = g.ptypeid AND p.sizeid = g.sizeid AND p.colorid = g.colorid ");
             sb.Append("  LEFT JOIN Color c ON c.ColorId = p.ColorId ");
             sb.Append(" 	LEFT JOIN Size s ON s.SizeID = p.SizeID	 ");
             sb.Append(" WHERE   CAST(p.sizeid AS VARCHAR(4)) LIKE '%' ");
-            sb.Append("   AND CAST(p.colorid AS VARCHAR(4)) LIKE '%'  AND p.sizeid = g.sizeid  AND p.colorid = g.colorid ");
+            sb.Append("   AND CAST(p.colorid AS VARCHAR(4)) LIKE '%' ");
 
 
             if (NotZreo == 1)
@@ -509,7 +514,7 @@ namespace DBUtility.PhoneInterface
             //获取客户库存统计表
             if (!string.IsNullOrEmpty(PTypeID_) && PTypeID_ != "00000")
             {
-                sWhere4 = " and   p.ParID  like '%" + PTypeID_ + "%' ";
+                sWhere4 = " and   p.ParID  like '" + PTypeID_ + "%' ";
             }
             if (PNum == "1")
             {
