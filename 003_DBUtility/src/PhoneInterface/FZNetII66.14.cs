@@ -10,7 +10,7 @@ namespace DBUtility.PhoneInterface
     {
         /// <summary>
         /// Runs three queries that share one set of filters. dts gets the warehouses that match,
-        /// kdt gets ungrouped detail rows per warehouse, and the return value gets totals per
+        /// kdt gets detail rows summed per warehouse, and the return value gets totals per
         /// product, colour and size.
         /// </summary>
         public override DataTable GetFZStockAreaDetailReportList(string DbName, string LoginID, string STypeID_, string KTypeID_, string PTypeID_, string ColorID, string SizeID, int j, ref DataTable kdt, ref DataTable dts) //报表
@@ -132,15 +132,15 @@ namespace DBUtility.PhoneInterface
             dts = SQLDBManger.getDbHelper(DbName).Query(strSql.ToString()).Tables[0];
 
             strSql = new StringBuilder();
-            // The grouping includes Qty and total, so rows with the same values are merged rather
-            // than summed.
-            strSql.Append(" SELECT    a.Ptypeid PTypeID_, a.ktypeid KTypeID_,s.FullName KTypeName,c.Qty AS Qty, c.total total , sizeid, colorid ");
+            // Qty and total are summed per product, warehouse, size and colour, so rows with the
+            // same values are added together.
+            strSql.Append(" SELECT    a.Ptypeid PTypeID_, a.ktypeid KTypeID_,s.FullName KTypeName,SUM(c.Qty) AS Qty, SUM(c.total) total , sizeid, colorid ");
             strSql.Append(" 	FROM    GoodsStocks a  ");
             strSql.Append("     INNER JOIN Goodsstockdetail c ON a.OrderId = c.OrderId  ");
             strSql.Append(" 	INNER JOIN stock s ON s.TypeID=a.KtypeId  " + strWhere1);
             strSql.Append(" WHERE   EXISTS (SELECT 1 from stock b,ptype p WHERE a.KtypeId = b.typeId AND a.ptypeid = p.typeid) ");
             strSql.Append(strWhere2 + strWhere5 + strwhere3);
-            strSql.Append(" GROUP BY 	a.Ptypeid, a.ktypeid,s.FullName,c.Qty , c.total  , sizeid, colorid ORDER BY a.ptypeid, sizeid, colorid	 ");
+            strSql.Append(" GROUP BY 	a.Ptypeid, a.ktypeid,s.FullName , sizeid, colorid ORDER BY a.ptypeid, sizeid, colorid	 ");
             kdt = SQLDBManger.getDbHelper(DbName).Query(strSql.ToString()).Tables[0];
 
             strSql = new StringBuilder();
@@ -299,12 +299,11 @@ namespace DBUtility.PhoneInterface
             }
             string strWhere = " 1=1 ";
             string strSql2 = "";
-            // The deleted='0' filter sits inside strWhere, so parid "110" also returns deleted
-            // warehouses.
+            // Parid "110" drops the parent filter, so all non-deleted warehouses are returned.
             strWhere = strWhere + " and  (a.ParID ='" + SqlText(parid) + "' Or (a.typeid='" + SqlText(parid) + "' and a.sonnum='0'))  and a.deleted='0' ";
             if (parid == "110")
             {
-                strWhere = " 1=1 ";
+                strWhere = " 1=1  and a.deleted='0' ";
             }
             // Unlike the other lists, the rights join also applies when KTypeRight is "0" and
             // UserPower is not "是". Users with systype "1" are never restricted.
@@ -452,11 +451,11 @@ namespace DBUtility.PhoneInterface
             }
             string strSql4 = "";
             string strWhere = " 1=1 ";
-            // Here deleted='0' sits in strWhere, so parid "110" also returns deleted employees.
+            // Parid "110" drops the parent filter, so all non-deleted employees are returned.
             strWhere = strWhere + " and deleted='0' and (ParID ='" + SqlText(parid) + "' Or (typeid='" + SqlText(parid) + "' and sonnum='0')) ";
             if (parid == "110")
             {
-                strWhere = " 1=1 ";
+                strWhere = " 1=1 and deleted='0' ";
             }
             if ((IsShop == "1") && (strSystype != "1"))
             {
@@ -531,11 +530,11 @@ namespace DBUtility.PhoneInterface
             }
             string strSql1 = " 1=1 ";
             string strSql4 = "";
-            // deleted='0' is inside strSql1, so parid "110" also returns deleted branches.
+            // Parid "110" drops the parent filter, so all non-deleted branches are returned.
             strSql1 = strSql1 + " and (ParID ='" + SqlText(parid) + "' Or (BranchID='" + SqlText(parid) + "' and sonnum='0'))  and deleted='0'  ";
             if (parid == "110")
             {
-                strSql1 = " 1=1 ";
+                strSql1 = " 1=1  and deleted='0'  ";
             }
             if ((isShop == "1" && strSystype != "1"))
             {
