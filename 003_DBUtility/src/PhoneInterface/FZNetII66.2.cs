@@ -272,7 +272,7 @@ namespace DBUtility.PhoneInterface
             DataTable dt2 = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sqlStr.ToString()).Tables[0];
             if (dt2.Rows.Count > 0)
             {
-                if (int.Parse(dt2.Rows[0][0].ToString()) > 0)
+                if (dt2.Rows[0][0] != DBNull.Value && int.Parse(dt2.Rows[0][0].ToString()) > 0)
                 {
                     flag = true;
                 }
@@ -296,7 +296,7 @@ namespace DBUtility.PhoneInterface
             DataTable dt2 = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sqlStr.ToString()).Tables[0];
             if (dt2.Rows.Count > 0)
             {
-                if (int.Parse(dt2.Rows[0][0].ToString()) > 0)
+                if (dt2.Rows[0][0] != DBNull.Value && int.Parse(dt2.Rows[0][0].ToString()) > 0)
                 {
                     flag = true;
                 }
@@ -767,6 +767,7 @@ namespace DBUtility.PhoneInterface
                         byte[] Imgbyt = new byte[HyFileStream.Length];
                         BinaryReader read = new BinaryReader(HyFileStream);
                         Imgbyt = read.ReadBytes(Convert.ToInt32(HyFileStream.Length));
+                        read.Close();
                         try
                         {
                             // Picture slot NubCount 1 is updated when it already exists and
