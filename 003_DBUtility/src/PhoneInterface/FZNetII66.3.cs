@@ -80,16 +80,16 @@ namespace DBUtility.PhoneInterface
             // columns. Vchtype 12 counts as a sale when b.total >= 0 and as a return otherwise.
             // The cash and bank columns exclude comments starting 'zfbpay_' or 'wxpay_', and those
             // rows go to the zfb/wx columns instead, so no amount is counted twice. djqSum and
-            // czkSum carry no vchtype condition.
+            // czkSum leave out the return rows that ReturndjqSum and ReturnczkSum count.
             strsql.Append(" (select  b.KtypeId  ,a.date,a.AtypeId, a.BranchId, ");
             //现金
             strsql.Append(" (case when (a.vchtype in(11,24) or (a.vchtype =12 and b.total >= 0))  and a.atypeid like '0000100003%' and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as xjSum, ");
             //银行
             strsql.Append("	(case when (a.vchtype in(11,24) or (a.vchtype =12 and b.total >= 0))  and a.atypeid like '0000100004%' and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as yhSum,   ");
             //代金券
-            strsql.Append(" (case when a.atypeid = '000040000300006' then a.total else 0 end ) as djqSum, ");
+            strsql.Append(" (case when a.atypeid = '000040000300006' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end ) as djqSum, ");
             //储值卡
-            strsql.Append("  -(case when a.atypeid = '0000299999' then a.total else 0 end \t) as czkSum,   ");
+            strsql.Append("  -(case when a.atypeid = '0000299999' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end \t) as czkSum,   ");
             //支付宝
             strsql.Append("  (case when   (a.atypeid like '0000100003%' or a.atypeid like '0000100004%' ) and left(a.comment,7) = 'zfbpay_'  then a.total else 0 end ) as zfbSum,   ");
             //微信
@@ -134,9 +134,9 @@ namespace DBUtility.PhoneInterface
             //银行
             strsql.Append("\t(case when (a.vchtype in(11,24) or (a.vchtype =12 and b.total >= 0))  and a.atypeid like '0000100004%' and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as yhSum,   ");
             //代金券
-            strsql.Append(" (case when a.atypeid = '000040000300006' then a.total else 0 end ) as djqSum, ");
+            strsql.Append(" (case when a.atypeid = '000040000300006' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end ) as djqSum, ");
             //储值卡
-            strsql.Append("  -(case when a.atypeid = '0000299999' then a.total else 0 end \t) as czkSum,   ");
+            strsql.Append("  -(case when a.atypeid = '0000299999' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end \t) as czkSum,   ");
             //支付宝
             strsql.Append("  (case when   (a.atypeid like '0000100003%' or a.atypeid like '0000100004%' ) and left(a.comment,7) = 'zfbpay_'  then a.total else 0 end ) as zfbSum,   ");
             //微信
@@ -199,7 +199,7 @@ namespace DBUtility.PhoneInterface
             strsql.Append(" GROUP BY  DATE,KtypeId ");
             strsql.Append(" UNION ");
             strsql.Append(" SELECT DATE,KtypeId,'0' JINQYT,'0' JINTOTAL, '0'  SALEQYT,'0' SALETOTAL,'0' saletuiqty,  '0' saletuitotal ,SUM(Qty) purtuiqty, SUM(Tax_total) purtuitotal");
-            strsql.Append(" FROM DlyData a " + jointr + " WHERE Vchtype='6'      " + TimeWhere + wherestr);
+            strsql.Append(" FROM DlyData a " + jointr + " WHERE (Vchtype='6' and Usedtype<>'1')      " + TimeWhere + wherestr);
             strsql.Append(" GROUP BY  DATE,KtypeId ");
             // The left join keeps stores that have no stock row, with a NULL KtypeName.
             strsql.Append(" ) A  left join stock on stock.typeid=A.KtypeId Group BY A.Date,A.KtypeId,stock.FullName ");
@@ -392,7 +392,7 @@ namespace DBUtility.PhoneInterface
                 // Its result and any exception are ignored. It receives strWhere unparsed, while
                 // the SELECT uses the parsed value.
                 IDataParameter[] parameters = new IDataParameter[2];
-                parameters[0] = new SqlParameter("@SysType", '1');
+                parameters[0] = new SqlParameter("@SysType", "1");
                 parameters[1] = new SqlParameter("@IxveRixMaxNum", strWhere);
                 bool isSuccess = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).IsRunProcedure("pr_Belrator_Updateunitsprice", parameters);
             }
