@@ -141,10 +141,10 @@ namespace DBUtility.PhoneInterface
             //更新商品的成本价、零售价、采购价
             try
             {
-                // The char literals are passed as the parameter values. Any exception from the
+                // The string literals are passed as the parameter values. Any exception from the
                 // procedure is swallowed, and returnvalue keeps whatever the call returned, or
                 // false if it threw.
-                SqlParameter[] parameters = { new SqlParameter("@SysType", '1'), new SqlParameter("@XiWaMaxNum", '0') };
+                SqlParameter[] parameters = { new SqlParameter("@SysType", "1"), new SqlParameter("@XiWaMaxNum", "0") };
                 Dictionary<string, object> outParameters = new Dictionary<string, object>();
                 returnvalue = SQLDBManger.getDbHelper(DbName).IsRunProcedure("pr_Belrator_Updateunitsprice", parameters);
             }
