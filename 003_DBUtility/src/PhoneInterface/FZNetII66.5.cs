@@ -54,12 +54,12 @@ namespace DBUtility.PhoneInterface
             
             if (SaveBeginDate.Trim().Length != 0)
             {
-                dlyndxWhere = dlyndxWhere + "  and  a.accounttime >= ''  ";
+                dlyndxWhere = dlyndxWhere + "  and  a.accounttime >= '" + EscapeSqlValue(SaveBeginDate) + "'  ";
             }
 
             if (SaveEnddate.Trim().Length != 0)
             {
-                dlyndxWhere = dlyndxWhere + "  and  a.accounttime <= '' ";
+                dlyndxWhere = dlyndxWhere + "  and  a.accounttime <= '" + EscapeSqlValue(SaveEnddate) + "' ";
             }
 
             if (EtypeID_.Trim().Length != 0)
@@ -412,7 +412,7 @@ namespace DBUtility.PhoneInterface
             else
             {
                 strPtype = " Belrator_PRight W left join PType P on W.RightID=P.typeId and w.Etypeid='" + EscapeSqlValue(UserId) + "'";
-                strSPtype = "AND B.TypeID=w.rightid ";
+                strSPtype = "AND B.PTypeID=w.rightid ";
             }
 
 
@@ -602,7 +602,7 @@ namespace DBUtility.PhoneInterface
                 {
 
                     strSql = @"      select c.Customerid,c.ETypeid,g.FullName ,g.area Address,g.comment COMMENT,g.TelAndAddress  from(       SELECT aa.etypeid,b.Customerid FROM Belrator_EmBaiCusPlan aa,  Belrator_EmBaiCusPlan_list b
-  WHERE aa.billid=b.billid " + str + "  and aa.BillDate='" + EscapeSqlValue(edate) + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + EscapeSqlValue(edate) + "'  " + strSign + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid where SUBSTRING(s.[Time],1,11)='" + EscapeSqlValue(edate) + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
+  WHERE aa.billid=b.billid " + str + "  and aa.BillDate='" + EscapeSqlValue(edate) + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + EscapeSqlValue(edate) + "'  " + strSign + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid and SUBSTRING(s.[Time],1,11)='" + EscapeSqlValue(edate) + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
 
                 }
                 else
