@@ -281,7 +281,7 @@ namespace DBUtility.PhoneInterface
 
             sb.Append("   SELECT stock.FullName kTypeName,STOCK.UserCode KTypeCode, stock.SonNum Sonnum,stock.ParID ParID, kk.KtypeID KTypeID_,");
             sb.Append(" CAST(kk.Qty AS DECIMAL(10,2)) Qty,CAST(kk.price AS DECIMAL(10,2)) Price,CAST(kk.Total  AS  DECIMAL(10,2) ) Total,");
-            sb.Append(" CAST(kk.MTotal AS DECIMAL(10,2) ) MTotal,cast(kk.MTotal/kk.Total*100 as dec(18,2))   AS MlRate FROM  stock " + wb + " LEFT JOIN (");
+            sb.Append(" CAST(kk.MTotal AS DECIMAL(10,2) ) MTotal,cast(kk.MTotal/nullif(kk.Total,0)*100 as dec(18,2))   AS MlRate FROM  stock " + wb + " LEFT JOIN (");
             sb.Append("    Select SubString(B.Ktypeid,1,len('" + KTypeID_ + "')+" + j + ")   AS KtypeID,     -Sum(B.Qty) as Qty,  ");
             sb.Append(" Case When Sum(B.Qty)<>'0' Then IsNull(Sum(B.Tax_total)/Sum(B.Qty),'0') Else '0' End as Price,  ");
             sb.Append("  -Sum(B.Tax_total) as Total,-Sum(B.Tax_total)+SUM(CostTotal) MTotal From Dlyndx A  " + mbtype + " ");
@@ -293,7 +293,7 @@ namespace DBUtility.PhoneInterface
             sb.Append("    AND a.BtypeId LIKE '" + BTypeID_ + "%' AND b.PtypeId LIKE '" + PTypeID_ + "%' AND b.EtypeId LIKE '" + ETypeID + "%'   ");
             sb.Append("  GROUP BY SubString(B.Ktypeid,1,len('" + KTypeID_ + "')+" + j + ")  )kk ON kk.KtypeID=stock.TypeID ");
             sb.Append(" WHERE  ((stock.typeid ='" + KTypeID_ + "' AND   stock.sonnum = 0 ) OR stock.parid ='" + KTypeID_ + "')  " + sKType);
-            sb.Append("  AND (stock.typeid  NOT LIKE '99999%')  " + Qv不显示零库存);
+            sb.Append("  AND (stock.typeid  NOT LIKE '99999%')  " + Qv不显示零库存 + sqlOrder);
             dt = SQLDBManger.getDbHelper(DbName).sql_table(sb.ToString(), dt);
             return dt;
         }
@@ -322,7 +322,7 @@ namespace DBUtility.PhoneInterface
                 mha = " DlyA    ";
             }
 
-            if (ANum == "1")
+            else if (ANum == "1")
             {
                 mha = " DlyA    ";
             }
