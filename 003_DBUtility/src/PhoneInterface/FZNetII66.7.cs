@@ -28,6 +28,8 @@ namespace DBUtility.PhoneInterface
             // The IN-list form is read only by the Woolorder query. The other queries compare
             // against the single billNumber.
             var billNumberList = QuoteBillNumberList(BillNumberID);
+            // The detail table is aliased bdtil in the Woolorder query and e in the others.
+            var detail = IsBusiness == "Woolorder" ? "bdtil" : "e";
             // SortID 1 to 6 choose the column and direction, and Trim lets " 3 " match. A null
             // SortID or any other value leaves str empty, so no ORDER BY is added and the rows
             // come back in no set order.
@@ -35,30 +37,30 @@ namespace DBUtility.PhoneInterface
             {
                 if (SortID.ToString().Trim() == "1")
                 {
-                    // UnitQty, Total and Price are select aliases built as varchar, so they are
-                    // cast back to DECIMAL for ordering. Compared as text, "10.00000000" would
-                    // sort before "9.00000000".
-                    str = " order by cast(UnitQty as DECIMAL(20,8)) desc ";
+                    // UnitQty, Total and Price are select aliases built as varchar, so the rows
+                    // are ordered by the numeric expressions behind them. Compared as text,
+                    // "10.00000000" would sort before "9.00000000".
+                    str = " order by abs(" + detail + ".Qty) desc ";
                 }
                 else if (SortID.ToString().Trim() == "2")
                 {
-                    str = " order by cast(UnitQty as DECIMAL(20,8)) asc  ";
+                    str = " order by abs(" + detail + ".Qty) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "3")
                 {
-                    str = " order by cast(Total as DECIMAL(20,8)) desc  ";
+                    str = " order by abs(" + detail + ".total) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "4")
                 {
-                    str = " order by cast(Total as DECIMAL(20,8)) asc  ";
+                    str = " order by abs(" + detail + ".total) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "5")
                 {
-                    str = " order by cast(Price as DECIMAL(20,8)) desc  ";
+                    str = " order by abs(a.Price) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "6")
                 {
-                    str = " order by cast(Price as DECIMAL(20,8)) asc  ";
+                    str = " order by abs(a.Price) asc  ";
                 }
             }
 
@@ -115,6 +117,7 @@ namespace DBUtility.PhoneInterface
                         stringBuilder.Append(" and  e.SizeID=c.SizeID  and a.DlyOrder=e.DlyOrder and wpu.ptypeid_=a.ptypeid and wpu.UnitNum=(a.SingleUnit+1)   ");
                         // str is appended last because ORDER BY has to end the statement.
                         stringBuilder.Append("and a.vchcode='" + billNumber + "' and a.vchtype='" + billType + "'   " + str);
+                        break;
                     }
 
                     // Type 24 takes the warehouse from dlyndx rather than from the line. UsedType
@@ -170,11 +173,11 @@ namespace DBUtility.PhoneInterface
                         stringBuilder.Append(
                             "   '' Retailprice,  '0' AS Remark, a.comment,'' BarCode, '' ColorID,'' Color,'' SizeID,'' Size  from      MoneyBillA    a left join   ");
                         stringBuilder.Append("     Stock  s on s.typeid =a.ktypeid    left join Atype on a.AtypeId=Atype.TypeID    ");
-                        // GROUP BY collapses lines with the same account, warehouse, total and
+                        // GROUP BY collapses rows with the same line, account, warehouse, total and
                         // comment into one row. str is not appended here, so SortID has no effect
                         // for this type.
                         stringBuilder.Append(
-                            "where a.vchcode='" + billNumber + "' and a.vchtype='" + billType + "'   GROUP by a.AtypeId,atype.UserCode,Atype.FullName,s.usercode,   s.fullname,a.Total,a.Comment     ");
+                            "where a.vchcode='" + billNumber + "' and a.vchtype='" + billType + "'   GROUP by a.AtypeId,atype.UserCode,Atype.FullName,s.usercode,   s.fullname,a.Total,a.Comment,a.DlyOrder,a.vchcode,a.UsedType     ");
                     }
                     else if (BillTypeID == "34" || BillTypeID == "6")
                     {
@@ -284,7 +287,7 @@ namespace DBUtility.PhoneInterface
                     if (BillTypeID == "218")
                     {
                         stringBuilder.Append(
-                            " select   a.DlyOrder DlyOrder,a.vchcode vchcode,abs(a.BargainTotal) BargainTotal,abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size,b.TypeID PTypeId,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, case a.unit when '0' then b.Unit1 when '1' then b.Unit2 end Unit,  wpu.unitid_ as unitID_, ");
+                            " select   a.DlyOrder DlyOrder,a.vchcode vchcode,abs(a.BargainTotal) BargainTotal,abs(a.[Convert]) Preferential,e.ColorID ColorID,d.Name Color,e.SizeID SizeID,c.Name Size,b.TypeID PTypeId,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, case a.unit when '0' then b.Unit1 when '1' then b.Unit2 end Unit,  wpu.unitid_ as unitID_, ");
                         stringBuilder.Append(
                             " CASE WHEN Cast( abs(e.Qty) as int)= abs(e.Qty) THEN Cast(Cast(abs(e.Qty) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(e.Qty) as decimal(20,8)) as varchar(2000)) END as UnitQty,     ");
                         stringBuilder.Append(
@@ -338,13 +341,13 @@ namespace DBUtility.PhoneInterface
                         stringBuilder.Append(
                             " and  e.SizeID=c.SizeID  and a.DlyOrder=e.DlyOrder and wpu.ptypeid_=a.ptypeid and wpu.UnitNum=(a.SingleUnit+1)   ");
                         stringBuilder.Append(
-                            "and a.vchcode='" + billNumber + "' and a.vchtype='" + billType + "'  and a.Vchcode=l.Vchcode " + str);
+                            "and a.vchcode='" + billNumber + "' and a.vchtype='" + billType + "'  and a.Vchcode=l.Vchcode ");
                         // Every non-aggregated select column must appear in this list for SQL
                         // Server to accept the grouping.
-                        stringBuilder.Append("  group by a.UsedType,s.usercode, stock.usercode ,s.fullname,stock.fullname , b.TypeID  ,b.usercode  ,b.fullname , b.unit1, a.unit  , b.Unit2  ,wpu.unitid_  ,    ");
+                        stringBuilder.Append("  group by a.DlyOrder, a.vchcode, a.BargainTotal, a.[Convert], a.UsedType,s.usercode, stock.usercode ,s.fullname,stock.fullname , b.TypeID  ,b.usercode  ,b.fullname , b.unit1, a.unit  , b.Unit2  ,wpu.unitid_  ,    ");
                         stringBuilder.Append(" e.Qty ,a.Price,    e.total, a.Discount,  ");
                         stringBuilder.Append(
-                            "  b.retailprice,a.comment  ,b.Type , d.colorid ,d.name ,c.sizeid ,c.name  ");
+                            "  b.retailprice,a.comment  ,b.Type , d.colorid ,d.name ,c.sizeid ,c.name  " + str);
                     }
                     else if (BillTypeID == "4")
                     {
@@ -372,7 +375,7 @@ namespace DBUtility.PhoneInterface
                         stringBuilder.Append(
                             "   where a.vchcode='" + billNumber + "' and a.vchtype='" + billType + "'  and a.UsedType<>''    GROUP by a.AtypeId,atype.UserCode,Atype.FullName,s.usercode,  ");
                         stringBuilder.Append(
-                            "      s.fullname,a.Total,a.Comment  ");
+                            "      s.fullname,a.Total,a.Comment,a.DlyOrder,a.vchcode  ");
                     }
                     else
                     {
@@ -418,11 +421,10 @@ namespace DBUtility.PhoneInterface
                     break;
                 case "Woolorder":
                     // Woolorder accepts several bill numbers through the billNumberList IN list.
-                    // PayMoneyAccount is a scalar subquery over all listed bills, and it must find
-                    // at most one account (usedtype '2', excluding that one atypeid). If it finds
-                    // more, SQL Server fails the whole query; if it finds none, the column is ''.
+                    // PayMoneyAccount is the account of the first usedtype '2' line of the row's
+                    // own bill, excluding that one atypeid; if there is none, the column is ''.
                     stringBuilder.Append(
-                        "    select  abs(bdtil.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential, a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size, a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + billNumberList + ") and c.vchtype='" + billType + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' ),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
+                        "    select  abs(bdtil.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential, a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size, a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.Vchcode and c.vchtype='" + billType + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' order by c.dlyorder ),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
                     stringBuilder.Append(
                         " CASE WHEN Cast( abs(bdtil.Qty) as int)= abs(bdtil.Qty) THEN Cast(Cast(abs(bdtil.Qty) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(bdtil.Qty) as decimal(20,8)) as varchar(2000)) END as UnitQty,  ");
                     stringBuilder.Append(
