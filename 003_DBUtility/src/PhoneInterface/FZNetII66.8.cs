@@ -33,6 +33,9 @@ namespace DBUtility.PhoneInterface
                 }
             }
 
+            string billIds = QuoteBillNumberList(BillNumberID);
+            BillNumberID = SqlText(BillNumberID);
+            BillTypeID = SqlText(BillTypeID);
             switch (IsBusiness)
             {
                 case "Wooldraft":
@@ -76,7 +79,7 @@ namespace DBUtility.PhoneInterface
                     strSql.Append(" case when a.VchType='211' then a.KtypeId  else a.ktypeid2 end kTypeID2_,");
                     strSql.Append(" case when a.VchType='211' then isnull(d.fullname,'') else  s2.fullname end KTypeName2, ");
 
-                    strSql.Append(" (select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + BillNumberID + ") and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' ) as PayMoneyAccount, ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,     ");
+                    strSql.Append(" (select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.vchcode and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' order by c.DlyOrder ) as PayMoneyAccount, ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,     ");
                     strSql.Append("  CASE WHEN Cast(abs(g.qty)  as int)= abs(g.qty)  THEN Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000)) END as SumQty,    ");
                     strSql.Append("  CASE WHEN Cast( abs(g.Total) as int)= abs(g.Total) THEN Cast(Cast( abs(g.Total) as decimal(20,8)) as varchar(20))  ELSE Cast(Cast(abs(g.Total) as decimal(20,8)) as varchar(2000)) END as SumTotal,    ");
                     strSql.Append("  CASE WHEN Cast( abs(h.YouHui) as int)= abs(h.YouHui) THEN Cast(Cast( abs(h.YouHui) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(h.YouHui) as decimal(20,8)) as varchar(2000)) END  as FreeTotal ,  ");
@@ -89,12 +92,12 @@ namespace DBUtility.PhoneInterface
                     strSql.Append("   left join  employee f on  f.typeid=a.etypeid left join btype c on a.btypeid=c.typeId left join Stock d on a.ktypeid=d.typeId ,  ");
                     strSql.Append("   (select SUM(Qty) AS qty, SUM(Total) AS Total FROM     ");
                     strSql.Append("  BakDlyOrder       ");
-                    strSql.Append("   where Vchcode in(" + BillNumberID + ")) g,    ");
-                    strSql.Append("  (select -SUM(qty*(1-Discount)) AS YouHui FROM BakDlyOrder where ATypeid='0000100001' and Vchcode in(" + BillNumberID + ")) h,   ");
+                    strSql.Append("   where Vchcode in(" + billIds + ")) g,    ");
+                    strSql.Append("  (select -SUM(qty*(1-Discount)) AS YouHui FROM BakDlyOrder where ATypeid='0000100001' and Vchcode in(" + billIds + ")) h,   ");
                     strSql.Append("  (select SUM(TOTAL) AS SKTOTAL FROM BakDlyOrder    ");
-                    strSql.Append("   where ( ATypeid LIKE '0000100003%' OR ATypeid LIKE '0000100004%' ) and Vchcode in(" + BillNumberID + ") ) i    ");
+                    strSql.Append("   where ( ATypeid LIKE '0000100003%' OR ATypeid LIKE '0000100004%' ) and Vchcode in(" + billIds + ") ) i    ");
                     strSql.Append("  where       ");
-                    strSql.Append("  a.vchcode in(" + BillNumberID + ")  and vchtype='" + BillTypeID + "'   " + orderStr);
+                    strSql.Append("  a.vchcode in(" + billIds + ")  and vchtype='" + BillTypeID + "'   " + orderStr);
                     break;
 
                 default:
@@ -111,6 +114,22 @@ namespace DBUtility.PhoneInterface
         public override DataTable GetBusinessInReport(string DbName, string SortID, string STypeID_, string IsBusiness, string BTypeID_, string ETypeID_, string ETypeID2_, string KTypeID_, string DTypeID_, string BillCode, string BillType, string Comment, string BeginDate, string EndDate, string JHBeginDate, string JHEndDate, string ZT, string DJTQ, string UserID, string PTypeID_)
         {
             StringBuilder strSql = new StringBuilder();
+            STypeID_ = SqlText(STypeID_);
+            BTypeID_ = SqlText(BTypeID_);
+            ETypeID_ = SqlText(ETypeID_);
+            ETypeID2_ = SqlText(ETypeID2_);
+            KTypeID_ = SqlText(KTypeID_);
+            DTypeID_ = SqlText(DTypeID_);
+            BillCode = SqlText(BillCode);
+            BillType = SqlText(BillType);
+            Comment = SqlText(Comment);
+            BeginDate = SqlText(BeginDate);
+            EndDate = SqlText(EndDate);
+            JHBeginDate = SqlText(JHBeginDate);
+            JHEndDate = SqlText(JHEndDate);
+            ZT = SqlText(ZT);
+            UserID = SqlText(UserID);
+            PTypeID_ = SqlText(PTypeID_);
 
             string orderStr = "";
             if (SortID != null)
@@ -227,12 +246,12 @@ namespace DBUtility.PhoneInterface
                     if (BNum == "1")
                     { BRight = "  "; }
                     else
-                    { BRight = BRight + "   left join Belrator_BRight wb on c.typeid=wb.RightID   and wb.Etypeid='" + UserID + "' "; }
+                    { BRight = BRight + "   inner join Belrator_BRight wb on c.typeid=wb.RightID   and wb.Etypeid='" + UserID + "' "; }
 
                     if (KNum == "1")
-                    { KRight += " left join Stock d on a.ktypeid=dd.typeId "; }
+                    { KRight += " left join Stock d on a.ktypeid=d.typeId "; }
                     else
-                    { KRight = KRight + "   left join Belrator_KRight k on dd.typeid=k.RightID   and wb.Etypeid='" + UserID + "' and k.Etypeid='" + UserID + "' "; }
+                    { KRight = KRight + "   left join Belrator_KRight k on dd.typeid=k.RightID   and k.Etypeid='" + UserID + "' "; }
 
                 }
 
@@ -362,7 +381,7 @@ namespace DBUtility.PhoneInterface
                     { BRight = " left join  btype c on a.btypeid=c.typeId";
                     Table1 = "";}
                     else
-                    { BRight = " left join  btype c on a.btypeid=c.typeId  left join Belrator_BRight wb on c.typeid=wb.RightID  and wb.Etypeid='" + UserID + "' "; }
+                    { BRight = " left join  btype c on a.btypeid=c.typeId  inner join Belrator_BRight wb on c.typeid=wb.RightID  and wb.Etypeid='" + UserID + "' "; }
                 }
                 string BRight1 = "";
                 string PRight = "";
@@ -379,17 +398,17 @@ namespace DBUtility.PhoneInterface
                     else
                     {
                         if (BNum == "1")
-                        { BRight = "  ";
+                        { BRight = " left join  btype c on a.btypeid=c.typeId  ";
                         Table1 = "";
                         }
                         else
                         {
-                            BRight = "  left join Belrator_BRight wb on a.btypeid=wb.RightID   and wb.Etypeid='" + UserID + "'  ";
+                            BRight = " left join  btype c on a.btypeid=c.typeId  inner join Belrator_BRight wb on a.btypeid=wb.RightID   and wb.Etypeid='" + UserID + "'  ";
 
                             if (KNum == "1")
                             { }
                             else
-                            { BRight = "  left join Belrator_BRight wb on a.btypeid=wb.RightID  and wb.Etypeid='" + UserID + "'  left join Belrator_KRight k on a.ktypeid=k.RightID   and k.Etypeid='" + UserID + "'  "; }
+                            { BRight = " left join  btype c on a.btypeid=c.typeId  inner join Belrator_BRight wb on a.btypeid=wb.RightID  and wb.Etypeid='" + UserID + "'  left join Belrator_KRight k on a.ktypeid=k.RightID   and k.Etypeid='" + UserID + "'  "; }
                         }
 
                         if (PNum == "1")
@@ -397,7 +416,7 @@ namespace DBUtility.PhoneInterface
                         Table = "";
                         }
                         else
-                        { PRight = " left join Belrator_pRight kk on b.PtypeId=kk.RightID   and kk.Etypeid='" + UserID + "' "; }
+                        { PRight = " left join " + (IsBusiness.Trim() == "Woolprocess" ? "DlyData" : "BakDly") + " b on a.vchcode=b.vchcode left join Belrator_pRight kk on b.PtypeId=kk.RightID   and kk.Etypeid='" + UserID + "' "; }
                     }
                 }
                 #endregion
