@@ -70,7 +70,7 @@ namespace DBUtility.PhoneInterface
             else
             {
                 PTypeTable = " Belrator_PRight W left join PType P on W.RightID=P.typeId and w.Etypeid='" + UserId + "'";
-                BTypeWhere = "AND B.TypeID=w.rightid ";
+                BTypeWhere = "AND B.PTypeID=w.rightid ";
             }
             if (BNum == "1")
             {
