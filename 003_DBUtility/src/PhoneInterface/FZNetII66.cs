@@ -99,9 +99,9 @@ namespace DBUtility.PhoneInterface
                 {
                     return "商品编号重复!";
                 }
-                strSql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(UpdateP.PtypeID) + "' and TypeID!='" + SqlText(UpdateP.PtypeID) + "'  ";
+                strSql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(UpdateP.Barcode) + "' and TypeID!='" + SqlText(UpdateP.PtypeID) + "'  ";
                 NumTable_ = SQLDBManger.getDbHelper(DbName).Query(strSql).Tables[0];
-                if (int.Parse(NumTable_.Rows[0][0].ToString()) > 0)
+                if (UpdateP.Barcode.ToString() != "" && int.Parse(NumTable_.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -141,8 +141,8 @@ namespace DBUtility.PhoneInterface
 
                         //判断图片路径如果不存在则创建
                         if (!Directory.Exists(fileDir)) { Directory.CreateDirectory(fileDir); }
-                        string fileName = HttpRuntime.AppDomainAppPath + "UserData//ptype//" + UpdateP.FullName + UpdateP.UserCode + ".jpg";
-                        string filename1 = @"UserData/ptype/" + UpdateP.FullName + UpdateP.UserCode + ".jpg";
+                        string fileName = HttpRuntime.AppDomainAppPath + "UserData//ptype//" + Path.GetFileName(UpdateP.FullName + UpdateP.UserCode + ".jpg");
+                        string filename1 = @"UserData/ptype/" + Path.GetFileName(UpdateP.FullName + UpdateP.UserCode + ".jpg");
                         image.Save(HttpContext.Current.Server.MapPath(filename1));
                         image.Dispose();
 
@@ -214,9 +214,9 @@ namespace DBUtility.PhoneInterface
                 }
 
 
-                strSql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(UpdateP.PTypeID_) + "' and TypeID!='" + SqlText(UpdateP.PTypeID_) + "'  ";
+                strSql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(UpdateP.Barcode) + "' and TypeID!='" + SqlText(UpdateP.PTypeID_) + "'  ";
                 NumTable_ = SQLDBManger.getDbHelper(DbName).Query(strSql).Tables[0];
-                if (int.Parse(NumTable_.Rows[0][0].ToString()) > 0)
+                if (UpdateP.Barcode.ToString() != "" && int.Parse(NumTable_.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -460,6 +460,7 @@ namespace DBUtility.PhoneInterface
                 }
                 catch
                 {
+                    return "FAI";
                 }
 
                 //插入条码
@@ -694,9 +695,9 @@ namespace DBUtility.PhoneInterface
                             Bitmap image = (Bitmap)Image.FromStream(ms); //图片格式为jpg
                             string fileDir = HttpRuntime.AppDomainAppPath + @"UserData\ptype";
                             if (!Directory.Exists(fileDir)) { Directory.CreateDirectory(fileDir); }
-                            string fileName = HttpRuntime.AppDomainAppPath + "UserData//ptype//" + UpdateP.FullName + UpdateP.UserCode + ".jpg";//图片的下载地址 
+                            string fileName = HttpRuntime.AppDomainAppPath + "UserData//ptype//" + Path.GetFileName(UpdateP.FullName + UpdateP.UserCode + ".jpg");//图片的下载地址 
 
-                            string filename111 = @"UserData/ptype/" + UpdateP.FullName + UpdateP.UserCode + ".jpg";
+                            string filename111 = @"UserData/ptype/" + Path.GetFileName(UpdateP.FullName + UpdateP.UserCode + ".jpg");
 
                             image.Save(HttpContext.Current.Server.MapPath(filename111));
                             image.Dispose();
@@ -764,7 +765,8 @@ namespace DBUtility.PhoneInterface
             {
                 strjson = "FAI";
             }
-            strjson = "SUC";
+            if (strjson != "FAI")
+                strjson = "SUC";
 
             return strjson;
         }
