@@ -503,8 +503,9 @@ namespace DBUtility.PhoneInterface
                         {
                             Directory.CreateDirectory(SavePath);
                         }
-                        string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + modelP.FullName + modelP.UserCode + ".jpg";//图片绝对路径  
-                        string sqlimg = "UserData/ptype/" + modelP.FullName + modelP.UserCode + ".jpg";//图片相对路径
+                        string imgName = Path.GetFileName((modelP.FullName + modelP.UserCode + ".jpg").Replace('\\', '/'));
+                        string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + imgName;//图片绝对路径  
+                        string sqlimg = "UserData/ptype/" + imgName;//图片相对路径
 
                         bmpTemp.Save(HttpContext.Current.Server.MapPath(sqlimg));
                         bmpTemp.Dispose();
@@ -612,11 +613,11 @@ namespace DBUtility.PhoneInterface
                     StopDate = dtusercode.Rows[0]["StopDate"].ToString();
                 }
 
-                string strsql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + EscapeSql(modelP.PTypeID_) + "' and TypeID!='" + EscapeSql(modelP.PTypeID_) + "'  ";
+                string strsql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + EscapeSql(modelP.Barcode) + "' and TypeID!='" + EscapeSql(modelP.PTypeID_) + "'  ";
 
 
                 DataTable dttemp = DBManager.SQLDBManger.getDbHelper(DbName).Query(strsql).Tables[0];
-                if (int.Parse(dttemp.Rows[0][0].ToString()) > 0)
+                if (modelP.Barcode.ToString() != "" && int.Parse(dttemp.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";//条码重复
                 }
@@ -880,7 +881,7 @@ namespace DBUtility.PhoneInterface
                 }
                 catch
                 {
-
+                    return "FAI";
                 }
 
 
@@ -1132,8 +1133,9 @@ namespace DBUtility.PhoneInterface
                             {
                                 Directory.CreateDirectory(SavePath);
                             }
-                            string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + modelP.FullName + modelP.UserCode + ".jpg";//图片绝对路径  
-                            string sqlimg = "UserData/ptype/" + modelP.FullName + modelP.UserCode + ".jpg";//图片相对路径
+                            string imgName = Path.GetFileName((modelP.FullName + modelP.UserCode + ".jpg").Replace('\\', '/'));
+                            string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + imgName;//图片绝对路径  
+                            string sqlimg = "UserData/ptype/" + imgName;//图片相对路径
 
                             bmpTemp.Save(HttpContext.Current.Server.MapPath(sqlimg));
                             bmpTemp.Dispose();
@@ -1194,10 +1196,13 @@ namespace DBUtility.PhoneInterface
             }
             catch
             {
-
+                str = "FAI";
             }
 
-            str = "SUC";
+            if (str != "FAI")
+            {
+                str = "SUC";
+            }
             return str;
         }
 
@@ -1290,7 +1295,7 @@ namespace DBUtility.PhoneInterface
                 }
                 else
                 {
-                    strBNum = strBNum + "  left join Stock d on a.ktypeid=d.typeId   left join Belrator_KRight k on d.typeid=k.RightID   and wb.Etypeid='" + EscapeSql(UserID) + "' and k.Etypeid='" + EscapeSql(UserID) + "' ";
+                    strBNum = strBNum + "  left join Stock d on a.ktypeid=d.typeId   left join Belrator_KRight k on d.typeid=k.RightID  " + (BNum == "1" ? "" : " and wb.Etypeid='" + EscapeSql(UserID) + "'") + " and k.Etypeid='" + EscapeSql(UserID) + "' ";
                 }
                 string strPTypeID_where = "";
                 string strBTYPE = "";
@@ -1379,15 +1384,15 @@ namespace DBUtility.PhoneInterface
                         {
                             if (i == 0)
                             {
-                                strSTypeID_ = strSTypeID_ + "  And ( (a.BranchID like '" + EscapeSql(branchid[i]) + "%' or a.BranchID like '" + EscapeSql(branchid[i]) + "%' )  ";
+                                strSTypeID_ = strSTypeID_ + "  And ( (a.BranchID like '" + EscapeSql(branchid[i]) + "%' or a.BranchID2 like '" + EscapeSql(branchid[i]) + "%' )  ";
                             }
                             else if (i == branchid.Length - 1)
                             {
-                                strSTypeID_ = strSTypeID_ + "  or ( a.BranchID like '" + EscapeSql(branchid[i]) + "%'or a.BranchID like '" + EscapeSql(branchid[i]) + "%')  ) ";
+                                strSTypeID_ = strSTypeID_ + "  or ( a.BranchID like '" + EscapeSql(branchid[i]) + "%'or a.BranchID2 like '" + EscapeSql(branchid[i]) + "%')  ) ";
                             }
                             else
                             {
-                                strSTypeID_ = strSTypeID_ + "  or ( a.BranchID like '" + EscapeSql(branchid[i]) + "%' or a.BranchID like '" + EscapeSql(branchid[i]) + "%' )  ";
+                                strSTypeID_ = strSTypeID_ + "  or ( a.BranchID like '" + EscapeSql(branchid[i]) + "%' or a.BranchID2 like '" + EscapeSql(branchid[i]) + "%' )  ";
                             }
                         }
                     }
@@ -1464,7 +1469,7 @@ namespace DBUtility.PhoneInterface
                         }
                         else
                         {
-                            strKNUM = " left join Belrator_pRight kk on b.PtypeId=kk.RightID   and kk.Etypeid='" + EscapeSql(UserID) + "' ";
+                            strKNUM = " left join Belrator_pRight kk on bb.PtypeId=kk.RightID   and kk.Etypeid='" + EscapeSql(UserID) + "' ";
                         }
                     }
                 }
@@ -1605,7 +1610,10 @@ namespace DBUtility.PhoneInterface
             }
             string billstr = string.Format("select DISTINCT a.AtypeId,ABS(Cast(a.Total as decimal(20,8))) Total,b.fullname from {0} a,atype b where   a.BranchId=b.BranchID AND a.atypeid=b.typeid and vchcode='{1}'  AND  {2} AtypeId<>'0000100001' AND a.Total<>'0'  AND AtypeId<>'0000300001' AND AtypeId<>'0000100005' AND AtypeId<>'0000400001' and AtypeId<>'0000200001'  AND AtypeId<>'000030000200004'  ", billcode, EscapeSql(BillNumberID), billc);
             DataTable atytable = new DataTable();
-            atytable = DBManager.SQLDBManger.getDbHelper(DbName).sql_table(billstr, atytable);
+            if (billcode != "")
+            {
+                atytable = DBManager.SQLDBManger.getDbHelper(DbName).sql_table(billstr, atytable);
+            }
             string AtypeId_ = string.Empty;
             string Total = string.Empty;
             string fullName = string.Empty;
@@ -1706,7 +1714,7 @@ namespace DBUtility.PhoneInterface
                     strBld.Append("  case when a.VchType='211' then s2.fullname else  isnull(d.fullname,'') end AS KTypeName,");
                     strBld.Append(" case when a.VchType='211' then a.KtypeId  else a.ktypeid2 end kTypeID2_,");
                     strBld.Append(" case when a.VchType='211' then isnull(d.fullname,'') else  s2.fullname end KTypeName2, ");
-                    strBld.Append(" (select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + ToSqlInList(BillNumberID) + ") and c.vchtype='" + EscapeSql(BillTypeID) + "' and c.atypeid=ac.typeid and c.usedtype='2' ) as PayMoneyAccount1, ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,     ");
+                    strBld.Append(" (select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.Vchcode and c.vchtype='" + EscapeSql(BillTypeID) + "' and c.atypeid=ac.typeid and c.usedtype='2' order by c.dlyorder ) as PayMoneyAccount1, ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,     ");
 
                     strBld.Append("  CASE WHEN Cast(abs(g.qty)  as int)= abs(g.qty)  THEN Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000)) END as SumQty,    ");
                     strBld.Append("  CASE WHEN Cast( abs(g.Total) as int)= abs(g.Total) THEN Cast(Cast( abs(g.Total) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(g.Total) as decimal(20,8)) as varchar(2000)) END as SumTotal,    ");
@@ -1754,27 +1762,27 @@ namespace DBUtility.PhoneInterface
             {
                 if (SortID.ToString().Trim() == "1")
                 {
-                    Sort = " order by cast(UnitQty as DECIMAL(20,8)) desc ";
+                    Sort = " order by abs(e.Qty) desc ";
                 }
                 else if (SortID.ToString().Trim() == "2")
                 {
-                    Sort = " order by cast(UnitQty as DECIMAL(20,8)) asc  ";
+                    Sort = " order by abs(e.Qty) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "3")
                 {
-                    Sort = " order by cast(Total as DECIMAL(20,8)) desc  ";
+                    Sort = " order by abs(e.total) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "4")
                 {
-                    Sort = " order by cast(Total as DECIMAL(20,8)) asc  ";
+                    Sort = " order by abs(e.total) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "5")
                 {
-                    Sort = " order by cast(Price as DECIMAL(20,8) desc  ";
+                    Sort = " order by abs(a.Price) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "6")
                 {
-                    Sort = " order by cast(Price as DECIMAL(20,8)) asc  ";
+                    Sort = " order by abs(a.Price) asc  ";
                 }
                 else
                 {
@@ -1801,7 +1809,7 @@ namespace DBUtility.PhoneInterface
                         strBld.Append(" and  e.SizeID=c.SizeID  and a.DlyOrder=e.DlyOrder   and a.Vchcode=e.Vchcode     ");
                         strBld.Append("and a.vchcode in (" + ToSqlInList(BillNumberID) + ") and a.vchtype='" + EscapeSql(BillTypeID) + "'   " + Sort);
                     }
-                    if (BillTypeID == "24")
+                    else if (BillTypeID == "24")
                     {
                         strBld.Append("  select a.DlyOrder DlyOrder,a.vchcode vchcode,abs(a.BargainTotal) BargainTotal,abs(a.[Convert]) Preferential,a.UsedType,case when a.UsedType='1' THEN s.usercode  else    stock.usercode   end KTypeCode,  ");
                         strBld.Append("   case when a.UsedType='1' THEN s.fullname  else    stock.fullname   end KTypeName, b.TypeID PTypeId,b.usercode AS PTypeCode,b.fullname AS PTypeName, case a.unit when '0' then b.Unit1 when '1' then b.Unit2 end Unit,wpu.unitid_ as unitID_,  ");
@@ -1891,7 +1899,7 @@ namespace DBUtility.PhoneInterface
                         strBld.Append(" select  a.Vchcode Vchcode,a.comment, a.dlyorder   OrderID,'' PassQty, '' AS PTypeId,at.UserCode PTypeCode, at.name PTypeName,'' KTypeCode,'' KTypeName,'' Unit,'' unitID_,'' UnitQty,'' Price,CASE WHEN Cast( abs(a.total)  as int)=  abs(a.total)");
                         strBld.Append(" THEN Cast(Cast(  abs(a.total)  as decimal(22,8)) as varchar(200))  ELSE Cast(Cast(  abs(a.total)  ");
                         strBld.Append(" as decimal(22,8)) as varchar(200)) END as Total,'' Discount,'' DiscountPrice,'' DiscountTotal,'' Retailprice, '0' AS Remark,'' BarCode from MoneyBillA a,Atype at  where a.usedtype='1' and  a.vchcode in ( " + ToSqlInList(BillNumberID) + ") and a.vchtype='" + EscapeSql(BillTypeID) + "' ");
-                        strBld.Append(" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + Sort);
+                        strBld.Append(" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + Sort.Replace("abs(e.", "abs(a."));
                     }
                     else
                     {
@@ -1915,7 +1923,7 @@ namespace DBUtility.PhoneInterface
                 case "Woolprocess":
                     if (BillTypeID == "218")
                     {
-                        strBld.Append(" select   a.DlyOrder DlyOrder,a.vchcode vchcode, a.UsedType,abs(a.BargainTotal) BargainTotal,abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size,b.TypeID PTypeId,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, case a.unit when '0' then b.Unit1 when '1' then b.Unit2 end Unit,  wpu.unitid_ as unitID_, ");
+                        strBld.Append(" select   a.DlyOrder DlyOrder,a.vchcode vchcode, a.UsedType,abs(a.BargainTotal) BargainTotal,abs(a.[Convert]) Preferential,e.ColorID ColorID,d.Name Color,e.SizeID SizeID,c.Name Size,b.TypeID PTypeId,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, case a.unit when '0' then b.Unit1 when '1' then b.Unit2 end Unit,  wpu.unitid_ as unitID_, ");
                         strBld.Append(" CASE WHEN Cast( abs(e.Qty) as int)= abs(e.Qty) THEN Cast(Cast(abs(e.Qty) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(e.Qty) as decimal(20,8)) as varchar(2000)) END as UnitQty,     ");
                         strBld.Append(" CASE WHEN Cast( abs(a.Price)  as int)=abs(a.Price)  THEN Cast(Cast(abs(a.Price)   as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(a.Price)   as decimal(20,8)) as varchar(2000)) END AS Price,    ");
                         strBld.Append(" CASE WHEN Cast( abs(e.total)  as int)=  abs(e.total)  THEN Cast(Cast(  abs(e.total)  as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(  abs(e.total)  as decimal(20,8)) as varchar(2000)) END as Total,    ");
@@ -1936,7 +1944,7 @@ namespace DBUtility.PhoneInterface
                         strBld.Append(" select  a.Vchcode Vchcode,a.comment, a.dlyorder   OrderID,'' PassQty, '' AS PTypeId,at.UserCode PTypeCode, at.name PTypeName,'' KTypeCode,'' KTypeName,'' Unit,'' unitID_,'' UnitQty,'' Price,CASE WHEN Cast( abs(a.total)  as int)=  abs(a.total)");
                         strBld.Append(" THEN Cast(Cast(  abs(a.total)  as decimal(22,8)) as varchar(200))  ELSE Cast(Cast(  abs(a.total)  ");
                         strBld.Append(" as decimal(22,8)) as varchar(200)) END as Total,'' Discount,'' DiscountPrice,'' DiscountTotal,'' Retailprice,  '0' AS Remark,'' BarCode from MoneyBillA a,Atype at  where a.usedtype='1' and  a.vchcode in ( " + ToSqlInList(BillNumberID) + ") and a.vchtype='" + EscapeSql(BillTypeID) + "' ");
-                        strBld.Append(" and a.atypeid=at.typeid AND a.BranchId=at.BranchID " + Sort);
+                        strBld.Append(" and a.atypeid=at.typeid AND a.BranchId=at.BranchID " + Sort.Replace("abs(e.", "abs(a."));
                         #endregion
                     }
                     else if (BillTypeID == "24")
@@ -2016,7 +2024,7 @@ namespace DBUtility.PhoneInterface
                     break;
                 //订单
                 case "Woolorder":
-                    strBld.Append("    select '1', a.DlyOrder DlyOrder, abs(a.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size, a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + ToSqlInList(BillNumberID) + ") and c.vchtype='" + EscapeSql(BillTypeID) + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' ),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
+                    strBld.Append("    select '1', a.DlyOrder DlyOrder, abs(a.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size, a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.Vchcode and c.vchtype='" + EscapeSql(BillTypeID) + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' order by c.dlyorder ),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
                     strBld.Append(" CASE WHEN Cast( abs(bdtil.Qty) as int)= abs(bdtil.Qty) THEN Cast(Cast(abs(bdtil.Qty) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(bdtil.Qty) as decimal(20,8)) as varchar(2000)) END as UnitQty,  ");
                     strBld.Append("  CASE WHEN Cast( abs(a.Price)  as int)=abs(a.Price)  THEN Cast(Cast(abs(a.Price)   as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(a.Price)   as decimal(20,8)) as varchar(2000)) END AS Price, ");
                     strBld.Append("  CASE WHEN Cast( abs(bdtil.total)  as int)=  abs(bdtil.total)  THEN Cast(Cast(  abs(bdtil.total)  as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(  abs(bdtil.total)  as decimal(20,8)) as varchar(2000)) END as Total, ");
@@ -2033,7 +2041,7 @@ namespace DBUtility.PhoneInterface
                     strBld.Append("    group by    a.BargainTotal ,  a.[Convert] , ");
                     strBld.Append("   a.ptypeid,a.discounttotal,a.Vchcode,b.typeid,b.Standard,b.Type,b.usercode,b.fullname,s.usercode  ");
                     strBld.Append(" ,s.fullname,bdtil.Qty,a.ToQty,a.Price,a.DiscountPrice, bdtil.total ");
-                    strBld.Append("  ,a.discount, a.toqty,wu.UnitID_ ,b.Unit1  ,a.DlyOrder,a.UnitRate,a.unit,a.comment  ,a.ColorId  ,color.Name  ,bdtil.SizeID  ,size.Name,bdtil.ToQty    " + Sort);
+                    strBld.Append("  ,a.discount, a.toqty,wu.UnitID_ ,b.Unit1  ,a.DlyOrder,a.UnitRate,a.unit,a.comment  ,a.ColorId  ,color.Name  ,bdtil.SizeID  ,size.Name,bdtil.ToQty    " + Sort.Replace("abs(e.", "abs(bdtil."));
                     break;
 
 
