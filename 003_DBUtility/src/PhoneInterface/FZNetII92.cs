@@ -32,39 +32,39 @@ namespace DBUtility.PhoneInterface
 
             if (BeginDate.Trim().Length > 0)
             {
-                WhereText += "  and  a.date >= '" + BeginDate + "' ";
+                WhereText += "  and  a.date >= '" + SqlText(BeginDate) + "' ";
             }
             if (EndDate.Trim().Length > 0)
             {
-                WhereText += "  and  a.date <= '" + EndDate + "' ";
+                WhereText += "  and  a.date <= '" + SqlText(EndDate) + "' ";
             }
             if (SaveBeginDate.Trim().Length > 0)
             {
-                WhereText += "  and  a.accounttime >= ''  ";
+                WhereText += "  and  a.accounttime >= '" + SqlText(SaveBeginDate) + "'  ";
             }
             if (SaveEnddate.Trim().Length > 0)
             {
-                WhereText += "  and  a.accounttime <= '' ";
+                WhereText += "  and  a.accounttime <= '" + SqlText(SaveEnddate) + "' ";
             }
             if (EtypeID_.Trim().Length > 0)
             {
-                WhereText += "  and  a.EtypeId like '" + EtypeID_ + "%' ";
+                WhereText += "  and  a.EtypeId like '" + SqlText(EtypeID_) + "%' ";
             }
             if (BillCode.Trim().Length > 0)
             {
-                WhereText += "  and  a.number like '%" + BillCode + "%' ";
+                WhereText += "  and  a.number like '%" + SqlText(BillCode) + "%' ";
             }
             if (KtypeID_.Trim().Length > 0)
             {
-                WhereText += "  and  a.KtypeId like '" + KtypeID_ + "%' ";
+                WhereText += "  and  a.KtypeId like '" + SqlText(KtypeID_) + "%' ";
             }
             if (KtypeID2_.Trim().Length > 0)
             {
-                WhereText += "  and  a.KtypeId2 like '" + KtypeID2_ + "%' ";
+                WhereText += "  and  a.KtypeId2 like '" + SqlText(KtypeID2_) + "%' ";
             }
-            if (KtypeID2_.Trim().Length > 0)
+            if (!string.IsNullOrEmpty(PtypeID_) && PtypeID_.Trim().Length > 0)
             {
-                WhereText += "  and  b.PtypeID_ like '" + KtypeID2_ + "%' ";
+                WhereText += "  and  b.ptypeid like '" + SqlText(PtypeID_) + "%' ";
             }
             if (State == "1")
             {
@@ -87,6 +87,7 @@ namespace DBUtility.PhoneInterface
                 sql.Append("       and ((a.checkandaccept=1  and a.checkdate >= '" + SqlText(BeginDate) + "' and a.checkdate <= '" + SqlText(EndDate) + "') ");
                 sql.Append("      or a.checkandaccept=0) and (a.draft =4 or (a.vchtype in (230,232,224) and a.draft=1)) and not exists(select 1 from AuditingBill ab ");
                 sql.Append("        where ab.vchcode=a.vchcode) ");
+                sql.Append(WhereText);
             }
             else if (State == "2")
             {
@@ -109,6 +110,7 @@ namespace DBUtility.PhoneInterface
                 sql.Append("         l.ktypeid=a.ktypeid2) OR a.KtypeId = '' ) and a.date >= '" + SqlText(BeginDate) + "' and a.date <= '" + SqlText(EndDate) + "' and ((a.checkandaccept=1     ");
                 sql.Append("       ) or a.checkandaccept=0) and (a.draft =2 and a.CheckAndAccept<>2    ");
                 sql.Append("       and redold='F' or (a.draft =2 and a.CheckAndAccept=2 and redold='F' and a.vchtype = 230))   ");
+                sql.Append(WhereText);
             }
             else
             {
