@@ -459,14 +459,16 @@ namespace DBUtility.PhoneInterface
                         {
                             Directory.CreateDirectory(filesPath);
                         }
-                        string photopath = System.Web.HttpRuntime.AppDomainAppPath + @"UserData//ptype//" + back.FullName + back.UserCode + ".jpg";
-                        string savePath = @"UserData/ptype/" + back.FullName + back.UserCode + ".jpg";
+                        string photoName = Path.GetFileName((back.FullName + back.UserCode + ".jpg").Replace('\\', '/'));
+                        string photopath = System.Web.HttpRuntime.AppDomainAppPath + @"UserData//ptype//" + photoName;
+                        string savePath = @"UserData/ptype/" + photoName;
                         imgBack.Save(HttpContext.Current.Server.MapPath(savePath));
                         imgBack.Dispose();
                         FileStream fs = new FileStream(photopath, FileMode.Open);
                         byte[] btye = new byte[fs.Length];
                         BinaryReader reader = new BinaryReader(fs);
                         btye = reader.ReadBytes(Convert.ToInt32(fs.Length));
+                        reader.Close();
                         try
                         {
                             string str = "select * from Belrator_PtypeImage where ptypeid_='" + dtg.Rows[0][0].ToString() + "'  and NubCount='" + 1 + "'  ";
@@ -548,11 +550,11 @@ namespace DBUtility.PhoneInterface
 
             if (SaveBeginDate.Trim().Length != 0)
             {
-                strWhere1 = strWhere1 + "  and  a.accounttime >= ''  ";
+                strWhere1 = strWhere1 + "  and  a.accounttime >= '" + EscapeSqlLiteral(SaveBeginDate) + "'  ";
             }
             if (SaveEnddate.Trim().Length != 0)
             {
-                strWhere1 = strWhere1 + "  and  a.accounttime <= '' ";
+                strWhere1 = strWhere1 + "  and  a.accounttime <= '" + EscapeSqlLiteral(SaveEnddate) + "' ";
             }
             if (EtypeID_.Trim().Length != 0)
             {
@@ -570,9 +572,9 @@ namespace DBUtility.PhoneInterface
             {
                 strWhere1 = strWhere1 + "  and  a.KtypeId2 like '" + EscapeSqlLiteral(KtypeID2_) + "%' ";
             }
-            if (KtypeID2_.Trim().Length != 0)
+            if (!string.IsNullOrEmpty(PtypeID_) && PtypeID_.Trim().Length != 0)
             {
-                strWhere1 = strWhere1 + "  and  b.PtypeID_ like '" + EscapeSqlLiteral(KtypeID2_) + "%' ";
+                strWhere1 = strWhere1 + "  and  b.ptypeid like '" + EscapeSqlLiteral(PtypeID_) + "%' ";
             }
 
             string stype = !string.IsNullOrEmpty(StypeID_) ? " and a.BranchId2='" + EscapeSqlLiteral(StypeID_) + "'" : "";
@@ -593,7 +595,7 @@ namespace DBUtility.PhoneInterface
                 strsql.Append("   ifaudit    from dlyndx a inner join (select atypeid,vchcode,ptypeid,comment,custvalue1,custvalue2,custvalue3,custvalue4,custvalue5,custvalue6 ");
                 strsql.Append(" from dlydata  union all select atypeId,vchcode,ptypeid,comment,custvalue1,custvalue2,custvalue3,custvalue4,custvalue5,custvalue6 ");
                 strsql.Append("  from bakdly) b  on a.vchcode=b.vchcode  left join Branch on Branch.BranchID=a.BranchId left join Branch hh on hh.BranchID=a.BranchId2   ");
-                strsql.Append("   left join VchType on a.VchType=VchType.VchType  Where 1=1 " + stype + " and a.vchtype in (235,236,230,232,224)  and (exists(select 1 from  ");
+                strsql.Append("   left join VchType on a.VchType=VchType.VchType  Where 1=1 " + stype + strWhere1 + " and a.vchtype in (235,236,230,232,224)  and (exists(select 1 from  ");
                 strsql.Append("     FN_GetStockListOfBranchIni('00000','','') l where l.ktypeid=a.ktypeid OR l.ktypeid=a.ktypeid2) OR a.KtypeId = '' )  ");
                 strsql.Append("       and ((a.checkandaccept=1  and a.checkdate >= '" + EscapeSqlLiteral(BeginDate) + "' and a.checkdate <= '" + EscapeSqlLiteral(EndDate) + "') ");
                 strsql.Append("      or a.checkandaccept=0) and (a.draft =4 or (a.vchtype in (230,232,224) and a.draft=1)) and not exists(select 1 from AuditingBill ab ");
@@ -615,7 +617,7 @@ namespace DBUtility.PhoneInterface
                 strsql.Append("  ifaudit   from dlyndx a  inner join (select atypeid,vchcode,ptypeid,comment,custvalue1,custvalue2,custvalue3,custvalue4,custvalue5,custvalue6   ");
                 strsql.Append("      from dlydata  union all select atypeId,vchcode,ptypeid,comment,custvalue1,custvalue2,custvalue3,custvalue4,custvalue5,custvalue6  ");
                 strsql.Append("      from bakdly) b  on a.vchcode=b.vchcode left join Branch on Branch.BranchID=a.BranchId left join Branch hh on hh.BranchID=a.BranchId2     ");
-                strsql.Append(" left join VchType on a.VchType=VchType.VchType Where 1=1 " + stype + "  and a.vchtype in (  ");
+                strsql.Append(" left join VchType on a.VchType=VchType.VchType Where 1=1 " + stype + strWhere1 + "  and a.vchtype in (  ");
                 strsql.Append("         235,236,230,232,224)  and (exists(select 1 from FN_GetStockListOfBranchIni('00000','','') l where l.ktypeid=a.ktypeid OR    ");
                 strsql.Append("         l.ktypeid=a.ktypeid2) OR a.KtypeId = '' ) and a.date >= '" + EscapeSqlLiteral(BeginDate) + "' and a.date <= '" + EscapeSqlLiteral(EndDate) + "' and ((a.checkandaccept=1     ");
                 strsql.Append("       ) or a.checkandaccept=0) and (a.draft =2 and a.CheckAndAccept<>2    ");
@@ -812,7 +814,7 @@ namespace DBUtility.PhoneInterface
                 {
                     res = DT.Rows[0][0].ToString().Trim();
                 }
-                else
+                if (res != "")
                 {
                     #region 上传图片
                     if (!string.IsNullOrEmpty(back.Graph))
