@@ -340,8 +340,9 @@ namespace DBUtility.PhoneInterface
                             //创建文件夹
                             Directory.CreateDirectory(Imgae);
                         }
-                        string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + model.FullName + model.UserCode + ".jpg";
-                        string path1 = "UserData/ptype/" + model.FullName + model.UserCode + ".jpg";
+                        string fileName = Path.GetFileName((model.FullName + model.UserCode + ".jpg").Replace('\\', '/'));
+                        string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + fileName;
+                        string path1 = "UserData/ptype/" + fileName;
                         bmp.Save(System.Web.HttpContext.Current.Server.MapPath(path1));
                         bmp.Dispose();
                         System.IO.FileStream pFileStream = new System.IO.FileStream(path, System.IO.FileMode.Open);
@@ -451,7 +452,8 @@ namespace DBUtility.PhoneInterface
             }
             string sql = string.Format(@"SELECT  DISTINCT a.AtypeId,ABS(Cast(a.Total as decimal(20,8))) Total,b.FullName FROM {1} a LEFT JOIN dbo.Atype b on a.AtypeId=b.TypeID  AND  a.Vchcode='{0}' WHERE " + FieldCondition + "  b.TypeID!='0000100001' AND AtypeId<>'0000100005' AND AtypeId<>'0000300001' AND AtypeId<>'0000400001'  AND AtypeId<>'000030000200004' AND AtypeId<>'0000200001' ", BillNumberID, UserNameTable);
             DataTable dt = new DataTable();
-            dt = DBManager.SQLDBManger.getDbHelper(DbName).sql_table(sql, dt);
+            if (UserNameTable != "")
+                dt = DBManager.SQLDBManger.getDbHelper(DbName).sql_table(sql, dt);
             //最终结果
             string BarCodeIDs = string.Empty;//结算账号
             string BarCodeAccounts = string.Empty;
@@ -668,7 +670,7 @@ namespace DBUtility.PhoneInterface
                     strSql.Append("  case when a.VchType='211' then s2.fullname else  isnull(d.fullname,'') end AS KTypeName,");
                     strSql.Append(" case when a.VchType='211' then a.KtypeId  else a.ktypeid2 end kTypeID2_,");
                     strSql.Append(" case when a.VchType='211' then isnull(d.fullname,'') else  s2.fullname end KTypeName2, ");
-                    strSql.Append(" (select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + BillNumberList + ") and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' ) as PayMoneyAccount,  ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,    ");
+                    strSql.Append(" (select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.Vchcode and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' order by c.dlyorder ) as PayMoneyAccount,  ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,    ");
                     strSql.Append(@"  CASE WHEN Cast(abs(g.qty)  as int)= abs(g.qty)  THEN Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000)) ");
                     strSql.Append(@"  ELSE Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000)) END as SumQty,   ");
                     strSql.Append(@"  CASE WHEN Cast( abs(g.Total) as int)= abs(g.Total) THEN Cast(Cast( abs(g.Total) as decimal(20,8)) as varchar(2000)) ");
@@ -726,27 +728,27 @@ namespace DBUtility.PhoneInterface
             {
                 if (SortID.ToString().Trim() == "1")
                 {
-                    SortForm = " order by cast(UnitQty as DECIMAL(20,8)) desc ";
+                    SortForm = " order by abs(e.Qty) desc ";
                 }
                 else if (SortID.ToString().Trim() == "2")
                 {
-                    SortForm = " order by cast(UnitQty as DECIMAL(20,8)) asc  ";
+                    SortForm = " order by abs(e.Qty) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "3")
                 {
-                    SortForm = " order by cast(Total as DECIMAL(20,8)) desc  ";
+                    SortForm = " order by abs(e.total) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "4")
                 {
-                    SortForm = " order by cast(Total as DECIMAL(20,8)) asc  ";
+                    SortForm = " order by abs(e.total) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "5")
                 {
-                    SortForm = " order by cast(Price as DECIMAL(20,8)) desc  ";
+                    SortForm = " order by abs(a.Price) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "6")
                 {
-                    SortForm = " order by cast(Price as DECIMAL(20,8)) asc  ";
+                    SortForm = " order by abs(a.Price) asc  ";
                 }
             }
 
@@ -799,7 +801,7 @@ namespace DBUtility.PhoneInterface
                         strSql.Append(@" select  a.Vchcode Vchcode,a.comment, a.dlyorder   OrderID,'' PassQty, '' AS PTypeId,at.UserCode PTypeCode, at.name PTypeName,'' KTypeCode,'' KTypeName,'' Unit,'' unitID_,'' UnitQty,'' Price,CASE WHEN Cast( abs(a.total)  as int)=  abs(a.total) ");
                         strSql.Append(@" THEN Cast(Cast(  abs(a.total)  as decimal(22,8)) as varchar(200))  ELSE Cast(Cast(  abs(a.total)  ");
                         strSql.Append(@" as decimal(22,8)) as varchar(200)) END as Total,'' Discount,'' DiscountPrice,'' DiscountTotal,'' Retailprice, '0' AS Remark,'' BarCode from BakDly a,Atype at  where a.usedtype='1' and  a.vchcode in ( " + BillNumberList + ") and a.vchtype='" + BillTypeID + "' ");
-                        strSql.Append(@" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + SortForm);
+                        strSql.Append(@" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + SortForm.Replace("abs(e.", "abs(a."));
                     }
                     else if (BillTypeID == "4" || BillTypeID == "66" || BillTypeID == "36")//其他收款单||其他付款单
                     {
@@ -967,7 +969,7 @@ namespace DBUtility.PhoneInterface
                     break;
                 case "Woolorder"://订单
                     strSql.Append("  select a.DlyOrder OrderID, abs(a.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size,  a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal, ");
-                    strSql.Append("isnull((select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + BillNumberList + ") and c.vchtype='" + BillTypeID + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' ),'') as PayMoneyAccount,");
+                    strSql.Append("isnull((select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.Vchcode and c.vchtype='" + BillTypeID + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' order by c.dlyorder ),'') as PayMoneyAccount,");
                     strSql.Append(" a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
                     strSql.Append(@" CASE WHEN Cast( abs(bdtil.Qty) as int)= abs(bdtil.Qty) THEN Cast(Cast(abs(bdtil.Qty) as  decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(bdtil.Qty) as  decimal(20,8)) as varchar(2000)) END as UnitQty,  ");
                     strSql.Append(@" CASE WHEN Cast( abs(a.Price)  as int)=abs(a.Price)  THEN Cast(Cast(abs(a.Price) as    decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(a.Price)   as  decimal(20,8)) as varchar(2000)) END AS Price, "); strSql.Append(@"  ");
@@ -992,7 +994,7 @@ namespace DBUtility.PhoneInterface
                     strSql.Append("   group by   a.BargainTotal ,  a.[Convert] , ");
                     strSql.Append("  a.ptypeid,a.discounttotal,a.Vchcode,b.typeid,b.Standard,b.Type,b.usercode,b.fullname,s.usercode ");
                     strSql.Append(" ,s.fullname,bdtil.Qty,a.ToQty,a.Price,a.DiscountPrice, a.total");
-                    strSql.Append(" ,a.discount, a.toqty,wu.UnitID_ ,b.Unit1  ,a.DlyOrder,a.UnitRate,a.unit,a.comment ,a.ColorId  ,color.Name  ,bdtil.SizeID  ,size.Name,a.Qty    " + SortForm);
+                    strSql.Append(" ,a.discount, a.toqty,wu.UnitID_ ,b.Unit1  ,a.DlyOrder,a.UnitRate,a.unit,a.comment ,a.ColorId  ,color.Name  ,bdtil.SizeID  ,size.Name,a.Qty    " + SortForm.Replace("abs(e.Qty", "abs(bdtil.Qty").Replace("abs(e.", "abs(a."));
                     break;
                 default:
                     strSql.Append(" ");
@@ -1036,9 +1038,9 @@ namespace DBUtility.PhoneInterface
                     IssueDate = PVz.Rows[0]["IssueDate"].ToString();
                     StopDate = PVz.Rows[0]["StopDate"].ToString();
                 }
-                SpDz = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(model.PTypeID_) + "' and TypeID!='" + SqlText(model.PTypeID_) + "'  ";
+                SpDz = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(model.Barcode) + "' and TypeID!='" + SqlText(model.PTypeID_) + "'  ";
                 Spz = DBManager.SQLDBManger.getDbHelper(DbName).Query(SpDz).Tables[0];
-                if (int.Parse(Spz.Rows[0][0].ToString()) > 0)
+                if (!string.IsNullOrEmpty(model.Barcode) && int.Parse(Spz.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -1263,7 +1265,7 @@ namespace DBUtility.PhoneInterface
                     DBManager.SQLDBManger.getDbHelper(DbName).ExcueNoQuery(Udp);
                 }
                 catch{
- 
+                    return "FAI";
                 }
 
 
@@ -1448,8 +1450,9 @@ namespace DBUtility.PhoneInterface
                                 //创建文件夹
                                 Directory.CreateDirectory(Imgae);
                             }
-                            string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + model.FullName + model.UserCode + ".jpg";
-                            string path1 = "UserData/ptype/" + model.FullName + model.UserCode + ".jpg";
+                            string fileName = Path.GetFileName((model.FullName + model.UserCode + ".jpg").Replace('\\', '/'));
+                            string path = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + fileName;
+                            string path1 = "UserData/ptype/" + fileName;
                             bmp.Save(System.Web.HttpContext.Current.Server.MapPath(path1));
                             bmp.Dispose();
                             System.IO.FileStream pFileStream = new System.IO.FileStream(path, System.IO.FileMode.Open);
@@ -1502,9 +1505,10 @@ namespace DBUtility.PhoneInterface
             }
             catch
             {
-
+                operatResult = "FAI";
             }
-            operatResult = "SUC";
+            if (operatResult != "FAI")
+                operatResult = "SUC";
             return operatResult;
         }
         #endregion
