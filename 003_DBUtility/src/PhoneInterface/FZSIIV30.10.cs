@@ -59,7 +59,7 @@ namespace DBUtility.PhoneInterface
             {
                 // Used only when SortID is null. An unrecognised SortID value leaves the result
                 // unordered.
-                Sorder = "  ORDER BY p.Porder  ";
+                Sorder = "  ORDER BY (SELECT Porder FROM PType WHERE TypeID = z.PTypeID_)  ";
             }
             //品牌权限
             string ptyperole = "";
@@ -80,7 +80,7 @@ namespace DBUtility.PhoneInterface
                 else
                 {//控制
 
-                    entype = " left join Belrator_ERight WE    on WE.RightID=A.EtypeId  and WE.Etypeid='" + UserId + "' ";
+                    entype = " inner join Belrator_ERight WE    on WE.RightID=A.EtypeId  and WE.Etypeid='" + UserId + "' ";
                 }
                 #endregion 
              
@@ -107,7 +107,7 @@ namespace DBUtility.PhoneInterface
                 else
                 {//控制
 
-                    brandsql = brandsql + "    left join Belrator_BRight w on  w.RightID=A.BTypeID   and w.Etypeid='" + UserId + "'";
+                    brandsql = brandsql + "    inner join Belrator_BRight w on  w.RightID=A.BTypeID   and w.Etypeid='" + UserId + "'";
                 }
                 #endregion
             }
@@ -392,6 +392,7 @@ namespace DBUtility.PhoneInterface
             }
             #endregion
 
+            sb.Append("  Select * from ( ");
             sb.Append("  Select    stock.TypeID  KTypeID_,stock.FullName KTypeName,Cast(sum(gss.total)  as decimal(18,2)) Total,   Cast(sum(gss.Qty)  as decimal(18,2))  Qty, P.TypeID as PTypeID_,P.ParID as ParID_,P.sonnum as Sonnum,p.UserCode as BarCode,P.FullName as PTypeName,c.ColorID,c.Name AS ColorName,s.SizeId,s.Name as SizeName, P.Unit1 as  Unit,    ");
             // A zero integer quantity sum gives '0'. Otherwise this is the average cost per unit
             // from decimal sums.
@@ -402,7 +403,7 @@ namespace DBUtility.PhoneInterface
 
             sb.Append("  From Color c,Size s,PtypeSize ps,  PtypeColor Pc , PType P  " + kper + " ,GoodsStocks gs  " + entype + ", Goodsstockdetail gss ,stock     ");
             sb.Append("  Where  stock.TypeID=gs.KtypeId AND P.Deleted='0' and gss.orderid=gs.orderid and  ps.SizeID=gss.SizeID and pc.ColorID=gss.ColorID and gs.ptypeid=p.typeid and gs.KTypeID   like '" + KTypeID_ + "%'   " + kab + brandsql);
-            sb.Append("  and pc.PtypeID=p.TypeID and ps.PtypeID=p.TypeID and pc.ColorID=c.ColorID and ps.SizeID=s.SizeId  " + sqlcond + "       group by  stock.TypeID   ,stock.FullName  , P.TypeID  ,P.ParID ,P.sonnum  ,p.UserCode  ,P.FullName  ,s.SizeId,c.ColorID,c.Name  ,s.Name  , P.Unit1  ,p.RetailPrice  order by  stock.TypeID ,c.ColorID ");
+            sb.Append("  and pc.PtypeID=p.TypeID and ps.PtypeID=p.TypeID and pc.ColorID=c.ColorID and ps.SizeID=s.SizeId  " + sqlcond + "       group by  stock.TypeID   ,stock.FullName  , P.TypeID  ,P.ParID ,P.sonnum  ,p.UserCode  ,P.FullName  ,s.SizeId,c.ColorID,c.Name  ,s.Name  , P.Unit1  ,p.RetailPrice  ) a " + (sortcondition == "" ? " order by  KTypeID_ ,ColorID " : sortcondition));
             dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sb.ToString()).Tables[0];
             return dt;
         }
