@@ -107,6 +107,7 @@ namespace DBUtility.PhoneInterface
 
 
             string In_PType = "";
+            string PLenID_ = PTypeID_.Split(',')[0];
             if (PTypeID_.ToString().Trim() == "")
             {
                 In_PType = "   and (P.ParID like '" + PTypeID_ + "%'  Or (P.TypeID like '" + PTypeID_ + "%' and P.sonnum='0'))   ";
@@ -125,11 +126,11 @@ namespace DBUtility.PhoneInterface
                     {
                         if (i == 0)
                         {
-                            In_PType = In_PType + "     and (P.ParID like '" + Str[i] + "%'  Or (P.TypeID like '" + Str[i] + "%' and P.sonnum='0'))     ";
+                            In_PType = In_PType + "     and ((P.ParID like '" + Str[i] + "%'  Or (P.TypeID like '" + Str[i] + "%' and P.sonnum='0'))     ";
                         }
                         else if (i == Str.Length - 1)
                         {
-                            In_PType = In_PType + "  or (P.ParID like '" + Str[i] + "%'  Or (P.TypeID like '" + Str[i] + "%' and P.sonnum='0'))    ";
+                            In_PType = In_PType + "  or (P.ParID like '" + Str[i] + "%'  Or (P.TypeID like '" + Str[i] + "%' and P.sonnum='0')))    ";
                         }
                         else
                         {
@@ -190,10 +191,10 @@ namespace DBUtility.PhoneInterface
             sbSql.Append("  ELSE Cast(Cast(IsNull(GS.Total,'0')  as decimal(18,2)) as varchar(20)) END as   decimal(18,2)) Total , ");
             sbSql.Append("    Cast(IsNull(GS.RetailTotal,'0')  as decimal(18,2))  AveTotal,case when GS.Qty='0' then  Cast(gs.Retailtotal as decimal(18,2)) else Cast(gs.Retailtotal/GS.Qty as decimal(18,2)) end  RetailPrice ");
             sbSql.Append("  From "+table1+"  Left Join  ");
-            sbSql.Append(" ( Select SubString(GS.PTypeID,1,len('"+PTypeID_+"')+"+j+") as PTypeID,ISnull(Sum(GS.Qty),'0') as Qty,     ");
+            sbSql.Append(" ( Select SubString(GS.PTypeID,1,len('"+PLenID_+"')+"+j+") as PTypeID,ISnull(Sum(GS.Qty),'0') as Qty,     ");
             sbSql.Append(" Case When Sum(GS.Qty)<>0 Then ISnull(Sum(Total)/Sum(GS.Qty),'0') Else '0' End as Price,    ");
             sbSql.Append(" ISnull(Sum(Total),'0') as Total, ROUND(CONVERT(NUMERIC(24,10),SUM(CONVERT(NUMERIC(24,10),p.retailprice)*CONVERT(NUMERIC(24,10),Qty))),0) AS RetailTotal  From stock st, " + table2 + where_type + "      and gs.ktypeid=st.typeid            "+In_STID+BHSQL);
-            sbSql.Append("  Group By SubString(GS.PTypeID,1,len('" + PTypeID_ + "')+" + j + ")   )GS On SubString(GS.PTypeID,1,len('" + PTypeID_ + "')+" + j + ")=P.TypeID  Where  P.Deleted='0'    "+ttable2);
+            sbSql.Append("  Group By SubString(GS.PTypeID,1,len('" + PLenID_ + "')+" + j + ")   )GS On SubString(GS.PTypeID,1,len('" + PLenID_ + "')+" + j + ")=P.TypeID  Where  P.Deleted='0'    "+ttable2);
             sbSql.Append(In_PType +BHSQL+ "  group by    P.UserCode,P.TypeID,P.ParID,P.sonnum ,p.BarCode,P.FullName ,P.Unit1, p.Unit2,GS.Qty ,p.UnitRate1 , GS.Price , GS.Total, GS.RetailTotal   order by P.TypeID   ");
             dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table(sbSql.ToString(), dt);
             return dt;
@@ -346,6 +347,7 @@ namespace DBUtility.PhoneInterface
             UserId = EscapeSqlLiteral(UserId);
             KTypeID_ = EscapeSqlLiteral(KTypeID_);
             PTypeID_ = EscapeSqlLiteral(PTypeID_);
+            STypeID_ = EscapeSqlLiteral(STypeID_);
             DataTable dt = new DataTable();
             System.Text.StringBuilder sbSql = new System.Text.StringBuilder();
 
@@ -415,7 +417,7 @@ namespace DBUtility.PhoneInterface
             sbSql.Append("  From " + table1 + "  Left Join  ");
             sbSql.Append(" ( Select  GS.PTypeID  as PTypeID,ISnull(Sum(GS.Qty),'0') as Qty,     ");
             sbSql.Append(" Case When Sum(GS.Qty)<>0 Then ISnull(Sum(Total)/Sum(GS.Qty),'0') Else '0' End as Price,    ");
-            sbSql.Append(" ISnull(Sum(Total),'0') as Total  From stock st, " + table2 + " GS.Qty<>0 and GS.KTypeID Like   '" + KTypeID_ + "%'  and gs.ktypeid=st.typeid  AND st.BranchID LIKE '00001%'       ");
+            sbSql.Append(" ISnull(Sum(Total),'0') as Total  From stock st, " + table2 + " GS.Qty<>0 and GS.KTypeID Like   '" + KTypeID_ + "%'  and gs.ktypeid=st.typeid  AND (st.BranchID LIKE '" + (string.IsNullOrWhiteSpace(STypeID_) ? "00001" : STypeID_.Replace(",", "%' or st.BranchID LIKE '")) + "%')       ");
             sbSql.Append("  Group By  GS.PTypeID    )GS On  GS.PTypeID =P.TypeID  Where  P.Deleted='0'  and P.sonnum='0'  " + ttable + BHSQL);
 
 
@@ -433,9 +435,13 @@ namespace DBUtility.PhoneInterface
             string sqlstr = "";
             string sql1 = "";
             string sql2 = "";
-            if (bdate.Trim()!=""||edate.Trim()!="")
+            if (bdate.Trim()!="")
             {
-                sql2 = " and substring(u.billdate,0,11) between '" + bdate + "' and  '" + edate + "' ";
+                sql2 = " and substring(u.billdate,0,11) >= '" + bdate + "' ";
+            }
+            if (edate.Trim()!="")
+            {
+                sql2 = sql2 + " and substring(u.billdate,0,11) <= '" + edate + "' ";
             }
             if (btypeid.Trim()!="")
             {
