@@ -126,6 +126,12 @@ namespace DBUtility.PhoneInterface
                 if (dt.Rows.Count > 0)
                 {
                     CID = dt.Rows[0][0].ToString().Trim();
+                    if (CID != "" && !string.IsNullOrEmpty(back.Graph))
+                    {
+                        byte[] Graph = Convert.FromBase64String(back.Graph);
+                        string insertCardgraphString = "  insert into VIPGraph(CardID,Graph) values('" + SqlText(CID) + "',@image ) ";
+                        int flag = DBManager.SQLDBManger.getDbHelper(DbName).Writre(insertCardgraphString, Graph);
+                    }
                 }
                 else
                 {
@@ -240,7 +246,8 @@ namespace DBUtility.PhoneInterface
                 #endregion
                 #region 拼接查询语句
 
-                strSql.Append("    select a.vchcode BillNumberID,a.Number BillCode,a.vchtype BillTypeID,e.name BillType,  CONVERT(varchar(10),a.date,121)  ");
+                strSql.Append(" SELECT * FROM( ");
+                strSql.Append("    select a.vchcode BillNumberID,a.Number BillCode,a.vchtype BillTypeID,e.name BillType,  CONVERT(varchar(10),a.date,121) BillDate  ");
                 strSql.Append("  ,c.typeid btypeid,   isnull(c.usercode,'')as BTypeCode,isnull(c.fullname,'')as BTypeName,  ");
                 strSql.Append("   isnull(f.usercode,'') as ETypeCode,isnull(f.fullname,'') as ETypeName,isnull(d.usercode,'') as KTypeCode,   ");
                 strSql.Append("   isnull(d.fullname,'')as KTypeName,DE.usercode DTypeCode,DE.fullname DTypeName,g.fullname UserName,a.summary Comment, ");
@@ -254,6 +261,7 @@ namespace DBUtility.PhoneInterface
                 strSql.Append("  like '" + SqlText(BTypeID_) + "%'   " + Ptype_Condition + v_Ptype_condition);
                 strSql.Append("  and a.ktypeid like '" + SqlText(KTypeID_) + "%'  and a.etypeid like '" + SqlText(ETypeID_) + "%'  AND a.Dtypeid like '" + SqlText(DTypeID_) + "%'   ");
                 strSql.Append("  and a.Number like '%" + SqlText(BillCode) + "%'   and a.summary like  '" + SqlText(Comment) + "%'   ");
+                strSql.Append("  and a.date>='" + SqlText(BeginDate) + "' and a.date<='" + SqlText(EndDate) + "' " + vchtype_condition + BVchcode + " )AA " + orderby);
                 #endregion
             }
             else
@@ -391,6 +399,11 @@ namespace DBUtility.PhoneInterface
                 btype = " BType B ";
                 btype_condition = " where ";
             }
+            else if (UserId != "00001")
+            {
+                btype = "Belrator_DealersBRight w left join BType B on w.RightID=b.TypeId and w.Etypeid='" + SqlText(UserId) + "' ";
+                btype_condition = " ,Belrator_DealersBRight w where  w.RightID=a.btypeid and w.Etypeid='" + SqlText(UserId) + "' and  ";
+            }
             #endregion
 
             strSql.Append("    Select B.TypeID as BTypeID_,B.ParID,B.Sonnum as Sonnum, B.FullName as BTypeName,  CASE WHEN Cast(BB.ARTotal as int)=BB.ARTotal THEN Cast(Cast(BB.ARTotal as decimal(18,2)) as varchar(20))    ");
@@ -442,7 +455,7 @@ namespace DBUtility.PhoneInterface
                 btype_condition = " where ";
             }
 
-            if (BNum == "1")
+            else if (BNum == "1")
             {
                 btype = " BType B ";
                 btype_condition = " where ";
@@ -450,7 +463,7 @@ namespace DBUtility.PhoneInterface
             else
             {
                btype = "Belrator_DealersBRight w left join BType B on w.RightID=b.TypeId and w.Etypeid='" + SqlText(UserId) + "' ";
-               btype_condition = " ,Belrator_DealersBRight w where  w.RightID=BR.BTypeID and w.Etypeid='" + SqlText(UserId) + "' and  ";
+               btype_condition = " ,Belrator_DealersBRight w where  w.RightID=a.btypeid and w.Etypeid='" + SqlText(UserId) + "' and  ";
             }
             #endregion
 
@@ -471,7 +484,7 @@ namespace DBUtility.PhoneInterface
             strSql.Append("  EXISTS(SELECT 1 FROM (SELECT typeid FROM dbo.FN_GetPowerRangeBList('00000', '" + SqlText(BTypeID_) + "', '1,2,3,4,5,6,7')) b WHERE a.btypeid = b.typeid)  ");
             strSql.Append(" AND a.branchid NOT LIKE '00004%' ");
             strSql.Append(" group by btypeid ");
-            strSql.Append("  ) a  ) b  	ON a.TypeID =  b.BTypeID ) ");
+            strSql.Append("  ) a  ) b  	ON a.TypeID =  b.BTypeID ");
             strSql.Append("WHERE   a.typeid NOT IN ( '00006', '00007' ) ");
             strSql.Append("	GROUP BY a.TypeID  ");
             strSql.Append(" ) br where 1=1 ");
