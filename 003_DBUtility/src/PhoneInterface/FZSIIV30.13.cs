@@ -33,7 +33,7 @@ namespace DBUtility.PhoneInterface
             string where = "";
             string wheres = "";
             string pWhere1 = "";
-            if (BTypeID_ == "00000")
+            if (LoginID == "00000")
             {
                 sSonPtype = " PType P ";
             }
@@ -107,7 +107,7 @@ namespace DBUtility.PhoneInterface
             #region SQL语句
             sb.Append(" SELECT  p.typeid AS ptypeid,p.SonNum,d.qty1 OrderQty,d.qty2 OrderToQty,d.Total OrderTotal, ");
             sb.Append("    d.qty1 - d.qty2 AS qty3,G.qty AS Stockqty,CosTTotal StockTotal, ");
-            sb.Append("    cast(d.qty2/(case d.qty1 when 0 then 0 else d.qty1 end)*100 as dec(18,2)) CompleteRate,p.Unit1 Unit,p.FullName PFullName,p.UserCode PUserCode ");
+            sb.Append("    cast((case d.qty1 when 0 then 0 else d.qty2/d.qty1 end)*100 as dec(18,2)) CompleteRate,p.Unit1 Unit,p.FullName PFullName,p.UserCode PUserCode ");
             sb.Append(" FROM   " + sSonPtype);
             sb.Append("    left JOIN ( SELECT  SUBSTRING(Ptypeid,1,len('" + PTypeID_ + "')+" + j + ") AS PtypeID,SUM(qty1) AS qty1, ");
             sb.Append("    SUM(qty2) AS qty2,SUM(total) AS total ");
@@ -153,8 +153,10 @@ namespace DBUtility.PhoneInterface
             EndDate = EscapeSqlLiteral(EndDate);
             JHBeginDate = EscapeSqlLiteral(JHBeginDate);
             JHEndDate = EscapeSqlLiteral(JHEndDate);
+            STypeID_ = EscapeSqlLiteral(STypeID_);
             KTypeID_ = EscapeSqlLiteral(KTypeID_);
             BTypeID_ = EscapeSqlLiteral(BTypeID_);
+            ETypeID_ = EscapeSqlLiteral(ETypeID_);
             PTypeID_ = EscapeSqlLiteral(PTypeID_);
             DataTable dt = new DataTable();
             StringBuilder sb = new StringBuilder();
@@ -164,7 +166,7 @@ namespace DBUtility.PhoneInterface
             string wheres = "";
             string BranID = "";
             string pWhere1 = "";
-            if (PTypeID_ == "00000")
+            if (LoginID == "00000")
             {
                 sSonPtype = " PType Pa ";
                 pStr = " where ";
@@ -227,6 +229,17 @@ namespace DBUtility.PhoneInterface
             {
                 wheres += " AND dx.ToDate <= '" + JHEndDate + "' ";
             }
+
+            if (!string.IsNullOrEmpty(ETypeID_))
+            {
+                wheres += " AND d.EtypeId = '" + ETypeID_ + "' ";
+            }
+
+            if (!string.IsNullOrEmpty(STypeID_))//默认是该部门及其子部门
+            {
+                where += " left join Branch b ON d.BranchId=b.BranchId  ";
+                wheres += "   AND  (b.ParID LIKE '" + STypeID_ + "%' Or (b.BranchId LIKE '" + STypeID_ + "%' and b.sonnum='0'))  ";
+            }
             #region SQL语句
             sb.Append(" SELECT  p.ptypeid AS ptypeid, ");
             sb.Append("  ISNULL(qty1, 0) AS  OrderQty, ");
@@ -236,7 +249,7 @@ namespace DBUtility.PhoneInterface
             sb.Append(" ISNULL(G.qty, 0) AS Stockqty, ");
             sb.Append("  CosTTotal StockTotal,   G.qty,p.Unit,p.PFullName,p.PUserCode,   ");
             sb.Append(" s.SizeId,s.Name SizeName,s.BarCode SizeCode,c.ColorID,c.Name ColorName,c.BarCode ColorCode, ");
-            sb.Append("  cast(d.qty2/(case d.qty1 when 0 then 0 else d.qty1 end)*100 as dec(18,2)) CompleteRate ");
+            sb.Append("  cast((case d.qty1 when 0 then 0 else d.qty2/d.qty1 end)*100 as dec(18,2)) CompleteRate ");
             sb.Append("  FROM    ( SELECT    typeid ptypeid,   ps.sizeid,pc.colorid,porder,pa.Unit1 Unit,pa.FullName PFullName,pa.UserCode PUserCode  ");
             sb.Append("  FROM   " + sSonPtype);
             sb.Append(" LEFT JOIN PtypeColor pc ON pa.typeid = pc.ptypeid  ");
@@ -411,6 +424,7 @@ namespace DBUtility.PhoneInterface
         /// <summary>仓存统计——仓存统计明细</summary>
         public override DataTable GetFZStockAreaDetailReportList(string DbName, string LoginID, string STypeID_, string KTypeID_, string PTypeID_, string ColorID, string SizeID, int j, ref DataTable kdt, ref DataTable dts)
         {
+            getUserPower(DbName, LoginID, ref PNum, ref BNum, ref KNum, ref ANum, ref SNum, ref ENum);
             LoginID = EscapeSqlLiteral(LoginID);
             STypeID_ = EscapeSqlLiteral(STypeID_);
             KTypeID_ = EscapeSqlLiteral(KTypeID_);
@@ -421,7 +435,6 @@ namespace DBUtility.PhoneInterface
             StringBuilder sb = new StringBuilder();
             string sSonPtype = "", pwhere = "", kwhere = "";
             string swhere = "";
-            string PNum = "1";
             if (PNum == "1")
             {
                 sSonPtype = "INNER JOIN Ptype p ON p.TypeID=a.PtypeId AND p.Deleted=0 ";
@@ -510,13 +523,13 @@ namespace DBUtility.PhoneInterface
             sb.Append("  AND a.Ktypeid NOT LIKE '00004%'     " + pwhere + kwhere + swhere);
             dts = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sb.ToString()).Tables[0];
             sb = new StringBuilder();
-            sb.Append(" SELECT    Ptypeid PTypeID_, a.ktypeid KTypeID_,s.FullName KTypeName,c.Qty AS Qty, c.total total , sizeid, colorid ");
+            sb.Append(" SELECT    Ptypeid PTypeID_, a.ktypeid KTypeID_,s.FullName KTypeName,SUM(c.Qty) AS Qty, SUM(c.total) total , sizeid, colorid ");
             sb.Append(" \tFROM    GoodsStocks a  ");
             sb.Append("     INNER JOIN Goodsstockdetail c ON a.OrderId = c.OrderId  ");
             sb.Append(" \tINNER JOIN stock s ON s.TypeID=a.KtypeId  " + sSonPtype);
             sb.Append(" WHERE   EXISTS (SELECT 1 from stock b,ptype p WHERE a.KtypeId = b.typeId AND a.ptypeid = p.typeid) ");
             sb.Append(pwhere + kwhere + swhere);
-            sb.Append(" GROUP BY \tPtypeid, a.ktypeid,s.FullName,c.Qty , c.total  , sizeid, colorid ORDER BY ptypeid, sizeid, colorid\t ");
+            sb.Append(" GROUP BY \tPtypeid, a.ktypeid,s.FullName , sizeid, colorid ORDER BY ptypeid, sizeid, colorid\t ");
             kdt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(sb.ToString()).Tables[0];
             //商品
             sb = new StringBuilder();
