@@ -67,7 +67,7 @@ namespace DBUtility.PhoneInterface
 
             if (parid == "110")
             {
-                selstr = " 1=1 ";
+                selstr = " 1=1  and a.deleted='0' ";
             }
 
             //拼sql语句
@@ -257,7 +257,7 @@ namespace DBUtility.PhoneInterface
             selstr = selstr + " and deleted='0' and (ParID ='" + SqlText(parid) + "' Or (typeid='" + SqlText(parid) + "' and sonnum='0')) ";
             if (parid == "110")
             {
-                selstr = " 1=1 ";
+                selstr = " 1=1 and deleted='0' ";
             }
 
             string sql = "";
@@ -358,7 +358,7 @@ namespace DBUtility.PhoneInterface
 
             if (parid == "110")
             {
-                selstr = " 1=1 ";
+                selstr = " 1=1  and deleted='0'  ";
             }
             if (pqx == "1" && zgl != "1")
             {
