@@ -72,10 +72,10 @@ namespace DBUtility.PhoneInterface
              // wxpay_ counts only in zfbSum or wxSum and never in xjSum or yhSum.
              sb.Append(" (case when (a.vchtype in(11,24) or (a.vchtype =12 and b.total >= 0))  and a.atypeid like '0000100003%' and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as xjSum, ");
              sb.Append("	(case when (a.vchtype in(11,24) or (a.vchtype =12 and b.total >= 0))  and a.atypeid like '0000100004%' and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as yhSum,   ");
-             // djqSum and czkSum take every row of their account whatever the vchtype, and czkSum
-             // carries the opposite sign of a.total.
-             sb.Append(" (case when a.atypeid = '000040000300006' then a.total else 0 end ) as djqSum, ");
-             sb.Append("  -(case when a.atypeid = '0000299999' then a.total else 0 end	) as czkSum,   ");
+             // djqSum and czkSum leave out the return rows that ReturndjqSum and ReturnczkSum
+             // count, and czkSum carries the opposite sign of a.total.
+             sb.Append(" (case when a.atypeid = '000040000300006' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end ) as djqSum, ");
+             sb.Append("  -(case when a.atypeid = '0000299999' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end	) as czkSum,   ");
              sb.Append("  (case when   (a.atypeid like '0000100003%' or a.atypeid like '0000100004%' ) and left(a.comment,7) = 'zfbpay_'  then a.total else 0 end ) as zfbSum,   ");
              sb.Append(" (case when  (a.atypeid like '0000100003%' or a.atypeid like '0000100004%' ) and left(a.comment,6) = 'wxpay_' then a.total else 0 end ) as wxSum  , ");
              sb.Append("  -(case when (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0) )  and a.atypeid like '0000100003%'and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as ReturnxjSum, ");
@@ -114,8 +114,8 @@ sb.Append("   OR p.ReturnxjSum <> 0  OR p.ReturnyhSum<>0   OR p.ReturndjqSum<>0 
             sb.Append("	(case when (a.vchtype in(11,24) or (a.vchtype =12 and b.total >= 0))  and a.atypeid like '0000100003%' and left(a.comment,7) <> 'zfbpay_'   ");
             sb.Append("	  and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as xjSum,    ");
             sb.Append("	(case when (a.vchtype in(11,24) or (a.vchtype =12 and b.total >= 0))  and a.atypeid like '0000100004%' and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as yhSum,   ");
-            sb.Append(" (case when a.atypeid = '000040000300006' then a.total else 0 end ) as djqSum, ");
-            sb.Append("  -(case when a.atypeid = '0000299999' then a.total else 0 end	) as czkSum,   ");
+            sb.Append(" (case when a.atypeid = '000040000300006' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end ) as djqSum, ");
+            sb.Append("  -(case when a.atypeid = '0000299999' and not (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0)) then a.total else 0 end	) as czkSum,   ");
             sb.Append("  (case when   (a.atypeid like '0000100003%' or a.atypeid like '0000100004%' ) and left(a.comment,7) = 'zfbpay_'  then a.total else 0 end ) as zfbSum,   ");
             sb.Append(" (case when  (a.atypeid like '0000100003%' or a.atypeid like '0000100004%' ) and left(a.comment,6) = 'wxpay_' then a.total else 0 end ) as wxSum  , ");
             sb.Append("  -(case when (a.vchtype in(13,45) or (a.vchtype =12 and b.total < 0) )  and a.atypeid like '0000100003%'and left(a.comment,7) <> 'zfbpay_' and left(a.comment,6) <> 'wxpay_' then a.total else 0 end ) as ReturnxjSum, ");
@@ -165,7 +165,7 @@ sb.Append("   OR p.ReturnxjSum <> 0  OR p.ReturnyhSum<>0   OR p.ReturndjqSum<>0 
             sb.Append(" GROUP BY  DATE,KtypeId ");
             sb.Append(" UNION ");
             sb.Append(" SELECT DATE,KtypeId,'0' JINQYT,'0' JINTOTAL, '0'  SALEQYT,'0' SALETOTAL,'0' saletuiqty,  '0' saletuitotal ,SUM(Qty) purtuiqty, SUM(Tax_total) purtuitotal");
-            sb.Append(" FROM DlyData a " + binance + " WHERE Vchtype='6'      " + bin + squarenum);
+            sb.Append(" FROM DlyData a " + binance + " WHERE (Vchtype='6' and Usedtype<>'1')      " + bin + squarenum);
             sb.Append(" GROUP BY  DATE,KtypeId ");
             // The left join keeps warehouses missing from stock, with a null KtypeName.
             sb.Append(" ) A  left join stock on stock.typeid=A.KtypeId Group BY A.Date,A.KtypeId,stock.FullName ");
@@ -377,7 +377,7 @@ sb.Append("   OR p.ReturnxjSum <> 0  OR p.ReturnyhSum<>0   OR p.ReturndjqSum<>0 
             try
             {
                 IDataParameter[] sp = new SqlParameter[2]{     
-           new SqlParameter("@SysType", '1'),
+           new SqlParameter("@SysType", "1"),
            new SqlParameter("@IxveRixMaxNum", strWhere)};
 
                 bool IsSuccess = SQLDBManger.getDbHelper(DbName).IsRunProcedure("pr_Belrator_Updateunitsprice", sp);
