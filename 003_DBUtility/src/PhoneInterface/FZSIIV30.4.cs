@@ -355,7 +355,7 @@ namespace DBUtility.PhoneInterface
 
                 // Both forms of bn2 end ready for a predicate, because the EXISTS appended next
                 // completes the WHERE.
-                bn2 = " ,Belrator_BRight w where  w.RightID=BR.BTypeID and w.Etypeid='" + EscapeSqlLiteral(UserId) + "' and  ";
+                bn2 = " ,Belrator_BRight w where  w.RightID=a.BTypeID and w.Etypeid='" + EscapeSqlLiteral(UserId) + "' and  ";
             }
 
             // An id of five characters or fewer adds no exact match; the range then comes from the
@@ -488,7 +488,7 @@ namespace DBUtility.PhoneInterface
             else
             {
                 strpower = " Belrator_PRight W left join PType P on W.RightID=P.typeId and w.Etypeid='" + EscapeSqlLiteral(UserId) + "'";
-                strpower3 = "AND B.TypeID=w.rightid";
+                strpower3 = "AND B.PTypeID=w.rightid";
             }
             if (BNum == "1")
             {
