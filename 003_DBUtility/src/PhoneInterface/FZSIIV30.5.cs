@@ -33,8 +33,7 @@ namespace DBUtility.PhoneInterface
             //排序 针对金额 及数量处理
             if (SortID != null)
             {
-                // Any SortID outside 1 to 6 leaves sSortSql empty. In the query as built here,
-                // sSortSql is never appended, so the sort choice does not reach SQL.
+                // Any SortID outside 1 to 6 leaves sSortSql empty, so the rows keep no set order.
                 switch (SortID.ToString().Trim())
                 {
                     case "1":
@@ -159,9 +158,8 @@ namespace DBUtility.PhoneInterface
             }
    
             strSql.Append("  SELECT stock.FullName kTypeName,STOCK.UserCode KTypeCode, stock.SonNum Sonnum,stock.ParID ParID, kk.KtypeID KTypeID_,kk.price Price,");
-            // MlRate divides by kk.Total. When a group's Total is 0 the division fails, unless the
-            // server is set to return null on division by zero.
-            strSql.Append(" CAST(kk.Qty AS DECIMAL(18,2)) Qty,CAST(kk.Total  AS  DECIMAL(18,2) ) Total,CAST(kk.Total-kk.CostTotal AS DECIMAL(18,2) ) MTotal,cast((kk.Total-kk.CostTotal)/kk.Total*100 as dec(18,2))   AS MlRate FROM  stock " + KSql + " LEFT JOIN (");
+            // MlRate divides by kk.Total. When a group's Total is 0 the rate is null.
+            strSql.Append(" CAST(kk.Qty AS DECIMAL(18,2)) Qty,CAST(kk.Total  AS  DECIMAL(18,2) ) Total,CAST(kk.Total-kk.CostTotal AS DECIMAL(18,2) ) MTotal,cast((kk.Total-kk.CostTotal)/NULLIF(kk.Total,0)*100 as dec(18,2))   AS MlRate FROM  stock " + KSql + " LEFT JOIN (");
             // Sale lines are grouped by the first len(KTypeID_)+j characters of their warehouse
             // id, and that prefix must equal a stock TypeID to be joined. For example, KTypeID_
             // "00001" with j 5 groups by 10-character ids, one level below. Price is Tax_Total
@@ -195,7 +193,7 @@ namespace DBUtility.PhoneInterface
             // Rows are the warehouse itself when it is a leaf (sonnum 0), plus its direct
             // children. The left join keeps warehouses that have no sales, showing null figures.
             strSql.Append(" WHERE  ((stock.typeid = '" + SqlText(KTypeID_) + "' AND   stock.sonnum = 0 ) OR stock.parid = '" + SqlText(KTypeID_) + "')  " + KSqlR);
-            strSql.Append(" AND     (stock.typeid NOT LIKE '00004%')  AND (stock.typeid  NOT LIKE '99999%') " + NotZreoSql);
+            strSql.Append(" AND     (stock.typeid NOT LIKE '00004%')  AND (stock.typeid  NOT LIKE '99999%') " + NotZreoSql + sSortSql);
           
             Table = DBManager.SQLDBManger.getDbHelper(DbName).sql_table(strSql.ToString(), Table);
             return Table;
@@ -331,10 +329,9 @@ namespace DBUtility.PhoneInterface
                 if (tablenum.Rows[0][0].ToString() != "")
                 {
                     // When sign-ins exist, planned customers without one are listed. The extra
-                    // join to Belrator_Signing with a WHERE on s.[Time] keeps only employees who
-                    // signed in somewhere that day, so an employee who made no sign-ins at all
-                    // drops out of this branch.
-                    sql = "      select c.Customerid,c.ETypeid,g.FullName ,g.area Address,g.comment COMMENT,g.TelAndAddress  from(       SELECT aa.etypeid,b.Customerid FROM Belrator_EmBaiCusPlan aa,  Belrator_EmBaiCusPlan_list b WHERE aa.billid=b.billid " + where + "  and aa.BillDate='" + SqlText(edate) + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + SqlText(edate) + "'  " + employeeid + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid where SUBSTRING(s.[Time],1,11)='" + SqlText(edate) + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
+                    // left join to Belrator_Signing matches only that day's sign-ins and keeps
+                    // employees who made none.
+                    sql = "      select c.Customerid,c.ETypeid,g.FullName ,g.area Address,g.comment COMMENT,g.TelAndAddress  from(       SELECT aa.etypeid,b.Customerid FROM Belrator_EmBaiCusPlan aa,  Belrator_EmBaiCusPlan_list b WHERE aa.billid=b.billid " + where + "  and aa.BillDate='" + SqlText(edate) + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + SqlText(edate) + "'  " + employeeid + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid and SUBSTRING(s.[Time],1,11)='" + SqlText(edate) + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
                 }
                 else
                 {
@@ -455,8 +452,8 @@ namespace DBUtility.PhoneInterface
             try
             {
                 IDataParameter[] parameters = new IDataParameter[2];
-                parameters[0] = new System.Data.SqlClient.SqlParameter("@SysType", '1');
-                parameters[1] = new System.Data.SqlClient.SqlParameter("@IxveRixMaxNum", '0');
+                parameters[0] = new System.Data.SqlClient.SqlParameter("@SysType", "1");
+                parameters[1] = new System.Data.SqlClient.SqlParameter("@IxveRixMaxNum", "0");
                 Dictionary<String, Object> parms = new Dictionary<String, Object>();
                 // This procedure's result becomes the return value only when typeid is not "2".
                 // Any exception is swallowed, and TurnValue then keeps its earlier value of false.
