@@ -78,7 +78,7 @@ namespace DBUtility.PhoneInterface
             {
                 UserBRank = " DlyA    ";
             }
-            if (ANum == "1")
+            else if (ANum == "1")
             {
                 UserBRank = " DlyA    ";
             }
@@ -224,7 +224,7 @@ namespace DBUtility.PhoneInterface
             {
                 j = 0;
             }
-            if (UserId == "00001")
+            if (UserId == "00000")
             {
                 UserBRank = " BType BT ";
                 where = "  where";
@@ -237,7 +237,7 @@ namespace DBUtility.PhoneInterface
                 }
                 else
                 {
-                    UserBRank = " BType BT  left join Belrator_BRight W on W.RightID=BT.typeId and w.Etypeid='" + UserId + "' ";
+                    UserBRank = " BType BT  inner join Belrator_BRight W on W.RightID=BT.typeId and w.Etypeid='" + UserId + "' ";
                 }
                 if (PNum == "1")
                 {
@@ -300,10 +300,10 @@ namespace DBUtility.PhoneInterface
             {
                 wh2 = "D.Dtypeid='" + DTypeID_ + "'  and   ";
             }
-            strSql.Append("  SELECT A.*,Cast((a.Total/a.Qty) AS decimal(18,2)) AS price FROM (  ");
+            strSql.Append("  SELECT A.*,Cast((a.Total/NULLIF(a.Qty,0)) AS decimal(18,2)) AS price FROM (  ");
             strSql.Append("  Select BT.TypeID AS BTypeID_,BT.ParID as ParID,BT.Sonnum as Sonnum,    BT.UserCode as BTypeCode,BT.FullName as BTypeName,'' as Unit,      ");
             strSql.Append("  SUM(qty) - SUM(Tqty) - SUM(Bqty) + SUM(SupplyQty) as Qty ,     ");
-            strSql.Append("  SUM(SaleMoney) as Total, SUM(SaleMoney) - SUM(CostTotal) AS  MTotal ,cast((SUM(SaleMoney) - SUM(CostTotal))/SUM(SaleMoney)*100 as dec(18,2))   AS MlRate  ");
+            strSql.Append("  SUM(SaleMoney) as Total, SUM(SaleMoney) - SUM(CostTotal) AS  MTotal ,cast((SUM(SaleMoney) - SUM(CostTotal))/NULLIF(SUM(SaleMoney),0)*100 as dec(18,2))   AS MlRate  ");
             strSql.Append("  From  " + UserBRank + "    ");
             strSql.Append("  Left Join (    ");
             strSql.Append("  SELECT   SubString(d.bTypeID,1,len('" + BTypeID_ + "')+" + j + ")  Btypeid ,         ");
