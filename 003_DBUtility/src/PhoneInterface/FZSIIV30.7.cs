@@ -44,30 +44,30 @@ namespace DBUtility.PhoneInterface
             {
                 if (SortID.ToString().Trim() == "1")
                 {
-                    // The ordering columns are built as varchar. The cast back to DECIMAL(20,8)
-                    // compares them as numbers, so ascending puts 9 before 10, where text order
+                    // The output columns are built as varchar, so ordering uses the numeric
+                    // source values behind them; ascending puts 9 before 10, where text order
                     // would put it after.
-                    Sqlsql = " order by cast(UnitQty as DECIMAL(20,8)) desc ";
+                    Sqlsql = " order by abs(e.Qty) desc ";
                 }
                 else if (SortID.ToString().Trim() == "2")
                 {
-                    Sqlsql = " order by cast(UnitQty as DECIMAL(20,8)) asc  ";
+                    Sqlsql = " order by abs(e.Qty) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "3")
                 {
-                    Sqlsql = " order by cast(Total as DECIMAL(20,8)) desc  ";
+                    Sqlsql = " order by abs(e.total) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "4")
                 {
-                    Sqlsql = " order by cast(Total as DECIMAL(20,8)) asc  ";
+                    Sqlsql = " order by abs(e.total) asc  ";
                 }
                 else if (SortID.ToString().Trim() == "5")
                 {
-                    Sqlsql = " order by cast(Price as DECIMAL(20,8)) desc  ";
+                    Sqlsql = " order by abs(a.Price) desc  ";
                 }
                 else if (SortID.ToString().Trim() == "6")
                 {
-                    Sqlsql = " order by cast(Price as DECIMAL(20,8)) asc  ";
+                    Sqlsql = " order by abs(a.Price) asc  ";
                 }
             }
            
@@ -114,7 +114,7 @@ namespace DBUtility.PhoneInterface
                         StrSql.Append("and a.vchcode='" + BillNumberID + "' and a.vchtype='" + BillTypeID + "'   " + Sqlsql + "");
                     }
                     // -- 销售
-                    if (BillTypeID == "24")
+                    else if (BillTypeID == "24")
                     {
                         // The warehouse comes from the bill header: UsedType '1' takes the ktypeid
                         // warehouse, any other value takes KtypeId2.
@@ -145,7 +145,7 @@ namespace DBUtility.PhoneInterface
                         // are listed. Total is the only value returned; goods columns come back as
                         // empty strings.
                         StrSql.Append(" as decimal(22,8)) as varchar(200)) END as Total,'' Discount,'' DiscountPrice,'' DiscountTotal,'' Retailprice,  '0' AS Remark,'' BarCode from BakDly a,Atype at  where a.usedtype='1' and  a.vchcode in ( " + BillNumberList + ") and a.vchtype='" + BillTypeID + "' ");
-                        StrSql.Append(" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + Sqlsql + "");
+                        StrSql.Append(" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + Sqlsql.Replace("abs(e.", "abs(a.") + "");
                     }
                     else if (BillTypeID == "4" || BillTypeID == "66" || BillTypeID == "36")
                     {
@@ -228,7 +228,7 @@ namespace DBUtility.PhoneInterface
                         StrSql.Append("and a.vchcode='" + BillNumberID + "' and a.vchtype='" + BillTypeID + "'   " + Sqlsql + "");
                     }
                     // -- 销售
-                    if (BillTypeID == "24")
+                    else if (BillTypeID == "24")
                     {
                         StrSql.Append("select  a.DlyOrder DlyOrder,a.vchcode vchcode,abs(a.[Convert]) Preferential, abs(a.BargainTotal) BargainTotal,a.UsedType,case when a.UsedType='1' THEN s.usercode  else    stock.usercode   end KTypeCode,case when a.UsedType='1' THEN s.fullname  else    stock.fullname   end KTypeName,b.TypeID PTypeId,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, case a.unit when '0' then b.Unit1 when '1' then b.Unit2 end Unit,wpu.unitid_ as unitID_,  ");
                         StrSql.Append("CASE WHEN Cast( abs(e.Qty) as int)= abs(e.Qty) THEN Cast(Cast(abs(e.Qty) as  decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(e.Qty) as  decimal(20,8)) as varchar(2000)) END as UnitQty,     ");// 数量
@@ -285,7 +285,9 @@ namespace DBUtility.PhoneInterface
                         StrSql.Append(" DlyDataDetail e,size c,color d,  ");
                         StrSql.Append(" ptype b   where a.ptypeid=b.typeId    AND e.ColorID=d.ColorID   ");
                         StrSql.Append(" and  e.SizeID=c.SizeID   and a.DlyOrder=e.DlyOrder    ");
-                        StrSql.Append("and a.vchcode='" + BillNumberID + "' and a.vchtype='" + BillTypeID + "'" + Sqlsql + "");
+                        // With DISTINCT, ORDER BY may only name selected columns, so Sqlsql is not
+                        // appended in this branch and SortID has no effect.
+                        StrSql.Append("and a.vchcode='" + BillNumberID + "' and a.vchtype='" + BillTypeID + "'");
                     }
                     else
                     {
@@ -316,7 +318,7 @@ namespace DBUtility.PhoneInterface
                 // Orders filter with BillNumberList, so several bill numbers can be read at once.
                 case "Woolorder":
                     //订单
-                    StrSql.Append("    select a.vchcode vchcode,a.DlyOrder OrderID, abs(bdtil.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size,  a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + BillNumberList + ") and c.vchtype='" + BillTypeID + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' ),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
+                    StrSql.Append("    select a.vchcode vchcode,a.DlyOrder OrderID, abs(bdtil.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size,  a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.vchcode and c.vchtype='" + BillTypeID + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' order by c.DlyOrder),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
                     StrSql.Append(" CASE WHEN Cast( abs(bdtil.Qty) as int)= abs(bdtil.Qty) THEN Cast(Cast(abs(bdtil.Qty) as  decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(bdtil.Qty) as  decimal(20,8)) as varchar(2000)) END as UnitQty,  ");// 数量
                     StrSql.Append("  CASE WHEN Cast( abs(a.Price)  as int)=abs(a.Price)  THEN Cast(Cast(abs(a.Price)  as   decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(a.Price) as    decimal(20,8)) as varchar(2000)) END AS Price, ");//单价
                     StrSql.Append("  CASE WHEN Cast( abs(bdtil.total)  as int)=  abs(bdtil.total)  THEN Cast(Cast(  abs(bdtil.total)  as  decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(  abs(bdtil.total)  as  decimal(20,8)) as varchar(2000)) END as Total, ");//金额
@@ -352,7 +354,7 @@ namespace DBUtility.PhoneInterface
                     StrSql.Append("    group by   bdtil.BargainTotal ,  a.[Convert] , ");
                     StrSql.Append("   a.ptypeid,bdtil.discounttotal,a.Vchcode,b.typeid,b.Standard,b.Type,b.usercode,b.fullname,s.usercode  ");
                     StrSql.Append(" ,s.fullname,bdtil.Qty,a.ToQty,a.Price,a.DiscountPrice, bdtil.total ");
-                    StrSql.Append("  ,a.discount, a.toqty,wu.UnitID_ ,b.Unit1  ,a.DlyOrder,a.UnitRate,a.unit,a.comment ,a.ColorId  ,color.Name  ,bdtil.SizeID  ,size.Name,a.Qty     " + Sqlsql);
+                    StrSql.Append("  ,a.discount, a.toqty,wu.UnitID_ ,b.Unit1  ,a.DlyOrder,a.UnitRate,a.unit,a.comment ,a.ColorId  ,color.Name  ,bdtil.SizeID  ,size.Name,a.Qty     " + Sqlsql.Replace("abs(e.", "abs(bdtil."));
                     break;
 
                 default:
