@@ -71,7 +71,7 @@ namespace DBUtility.PhoneInterface
                 {
                     paymoneyaccount += tablePayAccount.Rows[i]["AtypeId"].ToString() + ",";
                     atyeptotal += tablePayAccount.Rows[i]["Total"].ToString() + ",";
-                    fullname += tablePayAccount.Rows[i]["fullname"].ToString() + ",";
+                    fullname += tablePayAccount.Rows[i]["fullname"].ToString().Replace("'", "''") + ",";
                 }
             }
             switch (IsBusiness)
@@ -216,7 +216,7 @@ namespace DBUtility.PhoneInterface
                     sbPrintStringByNumber.Append("  case when a.VchType='211' then s2.fullname else  isnull(d.fullname,'') end AS KTypeName,");
                     sbPrintStringByNumber.Append(" case when a.VchType='211' then a.KtypeId  else a.ktypeid2 end kTypeID2_,");
                     sbPrintStringByNumber.Append(" case when a.VchType='211' then isnull(d.fullname,'') else  s2.fullname end KTypeName2, ");
-                    sbPrintStringByNumber.Append(" (select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + BillNumberList + ") and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' ) as PayMoneyAccount,  ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,     ");
+                    sbPrintStringByNumber.Append(" (select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.vchcode and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' order by c.DlyOrder ) as PayMoneyAccount,  ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,     ");
 
                     sbPrintStringByNumber.Append("  CASE WHEN Cast(abs(g.qty)  as int)= abs(g.qty)  THEN Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(g.qty)  as decimal(20,8)) as varchar(2000)) END as SumQty,    ");
                     sbPrintStringByNumber.Append("  CASE WHEN Cast( abs(g.Total) as int)= abs(g.Total) THEN Cast(Cast( abs(g.Total) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(g.Total) as decimal(20,8)) as varchar(2000)) END as SumTotal,    ");
