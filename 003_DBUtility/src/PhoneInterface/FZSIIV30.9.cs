@@ -106,13 +106,13 @@ namespace DBUtility.PhoneInterface
                 }
                 string sBranch = "";
                 string sCustomer = "";
-                if (BNum == "1")
+                if (BNum == "1" || UserID == "00000")
                 {
                     sBranch = "  ";
                 }
                 else
                 {
-                    sBranch += "   left join Belrator_BRight wb on a.btypeid=wb.RightID  and wb.Etypeid='" + UserID + "' ";
+                    sBranch += "   join Belrator_BRight wb on a.btypeid=wb.RightID  and wb.Etypeid='" + UserID + "' ";
                 }
                 if (KNum == "1")
                 {
@@ -205,7 +205,7 @@ namespace DBUtility.PhoneInterface
                 sbSql.Append("  like '" + BTypeID_ + "%'   " + VchType + s_newstk1 + sCustomer + sBillCode + ETypeID_2);
 
                 sbSql.Append(" and a.Date>='" + BeginDate + "' and a.Date<='" + EndDate + "'  and a.ktypeid like '" + KTypeID_ + "%'  and a.etypeid like '" + ETypeID_ + "%'  AND a.Dtypeid like '" + DTypeID_ + "%'   ");
-                sbSql.Append("  and a.Number like '%" + BillCode + "%'   and a.comment like  '" + Comment + "%'   " + Date);
+                sbSql.Append("  and a.Number like '%" + BillCode + "%'   and a.comment like  '" + Comment + "%'   " + Date + Sort);
 
             }
             else
@@ -238,13 +238,13 @@ namespace DBUtility.PhoneInterface
 
                 string sBranch = "";
                 string sCustomer = "";
-                if (BNum == "1")
+                if (BNum == "1" || UserID == "00000")
                 {
                     sBranch = "  ";
                 }
                 else
                 {
-                    sBranch += "   left join Belrator_BRight wb on a.btypeid=wb.RightID   and wb.Etypeid='" + UserID + "' ";
+                    sBranch += "   join Belrator_BRight wb on a.btypeid=wb.RightID   and wb.Etypeid='" + UserID + "' ";
                 }
                 if (KNum == "1")
                 {
@@ -428,7 +428,7 @@ namespace DBUtility.PhoneInterface
             else
             {
                 sjPnum = " Belrator_PRight W left join PType P on W.RightID=P.typeId and w.Etypeid='" + UserId + "'";
-                sjBnum = "AND B.TypeID=w.rightid";
+                sjBnum = "AND B.PTypeID=w.rightid";
                 
             }
             if (BNum == "1")
