@@ -75,6 +75,15 @@ namespace DBUtility.PhoneInterface
             return value == null ? null : value.Replace("'", "''");
         }
 
+        private static string SafeFileName(string name)
+        {
+            foreach (char c in Path.GetInvalidFileNameChars())
+            {
+                name = name.Replace(c, '_');
+            }
+            return name.Replace('\\', '_');
+        }
+
         public override string UpdatePtype(string DbName, string BelratorValue)
         {
             string result = "";
@@ -92,9 +101,9 @@ namespace DBUtility.PhoneInterface
                     return "商品编号重复!";
                 }
                 //判断条码是否重复
-                sql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(P.PtypeID) + "' and TypeID!='" + SqlText(P.PtypeID) + "'  ";
+                sql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(P.Barcode) + "' and TypeID!='" + SqlText(P.PtypeID) + "'  ";
                 dts = DBManager.SQLDBManger.getDbHelper(DbName).Query(sql).Tables[0];
-                if (int.Parse(dts.Rows[0][0].ToString()) > 0)
+                if (P.Barcode.ToString() != "" && int.Parse(dts.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -138,8 +147,8 @@ namespace DBUtility.PhoneInterface
                         {
                             Directory.CreateDirectory(imgPath);
                         }
-                        string imageSavePath = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + P.FullName + P.UserCode + ".jpg";
-                        string imgpath = "UserData/ptype/" + P.FullName + P.UserCode + ".jpg";
+                        string imageSavePath = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + SafeFileName(P.FullName + P.UserCode) + ".jpg";
+                        string imgpath = "UserData/ptype/" + SafeFileName(P.FullName + P.UserCode) + ".jpg";
                         bitmap.Save(System.Web.HttpContext.Current.Server.MapPath(imgpath));
                         bitmap.Dispose();
 
@@ -208,9 +217,9 @@ namespace DBUtility.PhoneInterface
                 }
 
                 //判断条码是否重复
-                sql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(P.PTypeID_) + "' and TypeID!='" + SqlText(P.PTypeID_) + "'  ";
+                sql = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(P.Barcode) + "' and TypeID!='" + SqlText(P.PTypeID_) + "'  ";
                 dts = DBManager.SQLDBManger.getDbHelper(DbName).Query(sql).Tables[0];
-                if (int.Parse(dts.Rows[0][0].ToString()) > 0)
+                if (P.Barcode.ToString() != "" && int.Parse(dts.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -415,6 +424,7 @@ namespace DBUtility.PhoneInterface
                 }
                 catch (Exception ex)
                 {
+                    return "FAI";
                 }
 
                 string ssql = " select typeid from ptype where usercode='" + SqlText(P.UserCode) + "' and fullname='" + SqlText(P.FullName) + "' ";
@@ -565,9 +575,9 @@ namespace DBUtility.PhoneInterface
                         if (P.SalePrice6 != "")
                         {
                             dAds = new Dictionary<string, Object>();
-                            dAds["priceTypeid"] = "YSSJ5";
+                            dAds["priceTypeid"] = "YSSJ6";
                             dAds["Ptypeid"] = P.PTypeID_;
-                            dAds["price"] = P.SalePrice5;
+                            dAds["price"] = P.SalePrice6;
                             bool d = DBManager.SQLDBManger.getDbHelper(DbName).sql_table_runfzz("fzWriteBasePrice", dAds);
                         }
                         if (P.BuyPrice1 != "")
@@ -597,8 +607,8 @@ namespace DBUtility.PhoneInterface
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            string imageSavePath = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + P.FullName + P.UserCode + ".jpg";
-                            string imgpath = "UserData/ptype/" + P.FullName + P.UserCode + ".jpg";
+                            string imageSavePath = System.Web.HttpRuntime.AppDomainAppPath + "UserData//ptype//" + SafeFileName(P.FullName + P.UserCode) + ".jpg";
+                            string imgpath = "UserData/ptype/" + SafeFileName(P.FullName + P.UserCode) + ".jpg";
                             bitmap.Save(System.Web.HttpContext.Current.Server.MapPath(imgpath));
                             bitmap.Dispose();
 
@@ -658,8 +668,12 @@ namespace DBUtility.PhoneInterface
             }
             catch (Exception ex)
             {
+                result = "FAI";
             }
-            result = "SUC";
+            if (result != "FAI")
+            {
+                result = "SUC";
+            }
             return result;
         }
 
