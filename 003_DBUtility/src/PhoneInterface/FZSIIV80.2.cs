@@ -66,10 +66,10 @@ namespace DBUtility.PhoneInterface
                     Area_ = dt_wooginte_ptype.Rows[0]["Area"].ToString();
                 }
 
-                string Barcodecontr = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(model.PTypeID_)
+                string Barcodecontr = " SELECT COUNT(*) num FROM ptype WHERE BarCode='" + SqlText(model.Barcode)
                     + "' and TypeID!='" + SqlText(model.PTypeID_) + "'  ";
                 DataTable dt_Barcodecontr = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Query(Barcodecontr).Tables[0];
-                if (int.Parse(dt_Barcodecontr.Rows[0][0].ToString()) > 0)
+                if (model.Barcode.ToString() != "" && int.Parse(dt_Barcodecontr.Rows[0][0].ToString()) > 0)
                 {
                     return "商品条码重复!";
                 }
@@ -215,6 +215,7 @@ namespace DBUtility.PhoneInterface
             }
             catch
             {
+                return "FAI";
             }
 
             try
@@ -380,8 +381,9 @@ namespace DBUtility.PhoneInterface
                                 if (!(System.IO.Directory.Exists(path)))
                                     System.IO.Directory.CreateDirectory(path);
 
-                                string urlfilename = System.Web.HttpRuntime.AppDomainAppPath + @"UserData//ptype//" + model.FullName + model.UserCode + ".jpg";
-                                string saveurl = "UserData/ptype/" + model.FullName + model.UserCode + ".jpg";
+                                string fileName = System.IO.Path.GetFileName((model.FullName + model.UserCode + ".jpg").Replace('\\', '/'));
+                                string urlfilename = System.Web.HttpRuntime.AppDomainAppPath + @"UserData//ptype//" + fileName;
+                                string saveurl = "UserData/ptype/" + fileName;
                                 bmpt1.Save(System.Web.HttpContext.Current.Server.MapPath(saveurl));
                                 bmpt1.Dispose();
 
