@@ -150,10 +150,9 @@ namespace DBUtility.PhoneInterface
                 // else branch.
                 if (dt1.Rows[0][0].ToString() != "")
                 {
-                    // Lists planned customers who have no sign-in on that date. Only employees
-                    // with at least one sign-in that day appear, because the WHERE on s filters
-                    // out rows where the left join found nothing.
-                    allString = @"      select c.Customerid,c.ETypeid,g.FullName ,g.area Address,g.comment COMMENT,g.TelAndAddress  from(       SELECT aa.etypeid,b.Customerid FROM Belrator_EmBaiCusPlan aa,  Belrator_EmBaiCusPlan_list b WHERE aa.billid=b.billid " + wherestring + "  and aa.BillDate='" + edate + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + edate + "'  " + wherestring1 + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid where SUBSTRING(s.[Time],1,11)='" + edate + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
+                    // Lists planned customers who have no sign-in on that date. The left join to
+                    // s matches only that day's sign-ins and keeps employees who made none.
+                    allString = @"      select c.Customerid,c.ETypeid,g.FullName ,g.area Address,g.comment COMMENT,g.TelAndAddress  from(       SELECT aa.etypeid,b.Customerid FROM Belrator_EmBaiCusPlan aa,  Belrator_EmBaiCusPlan_list b WHERE aa.billid=b.billid " + wherestring + "  and aa.BillDate='" + edate + "'   and b.Customerid not in (select BtypeID from Belrator_Signing where SUBSTRING([Time],1,11)='" + edate + "'  " + wherestring1 + " and btypeid!='')  group by aa.etypeid,b.Customerid) c left join btype g on c.Customerid =g.TypeID left join Belrator_Signing s  on s.EmployeeID=c.ETypeid and SUBSTRING(s.[Time],1,11)='" + edate + "' group by c.Customerid,c.ETypeid,g.FullName ,g.area,g.comment,g.TelAndAddress  ";
                 }
                 else
                 {
@@ -244,10 +243,9 @@ namespace DBUtility.PhoneInterface
                 strSql.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From BType a where not exists(select b.TypeID_ from Belrator_Customer b where b.TypeID_=a.typeid)and a.TypeID<>'00000' and a.deleted='0' ; ");
                 //插入经手人表
                 strSql.Append("  Insert Into Belrator_Employee(TypeID_,ParID,leveal,sonnum,Soncount,UserCode,FullName,NamePy) ");
-                // This not-exists check is not tied to the outer row, so employees are inserted
-                // only while Belrator_Employee is still empty. Only leaf employees (sonnum '0')
-                // and '00000' are taken.
-                strSql.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From Employee a  where not exists(select b.TypeID_ from Belrator_Employee b) and a.deleted='0'  and( a.sonnum='0' or a.typeid='00000');  ");
+                // Employees already present in Belrator_Employee are skipped. Only leaf employees
+                // (sonnum '0') and '00000' are taken.
+                strSql.Append(" Select a.TypeID,a.ParID,a.Leveal,a.Sonnum,a.Soncount,a.UserCode,a.FullName,a.NamePy From Employee a  where not exists(select b.TypeID_ from Belrator_Employee b where b.TypeID_=a.TypeID) and a.deleted='0'  and( a.sonnum='0' or a.typeid='00000');  ");
                 result = SQLDBManger.getDbHelper(DbName).ExecuteSql(strSql.ToString());
                 if (result < 0)
                 {
@@ -309,11 +307,11 @@ namespace DBUtility.PhoneInterface
                 #region 插入包装单位数量数据
                 try
                 {
-                    // Both parameters are passed as char values. Any exception from the procedure
-                    // is swallowed, so a failure here does not stop the method.
+                    // Both parameters are passed as the text "1" and "0". Any exception from the
+                    // procedure is swallowed, so a failure here does not stop the method.
                     SqlParameter[] para = new SqlParameter[2];
-                    para[0] = new SqlParameter("@SysType", '1');
-                    para[1] = new SqlParameter("@XiWaMaxNum", '0');
+                    para[0] = new SqlParameter("@SysType", "1");
+                    para[1] = new SqlParameter("@XiWaMaxNum", "0");
                     Dictionary<string, object> pars = new Dictionary<string, object>();
                     aflag = SQLDBManger.getDbHelper(DbName).IsRunProcedure("pr_Belrator_Updateunitsprice", para);
                 }
