@@ -48,37 +48,37 @@ namespace DBUtility.PhoneInterface
             string sortCondition = " order by a.phrows,a.dlyorder   ";
             if (SortID != null)
             {
-                // Each sort casts the column back to DECIMAL(20,8) because the select emits these
-                // values as varchar. A text sort would put "10.00000000" before "9.00000000". Trim
+                // The select emits these values as varchar, so each sort uses the numeric value
+                // behind the column. A text sort would put "10.00000000" before "9.00000000". Trim
                 // lets " 1 " match too. Any value other than 1 to 6 keeps the default row order.
                 if (SortID.ToString().Trim() == "1")
                 {
-                    sortCondition = " order by cast(UnitQty as DECIMAL(20,8)) desc ";
+                    sortCondition = " order by abs(e.Qty) desc ";
                 }
 
                 if (SortID.ToString().Trim() == "2")
                 {
-                    sortCondition = " order by cast(UnitQty as DECIMAL(20,8)) asc  ";
+                    sortCondition = " order by abs(e.Qty) asc  ";
                 }
 
                 if (SortID.ToString().Trim() == "3")
                 {
-                    sortCondition = " order by cast(Total as DECIMAL(20,8)) desc  ";
+                    sortCondition = " order by abs(e.total) desc  ";
                 }
 
                 if (SortID.ToString().Trim() == "4")
                 {
-                    sortCondition = " order by cast(Total as DECIMAL(20,8)) asc  ";
+                    sortCondition = " order by abs(e.total) asc  ";
                 }
 
                 if (SortID.ToString().Trim() == "5")
                 {
-                    sortCondition = " order by cast(Price as DECIMAL(20,8)) desc  ";
+                    sortCondition = " order by abs(a.Price) desc  ";
                 }
 
                 if (SortID.ToString().Trim() == "6")
                 {
-                    sortCondition = " order by cast(Price as DECIMAL(20,8)) asc  ";
+                    sortCondition = " order by abs(a.Price) asc  ";
                 }
             }
 
@@ -204,7 +204,7 @@ namespace DBUtility.PhoneInterface
                         strSql.Append(" as decimal(22,8)) as varchar(200)) END as Total,'' Discount,'' DiscountPrice,'' DiscountTotal,'' Retailprice,  '0' AS Remark,'' BarCode from BakDly a,Atype at  where a.usedtype='1' and  a.vchcode in ( " + BillNumberID + ") and a.vchtype='" + BillTypeID + "' ");
                         // The account is matched on both type and branch, so a line whose BranchId
                         // differs from the account's gets no row.
-                        strSql.Append(" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + sortCondition + "");
+                        strSql.Append(" and a.atypeid=at.typeid  AND a.BranchId=at.BranchID" + sortCondition.Replace("abs(e.", "abs(a.") + "");
                     }
                     else
                     {
@@ -353,9 +353,9 @@ namespace DBUtility.PhoneInterface
                 // detail still returns the line.
                 case "Woolorder":
                     // PayMoneyAccount is the name of the account on a usedtype '2' row of the same
-                    // bills, leaving out one fixed account id. isnull turns no match into ''. The
+                    // bill, leaving out one fixed account id. isnull turns no match into ''. The
                     // unit id is found by matching the unit name in Belrator_Units to ptype.unit1.
-                    strSql.Append("    select abs(bdtil.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size,  a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + BillNumberID + ") and c.vchtype='" + BillTypeID + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' ),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
+                    strSql.Append("    select abs(bdtil.BargainTotal) BargainTotal, abs(a.[Convert]) Preferential,a.ColorId ColorID,color.Name Color,bdtil.SizeID SizeID,size.Name Size,  a.Vchcode,a.comment ,wu.UnitID_ unitID_, '1' UnitRate, a.DlyOrder OrderID ,a.DlyOrder,a.ptypeid AS PTypeId,'0.00' as distotal,isnull((select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.Vchcode and c.vchtype='" + BillTypeID + "' and ac.typeid=c.atypeid and c.usedtype='2' and c.atypeid!='000040000390000' order by c.dlyorder ),'') as PayMoneyAccount,a.Vchcode AS OrderID, b.TypeId AS PTypeId,b.Standard AS PStandard,b.Type AS PType,b.usercode AS PTypeCode,b.fullname AS PTypeName,s.usercode KTypeCode, s.fullname AS KTypeName, b.unit1 AS Unit,  ");
                     strSql.Append(" CASE WHEN Cast( abs(bdtil.Qty) as int)= abs(bdtil.Qty) THEN Cast(Cast(abs(bdtil.Qty) as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast( abs(bdtil.Qty) as decimal(20,8)) as varchar(2000)) END as UnitQty,  ");
                     strSql.Append("  CASE WHEN Cast( abs(a.Price)  as int)=abs(a.Price)  THEN Cast(Cast(abs(a.Price)   as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(abs(a.Price)   as decimal(20,8)) as varchar(2000)) END AS Price, ");
                     strSql.Append("  CASE WHEN Cast( abs(bdtil.total)  as int)=  abs(bdtil.total)  THEN Cast(Cast(  abs(bdtil.total)  as decimal(20,8)) as varchar(2000))  ELSE Cast(Cast(  abs(bdtil.total)  as decimal(20,8)) as varchar(2000)) END as Total, ");
@@ -371,10 +371,10 @@ namespace DBUtility.PhoneInterface
                     strSql.Append(" '' AS Retailprice,   case when a.unit >= 1 and isnull(a.UnitRate,0) > 0 THEN  ");
                     strSql.Append("   CAST(ABS(bdtil.toqty) /    a.UnitRate as decimal(18,2))  else  CAST( ABS(bdtil.toqty) as decimal(18,2)) END Remark, ");
                     strSql.Append("  case when a.unit >= 1 and isnull(a.UnitRate,0) > 0 THEN  ");
-                    // BarCode carries the outstanding quantity. Division binds before subtraction,
-                    // so with a rate only toqty is divided. For qty 36, toqty 24 and rate 12 this
-                    // gives 36 - 2 = 34.00. Without a rate it gives 36 - 24 = 12.00.
-                    strSql.Append("   CAST(ABS(bdtil.qty)-ABS(bdtil.toqty)  /    a.UnitRate as decimal(18,2)) else  CAST(ABS(bdtil.qty)-ABS(bdtil.toqty) as decimal(18,2))  END BarCode ");
+                    // BarCode carries the outstanding quantity. With a rate the whole difference
+                    // is divided by it. For qty 36, toqty 24 and rate 12 this gives
+                    // (36 - 24) / 12 = 1.00. Without a rate it gives 36 - 24 = 12.00.
+                    strSql.Append("   CAST((ABS(bdtil.qty)-ABS(bdtil.toqty))  /    a.UnitRate as decimal(18,2)) else  CAST(ABS(bdtil.qty)-ABS(bdtil.toqty) as decimal(18,2))  END BarCode ");
                     strSql.Append(" from BakDlyOrder a  left join BakDlyOrderDetail  bdtil on bdtil.DlyOrder= a.DlyOrder   left join Color on color.ColorID=a.ColorId left join size on size.SizeId=bdtil.SizeID  left join Stock  s on s.typeid =a.ktypeid ,  ");
                     // ptype is cross-joined by comma and filtered by the WHERE clause. The unit
                     // join hangs off ptype alone.
