@@ -90,7 +90,8 @@ namespace DBUtility.PhoneInterface
             string SQL = string.Format("SELECT  DISTINCT a.AtypeId,Cast(ABS(a.Total) as decimal(20,8)) Total,b.FullName FROM " + BZ + " a LEFT JOIN dbo.Atype b on a.AtypeId=b.TypeID  AND  a.Vchcode='{0}' WHERE  " + UsedType + " b.TypeID!='0000100001' and a.AtypeId<>'0000200001' and a.Total<>'0' AND AtypeId<>'0000100005' AND AtypeId<>'0000300001'  AND AtypeId<>'0000400001'  AND AtypeId<>'000030000200004' ", BillNumberID);
 
             DataTable dt = new DataTable();
-            dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table(SQL.ToString(), dt);
+            if (BZ.Length > 0)
+                dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table(SQL.ToString(), dt);
 
             string PayMoneyAccount = string.Empty;
             string atyeptotal = string.Empty;
@@ -303,11 +304,9 @@ namespace DBUtility.PhoneInterface
                     strSql.Append("  case when a.VchType='211' then s2.fullname else  isnull(d.fullname,'') end AS KTypeName,");
                     strSql.Append(" case when a.VchType='211' then a.KtypeId  else a.ktypeid2 end kTypeID2_,");
                     strSql.Append(" case when a.VchType='211' then isnull(d.fullname,'') else  s2.fullname end KTypeName2, ");
-                    // This scalar subquery must yield at most one row. If the listed bills have
-                    // more than one UsedType 2 line of this type, the server raises an error. If
-                    // there are none, PayMoneyAccount is null. The subquery is not tied to the
-                    // current row, so every row gets the same value.
-                    strSql.Append(" (select ac.fullname  from BakDly c,atype ac where c.vchcode in(" + BillNumberList + ") and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' ) as PayMoneyAccount,  ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,    ");
+                    // PayMoneyAccount is the account of the first UsedType 2 line of the same bill.
+                    // If there is none, PayMoneyAccount is null.
+                    strSql.Append(" (select top 1 ac.fullname  from BakDly c,atype ac where c.vchcode=a.Vchcode and c.vchtype='" + BillTypeID + "' and c.atypeid=ac.typeid and c.usedtype='2' order by c.dlyorder ) as PayMoneyAccount,  ISNULL(a.comment,'') AS  Commnet, ISNULL(a.summary,'') AS Explain, ISNULL(a.Number,'') AS BillCode, CONVERT(varchar(10),a.date,121) billdate,    ");
 
                     // g sums qty and Total over all lines of the bill. ABS keeps return bills
                     // positive.
