@@ -218,14 +218,17 @@ namespace DBUtility.PhoneInterface
             string strSql = "";
             string strImageType = "";
             string strWhere = "";
-            // If only one bound is given, the other is an empty literal. With an empty end date,
-            // BETWEEN matches nothing, because no date string is less than or equal to ''.
-            if (bdate.Trim() != "" || edate.Trim() != "")
+            // Each bound is applied only when given, so a single date leaves the other end open.
+            if (bdate.Trim() != "")
             {
                 // SUBSTRING with start 0 returns the first 10 characters, so a billdate of
                 // "2020-01-05 08:30" is compared as "2020-01-05". This assumes billdate is stored
                 // as text beginning with yyyy-MM-dd.
-                strWhere = " and substring(u.billdate,0,11) between '" + bdate + "' and  '" + edate + "' ";
+                strWhere = " and substring(u.billdate,0,11) >= '" + bdate + "' ";
+            }
+            if (edate.Trim() != "")
+            {
+                strWhere = strWhere + " and substring(u.billdate,0,11) <= '" + edate + "' ";
             }
             if (btypeid.Trim() != "")
             {
@@ -320,11 +323,15 @@ namespace DBUtility.PhoneInterface
                 if (Dt.Rows.Count > 0)
                 {
                     Cardid = Dt.Rows[0][0].ToString().Trim();
+                    if (Cardid != "" && !string.IsNullOrEmpty(back.Graph))
+                    {
+                        SQLDBManger.getDbHelper(DbName).Writre("  insert into VIPGraph(CardID,Graph) values('" + SqlSafe(Cardid) + "',@image ) ", Convert.FromBase64String(back.Graph));
+                    }
                 }
                 else
                 {
                     // If the procedure returns no row, the card is looked up by card number plus
-                    // holder name. Only this path stores the base64 photo.
+                    // holder name, and the base64 photo is stored for the card found.
                     string sql = "  select CardID from VipCards where CardNo='" + SqlSafe(back.CardNO) + "' and HolderName='" + SqlSafe(back.Person) + "' ";
                     System.Data.DataTable dt = SQLDBManger.getDbHelper(DbName).Query(sql).Tables[0];
                     if (dt.Rows.Count > 0)
@@ -577,7 +584,7 @@ namespace DBUtility.PhoneInterface
                 // A whole total keeps two decimals; any other total is rounded to one decimal
                 // place.
                 strSql.Append(" CASE WHEN Cast( a.total as int)= a.total THEN Cast(Cast( a.total as decimal(18,2)) as varchar(20))  ELSE Cast(Cast( a.total as decimal(18,1)) as varchar(20)) END as Total   ");
-                strSql.Append("  from SaleBill a " + test7 + " left join employee f on f.typeid=a.InputNo  ");
+                strSql.Append("  from SaleBill a " + test7 + " left join employee f on f.typeid=a.InputNo  left join Stock d on  d.typeid=a.ktypeId  ");
                 strSql.Append(" left join  ");
                 // kk holds account lines of UsedType 3 per bill. A bill with several such lines
                 // appears once per line.
@@ -597,7 +604,7 @@ namespace DBUtility.PhoneInterface
                 strSql.Append("  c.usercode BTypeCode,c.fullname BTypeName,f.usercode ETypeCode,f.fullname ETypeName,d.usercode KTypeCode, DE.usercode DTypeCode,DE.fullname DTypeName, ");
                 strSql.Append(" d.fullname KTypeName,b.fullname UserName,a.Comment,  ");
                 strSql.Append(" CASE WHEN Cast( a.total as int)= a.total THEN Cast(Cast( a.total as decimal(18,2)) as varchar(20))  ELSE Cast(Cast( a.total as decimal(18,1)) as varchar(20)) END as Total   ");
-                strSql.Append("  from BuyBill a " + test7 + " left join employee f on f.typeid=a.InputNo  ");
+                strSql.Append("  from BuyBill a " + test7 + " left join employee f on f.typeid=a.InputNo  left join Stock d on  d.typeid=a.ktypeId  ");
                 strSql.Append(" left join  ");
                 strSql.Append(" employee b on a.etypeid=b.typeId " + StrUserTable + "   LEFT join VchType v on a.VchType=v.Vchtype  left join Department DE on a.Dtypeid=DE.typeId   left join (select vchcode,AtypeId,UserCode,FullName,gg.total atyeptotal from (select vchcode,AtypeId,total from  BuyBillA where  UsedType='3')gg left join Atype   ");
                 strSql.Append(" on  Atype.TypeID=AtypeId   ");
