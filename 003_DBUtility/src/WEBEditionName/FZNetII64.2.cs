@@ -236,7 +236,7 @@ namespace DBUtility.WEBEditionName
                     // "00000" stands for every leaf row (soncount = 0) rather than an ID prefix.
                     if (strID == "00000")
                     {
-                        strWhere += string.Format("  soncount ={0}", 0);
+                        strWhere += string.Format((i == 0 ? "" : "  or") + "  soncount ={0}", 0);
                         continue;
                     }
                     if (i == 0)
@@ -360,7 +360,7 @@ namespace DBUtility.WEBEditionName
                     string strID = strClientID[i].Substring(0, strClientID[i].IndexOf(','));
                     if (strID == "00000")
                     {
-                        strWhere += string.Format("  soncount ={0}", 0);
+                        strWhere += string.Format((i == 0 ? "" : "  or") + "  soncount ={0}", 0);
                         continue;
                     }
                     if (i == 0)
@@ -480,7 +480,7 @@ namespace DBUtility.WEBEditionName
                     string strID = strClientID[i].IndexOf(',') > 0 ? strClientID[i].Substring(0, strClientID[i].IndexOf(',')) : strClientID[i];
                     if (strID == "00000")
                     {
-                        typewhere += string.Format("  p.soncount ={0}", 0);
+                        typewhere += string.Format((i == 0 ? "" : "  or") + "  p.soncount ={0}", 0);
                         continue;
                     }
                     if (i == 0)
@@ -632,7 +632,7 @@ namespace DBUtility.WEBEditionName
                     string strID = strClientID[i].Substring(0, strClientID[i].IndexOf(','));
                     if (strID == "00000")
                     {
-                        strWhere += string.Format("  soncount ={0}", 0);
+                        strWhere += string.Format((i == 0 ? "" : "  or") + "  soncount ={0}", 0);
                         continue;
                     }
                     if (i == 0)
