@@ -636,7 +636,7 @@ namespace DBUtility.WEBEditionName
             bool istrue = false;
             try
             {
-                String sqlsel = " select c.loginid, btype.typeid btypeid,c.newaddress,c.Person,c.Mobile,c.Longitude,c.Latitude,c.LineID ,belrator_btypelode.etypeid,c.phone,c.btypename  from btype,Belrator_UpdateCustomer c left join belrator_btypelode on belrator_btypelode.num=c.LineID where btype.typeid=c.btypeid and c.Checkzt='1' and c.Uploadzt='0' and (c.BtypeName!='' or  c.BtypeName is not null) and c.btypeid='" + EscapeSqlLiteral(typeid) + "' ";
+                String sqlsel = " select c.loginid, btype.typeid btypeid,c.newaddress,c.Person,c.Mobile,c.Longitude,c.Latitude,c.LineID ,belrator_btypelode.etypeid,c.phone,c.btypename  from btype,Belrator_UpdateCustomer c left join belrator_btypelode on belrator_btypelode.num=c.LineID where btype.typeid=c.btypeid and c.Checkzt='1' and c.Uploadzt='0' and (c.BtypeName!='' and  c.BtypeName is not null) and c.btypeid='" + EscapeSqlLiteral(typeid) + "' ";
 
                 DataTable dtsel = SQLDBManger.getDbHelper(DBName).Query(sqlsel).Tables[0];
 
@@ -771,7 +771,7 @@ namespace DBUtility.WEBEditionName
                 }
                 else if (selType == "2")
                 {
-                    strConSql = " and  fullname ='" + EscapeSqlLiteral(nameORcode) + "' and sonnum='0'";
+                    strConSql = " and  fullname like '%" + EscapeSqlLiteral(nameORcode) + "%' and sonnum='0'";
                 }
             }
             strSql = strSql + "select count(*)  from btype   where 1=1 and deleted='0'" + strConSql + " ";
