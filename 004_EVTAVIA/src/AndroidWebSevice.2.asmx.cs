@@ -187,6 +187,10 @@ namespace EVTAVIA
 
                         }
                         flag = bll_belrator_BillIndex_list.Add(kk.EditionName, kk.DbName, belrator_BillIndex_List);
+                        if (flag == 0)
+                        {
+                            break;
+                        }
                     }
                 }
                 catch (Exception)
@@ -367,6 +371,11 @@ namespace EVTAVIA
                       belrator_BillIndex.OrderCode = kk.Billndex.OrderCode;
                       belrator_BillIndex.BillCheckID = kk.Billndex.LoginId;
                       intFlag = bll_belrator_BillIndex.Add(kk.DbName, belrator_BillIndex, kk.EditionName);
+                      if (intFlag == 0)
+                      {
+                          AA.Add(new ReturnValue() { ReturnValues = returnvalue });
+                          return JsonConvert.SerializeObject(AA);
+                      }
                   }
                   catch (Exception)
                   {
@@ -458,6 +467,11 @@ namespace EVTAVIA
 
                           }
                           flag = bll_belrator_BillIndex_list.Add(kk.EditionName, kk.DbName, belrator_BillIndex_List);
+                          if (flag == 0)
+                          {
+                              AA.Add(new ReturnValue() { ReturnValues = returnvalue });
+                              return JsonConvert.SerializeObject(AA);
+                          }
                       }
                   }
                   catch (Exception)
