@@ -98,6 +98,7 @@ namespace EVTAVIA
                     int RowsCount = DTImg.Rows.Count;
                     for (int i = 0; i < RowsCount; i++)
                     {
+                        savepath = string.Empty;
                         if (DTImg.Rows[i]["ImgIn"].ToString().Length > 0)
                         {
                             try
