@@ -96,7 +96,7 @@ namespace EVTAVIA
                     jjj += 1;
                     string oriname = System.Web.HttpRuntime.AppDomainAppPath + "UserData//KeHu//" + DataJsonString.LoginID.ToString().Replace("*", "").Replace("/", "") + ".jpg";
 
-                    ImageUtl1 = "UserData/KeHu/" + ToFileNamePart(BLLAddBtype.Trim(DataJsonString.FullName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + ".jpg";
+                    ImageUtl1 = "UserData/KeHu/" + ToFileNamePart(BLLAddBtype.Trim(DataJsonString.FullName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + "0" + jjj + ".jpg";
                     outImage1.Save(System.Web.HttpContext.Current.Server.MapPath(ImageUtl1), System.Drawing.Imaging.ImageFormat.Jpeg);
                     outImage1.Dispose();
                 }
@@ -117,7 +117,7 @@ namespace EVTAVIA
                     }
                     string oriname2 = System.Web.HttpRuntime.AppDomainAppPath + "UserData//KeHu//" + DataJsonString.LoginID.ToString().Replace("*", "").Replace("/", "") + ".jpg";
 
-                    ImageUtl2 = "UserData/KeHu/" + ToFileNamePart(BLLAddBtype.Trim(DataJsonString.FullName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + ".jpg";
+                    ImageUtl2 = "UserData/KeHu/" + ToFileNamePart(BLLAddBtype.Trim(DataJsonString.FullName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + "0" + jjj + ".jpg";
                     outImage2.Save(System.Web.HttpContext.Current.Server.MapPath(ImageUtl2), System.Drawing.Imaging.ImageFormat.Jpeg);
                     outImage2.Dispose();
                 }
@@ -138,7 +138,7 @@ namespace EVTAVIA
                     jjj += 1;
                     string oriname3 = System.Web.HttpRuntime.AppDomainAppPath + "UserData//KeHu//" + DataJsonString.LoginID.ToString().Replace("*", "").Replace("/", "") + ".jpg";
 
-                    ImageUtl3 = "UserData/KeHu/" + ToFileNamePart(BLLAddBtype.Trim(DataJsonString.FullName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + ".jpg";
+                    ImageUtl3 = "UserData/KeHu/" + ToFileNamePart(BLLAddBtype.Trim(DataJsonString.FullName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + "0" + jjj + ".jpg";
                     outImage3.Save(System.Web.HttpContext.Current.Server.MapPath(ImageUtl3), System.Drawing.Imaging.ImageFormat.Jpeg);
                     outImage3.Dispose();
                 }
@@ -184,7 +184,7 @@ namespace EVTAVIA
                 }
                 string oriname = System.Web.HttpRuntime.AppDomainAppPath + "UserData//KeHu//" + DataJsonString.LoginID.ToString().Replace("*", "").Replace("/", "") + ".jpg";
 
-                ImageUtl1 = "UserData/KeHu/" + ToFileNamePart(BLL.Trim(DataJsonString.BTypeName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + ".jpg";
+                ImageUtl1 = "UserData/KeHu/" + ToFileNamePart(BLL.Trim(DataJsonString.BTypeName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + "01" + ".jpg";
                 outImage1.Save(System.Web.HttpContext.Current.Server.MapPath(ImageUtl1), System.Drawing.Imaging.ImageFormat.Jpeg);
                 outImage1.Dispose();
             }
@@ -204,7 +204,7 @@ namespace EVTAVIA
                 }
                 string oriname2 = System.Web.HttpRuntime.AppDomainAppPath + "UserData//KeHu//" + DataJsonString.LoginID.ToString().Replace("*", "").Replace("/", "") + ".jpg";
 
-                ImageUtl2 = "UserData/KeHu/" + ToFileNamePart(BLL.Trim(DataJsonString.BTypeName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + ".jpg";
+                ImageUtl2 = "UserData/KeHu/" + ToFileNamePart(BLL.Trim(DataJsonString.BTypeName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + "02" + ".jpg";
                 outImage2.Save(System.Web.HttpContext.Current.Server.MapPath(ImageUtl2), System.Drawing.Imaging.ImageFormat.Jpeg);
                 outImage2.Dispose();
             }
@@ -226,7 +226,7 @@ namespace EVTAVIA
                 string oriname3 = System.Web.HttpRuntime.AppDomainAppPath + "UserData//KeHu//" + DataJsonString.LoginID.ToString().Replace("*", "").Replace("/", "") + ".jpg";
 
 
-                ImageUtl3 = "UserData/KeHu/" + ToFileNamePart(BLL.Trim(DataJsonString.BTypeName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + ".jpg";
+                ImageUtl3 = "UserData/KeHu/" + ToFileNamePart(BLL.Trim(DataJsonString.BTypeName)) + DateTime.Now.ToString("yyyy-MM-dd").Replace("-", "").Replace(":", "").Replace(" ", "") + "03" + ".jpg";
                 outImage3.Save(System.Web.HttpContext.Current.Server.MapPath(ImageUtl3), System.Drawing.Imaging.ImageFormat.Jpeg);
                 outImage3.Dispose();
             }
@@ -301,7 +301,7 @@ namespace EVTAVIA
             Mod.DepartmentName = DataJsonString.DepartmentName;
 
             Mod.Theme = DataJsonString.Theme;
-            Mod.Time = DateTime.Now.ToString("yyyy-MM-dd hh:mm");
+            Mod.Time = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
             Mod.Content = DataJsonString.Content;
             Mod.CustomerID = DataJsonString.CustomerID;
             Mod.CustomerName = DataJsonString.CustomerName;
@@ -338,7 +338,7 @@ namespace EVTAVIA
             Mod.DepartmentName = DataJsonString.DepartmentName;
 
             Mod.Theme = DataJsonString.Theme;
-            Mod.Time = DateTime.Now.ToString("yyyy-MM-dd hh:mm");
+            Mod.Time = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
             Mod.PlanTime = DataJsonString.PlanTime;
             Mod.Content = DataJsonString.Content;
             Mod.CustomerID = DataJsonString.CustomerID;
