@@ -567,6 +567,11 @@ namespace EVTAVIA
             /*接数据format*/
             Model.JsonClass.AddBTypeVisitRootObject AddBTypeVisitData = (Model.JsonClass.AddBTypeVisitRootObject)JsonConvert.DeserializeObject(BelratorValue, typeof(Model.JsonClass.AddBTypeVisitRootObject));
 
+            if (AddBTypeVisitData.CodeWord.Trim() != "RalmevelWord")
+            {
+                return "error";
+            }
+
 
             BLL.Interface.Belrator_CustomerDal cp = new BLL.Interface.Belrator_CustomerDal();
 
