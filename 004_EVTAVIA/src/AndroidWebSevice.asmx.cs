@@ -383,6 +383,7 @@ namespace EVTAVIA
                     Bbjct = ToDataTable(objct.BillList);
                     int rownm = Bbjct.Rows.Count;
                     List<Model.Belrator_BillIndex_List> dtb = new List<Model.Belrator_BillIndex_List>();
+                    bool partFailed = returns == 0;
                     for (int i = 0; i < rownm; i++)
                     {
                         Nndobjct = new Model.Belrator_BillIndex_List();
@@ -486,9 +487,17 @@ namespace EVTAVIA
                         {
 
                         }
+                        if ((obj.BillTypeID == "520" || obj.BillTypeID == "521") && returnm == 0)
+                        {
+                            partFailed = true;
+                        }
                         dtb.Add(Nndobjct);
                     }
                     returnm = objcus.Insert_BillIndex(objct.DbName, obj, dtb, objct.EditionName);
+                    if ((obj.BillTypeID == "520" || obj.BillTypeID == "521") && partFailed)
+                    {
+                        returnm = 0;
+                    }
                     returns = returnm;
                 }
                 catch (Exception ex)
@@ -531,6 +540,12 @@ namespace EVTAVIA
 
                     BillResult = Fobjcus.IsSubmitBill(objct.DbName, acctbillID, BillyID, objct.EditionName, obj.BillImage);
 
+                    if (!BillResult)
+                    {
+                        backmsge = "FAI";
+                        retV.Add(new ReturnValue() { ReturnValues = backmsge });
+                        return JsonConvert.SerializeObject(retV);
+                    }
                     BLL.Interface.BillPosting objpost = new BLL.Interface.BillPosting();
                     if (objpost.IfEXistsBillcode(objct.DbName, objct.EditionName, objct.BillNumberID, objct.Billndex.BillTypeID))
                     {
@@ -698,7 +713,7 @@ namespace EVTAVIA
                         {
                             string isAudit = "1";
                             bool isSucceeded = Fobjcus.IsAuditingBill(objct.DbName, userTypeID, PostType, isAudit);
-                            if (returns != 0 && returnm != 0 && BillResult)
+                            if (isSucceeded)
                             {
                                 backmsge = "SUC:" + Fobjcus.GerVchcodeById(objct.DbName, acctbillID);
                             }
