@@ -98,16 +98,12 @@ namespace EVTAVIA.Controllers
             }
             else
             {
-                bool flag = false;
+                bool flag = true;
 
                 string[] c = btypeid.Split(',');
                 for (int i = 0; i < c.Length; i++)
                 {
-                    if (WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).CustomerCheck(c[i], LoginId, DBName))
-                    {
-                        flag = true;
-                    }
-                    else
+                    if (!WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).CustomerCheck(c[i], LoginId, DBName))
                     {
                         flag = false;
                     }
