@@ -34,6 +34,9 @@ namespace EVTAVIA.Tests
             Assert.Equal("24", Billtype.GetBillTypeid("SaleBackChange", "FZNetII66"));
             // An unknown name maps to "", and the approval jobs then pass the name on unchanged.
             Assert.Equal("", Billtype.GetBillTypeid("NoSuchBill", "FZNetII66"));
+            // A synced order keeps its direction: the code written for a buy order reads back as one.
+            Assert.Equal("BuyOrder", Billtype.GetBillType("FZSIIV30", Billtype.GetBillTypeid("BuyOrder", "FZSIIV30")));
+            Assert.Equal("SaleOrder", Billtype.GetBillType("FZSIIV30", Billtype.GetBillTypeid("SaleOrder", "FZSIIV30")));
         }
 
         [Fact]
