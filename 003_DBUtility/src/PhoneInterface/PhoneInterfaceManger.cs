@@ -10,7 +10,12 @@ namespace DBUtility.PhoneInterface
         public static Dictionary<string, object> operClassesDict = new Dictionary<string, object>();
         public static BasePhoneInterface getPhoneInterfaceVersion(string Version)
         {
-            if (!operClassesDict.Keys.Contains(Version))
+            bool cached;
+            lock (objs)
+            {
+                cached = operClassesDict.Keys.Contains(Version);
+            }
+            if (!cached)
             {
                 System.Reflection.Assembly v = System.Reflection.Assembly.GetExecutingAssembly();
                 // The version string is appended to this namespace, so it must be the exact type
@@ -33,7 +38,10 @@ namespace DBUtility.PhoneInterface
             else
             {
                 object AA = null;
-                operClassesDict.TryGetValue(Version, out AA);
+                lock (objs)
+                {
+                    operClassesDict.TryGetValue(Version, out AA);
+                }
                 return AA as BasePhoneInterface;
             }
         }
