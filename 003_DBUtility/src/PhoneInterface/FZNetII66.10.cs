@@ -93,7 +93,7 @@ namespace DBUtility.PhoneInterface
                 }
                 else
                 {
-                    Wetemp = " left join Belrator_ERight WE    on WE.RightID=T.EtypeId  and WE.Etypeid='" + UserId + "' ";
+                    Wetemp = " inner join Belrator_ERight WE    on WE.RightID=T.EtypeId  and WE.Etypeid='" + UserId + "' ";
                 }
                 //加大类权限条件
                 if (PNum == "1")
@@ -111,7 +111,7 @@ namespace DBUtility.PhoneInterface
                 }
                 else
                 {
-                    Wbtemp = Wbtemp + "    left join Belrator_BRight w on  w.RightID=T.BTypeID   and w.Etypeid='" + UserId + "'";
+                    Wbtemp = Wbtemp + "    inner join Belrator_BRight w on  w.RightID=T.BTypeID   and w.Etypeid='" + UserId + "'";
                 }
             }
 
