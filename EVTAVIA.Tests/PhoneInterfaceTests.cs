@@ -39,6 +39,18 @@ namespace EVTAVIA.Tests
             Assert.Equal("SaleOrder", Billtype.GetBillType("FZSIIV30", Billtype.GetBillTypeid("SaleOrder", "FZSIIV30")));
         }
 
+        [Theory]
+        [InlineData("FZBANV55")]
+        [InlineData("FZNetII66")]
+        [InlineData("FZNetII90")]
+        [InlineData("FZSIIV30")]
+        public void Product_update_that_fails_is_not_reported_as_done(string editionName)
+        {
+            // No server answers here, so the update fails: the phone hears FAI, not SUC.
+            string json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EditionName = editionName, PTypeID_ = "0001", UserCode = "P1", Barcode = "690", FullName = "Shirt" });
+            Assert.Equal("FAI", new BLL.Interface.InsertPtype().UpdatePtypeFZ("db", json));
+        }
+
         [Fact]
         public void Difference_download_of_an_unknown_table_is_null_without_a_query()
         {
