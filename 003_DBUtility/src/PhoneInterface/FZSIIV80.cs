@@ -365,6 +365,7 @@ namespace DBUtility.PhoneInterface
                         byte[] imgbyte = new byte[fs.Length];
                         BinaryReader input = new BinaryReader(fs);
                         imgbyte = input.ReadBytes(Convert.ToInt32(fs.Length));
+                        input.Close();
                         try
                         {
                             string sql1 = "select * from Belrator_PtypeImage where ptypeid_='" + dt2.Rows[0][0].ToString() + "'  and NubCount='" + 1 + "'  ";
