@@ -563,7 +563,7 @@ namespace DBUtility.PhoneInterface
                 strSql.Append(" c.usercode BTypeCode,c.fullname BTypeName,f.usercode ETypeCode,f.fullname ETypeName,d.usercode KTypeCode, DE.usercode DTypeCode,DE.fullname DTypeName, ");
                 strSql.Append(" d.fullname KTypeName,b.fullname UserName,a.Comment,  ");
                 strSql.Append(" CASE WHEN Cast( a.total as int)= a.total THEN Cast(Cast( a.total as decimal(18,2)) as varchar(20))  ELSE Cast(Cast( a.total as decimal(18,1)) as varchar(20)) END as Total   ");
-                strSql.Append("  from SaleBill a " + sql6 + " left join employee f on f.typeid=a.InputNo  ");
+                strSql.Append("  from SaleBill a " + sql6 + " left join employee f on f.typeid=a.InputNo  left join Stock d on  d.typeid=a.ktypeId  ");
                 strSql.Append(" left join  ");
                 strSql.Append(" employee b on a.etypeid=b.typeId " + STypesql + "    LEFT join VchType v on a.VchType=v.Vchtype  left join Department DE on a.Dtypeid=DE.typeId   left join (select vchcode,AtypeId,UserCode,FullName,gg.total atyeptotal from (select vchcode,AtypeId,total from  saleBillA where  UsedType='3')gg left join Atype   ");
                 strSql.Append("  on  Atype.TypeID=AtypeId   ");
@@ -581,7 +581,7 @@ namespace DBUtility.PhoneInterface
                 strSql.Append("  c.usercode BTypeCode,c.fullname BTypeName,f.usercode ETypeCode,f.fullname ETypeName,d.usercode KTypeCode, DE.usercode DTypeCode,DE.fullname DTypeName, ");
                 strSql.Append(" d.fullname KTypeName,b.fullname UserName,a.Comment,  ");
                 strSql.Append(" CASE WHEN Cast( a.total as int)= a.total THEN Cast(Cast( a.total as decimal(18,2)) as varchar(20))  ELSE Cast(Cast( a.total as decimal(18,1)) as varchar(20)) END as Total   ");
-                strSql.Append("  from BuyBill a " + sql6 + " left join employee f on f.typeid=a.InputNo  ");
+                strSql.Append("  from BuyBill a " + sql6 + " left join employee f on f.typeid=a.InputNo  left join Stock d on  d.typeid=a.ktypeId  ");
                 strSql.Append(" left join  ");
                 strSql.Append(" employee b on a.etypeid=b.typeId " + STypesql + "   LEFT join VchType v on a.VchType=v.Vchtype  left join Department DE on a.Dtypeid=DE.typeId   left join (select vchcode,AtypeId,UserCode,FullName,gg.total atyeptotal from (select vchcode,AtypeId,total from  BuyBillA where  UsedType='3')gg left join Atype   ");
                 strSql.Append(" on  Atype.TypeID=AtypeId   ");
