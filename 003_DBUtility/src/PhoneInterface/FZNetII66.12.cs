@@ -193,9 +193,13 @@ namespace DBUtility.PhoneInterface
             {
                 ssort = "  order by  u.Btypeid   ";
             }
-            if (bdate.Trim() != "" || edate.Trim() != "")
+            if (bdate.Trim() != "")
             {
-                quertuserid = " and substring(u.billdate,0,11) between '" + EscapeSql(bdate) + "' and  '" + EscapeSql(edate) + "' ";
+                quertuserid = " and substring(u.billdate,0,11) >= '" + EscapeSql(bdate) + "' ";
+            }
+            if (edate.Trim() != "")
+            {
+                quertuserid += " and substring(u.billdate,0,11) <= '" + EscapeSql(edate) + "' ";
             }
             if (btypeid.Trim() != "")
             {
