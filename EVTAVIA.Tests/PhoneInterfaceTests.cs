@@ -34,6 +34,21 @@ namespace EVTAVIA.Tests
             Assert.Equal("24", Billtype.GetBillTypeid("SaleBackChange", "FZNetII66"));
             // An unknown name maps to "", and the approval jobs then pass the name on unchanged.
             Assert.Equal("", Billtype.GetBillTypeid("NoSuchBill", "FZNetII66"));
+            // A synced order keeps its direction: the code written for a buy order reads back as one.
+            Assert.Equal("BuyOrder", Billtype.GetBillType("FZSIIV30", Billtype.GetBillTypeid("BuyOrder", "FZSIIV30")));
+            Assert.Equal("SaleOrder", Billtype.GetBillType("FZSIIV30", Billtype.GetBillTypeid("SaleOrder", "FZSIIV30")));
+        }
+
+        [Theory]
+        [InlineData("FZBANV55")]
+        [InlineData("FZNetII66")]
+        [InlineData("FZNetII90")]
+        [InlineData("FZSIIV30")]
+        public void Product_update_that_fails_is_not_reported_as_done(string editionName)
+        {
+            // No server answers here, so the update fails: the phone hears FAI, not SUC.
+            string json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EditionName = editionName, PTypeID_ = "0001", UserCode = "P1", Barcode = "690", FullName = "Shirt" });
+            Assert.Equal("FAI", new BLL.Interface.InsertPtype().UpdatePtypeFZ("db", json));
         }
 
         [Fact]
