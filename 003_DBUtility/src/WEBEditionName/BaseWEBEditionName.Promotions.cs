@@ -9,7 +9,7 @@ namespace DBUtility.WEBEditionName
 {
     /// <summary>
     /// Back-office data for attendance members and holidays, promotions with gifts, commodities
-    /// with their photos, stock standards and tags (RALMEVELManageController.5/.6).
+    /// with their photos, stock standards and tags (RALMEVELManageController.Attendance/.Promotions).
     /// </summary>
     public abstract partial class BaseWEBEditionName
     {
