@@ -15,6 +15,8 @@ using Newtonsoft.Json;
 using DBUtility;
 using BLL;
 using DBUtility.WEBEditionName;
+using System.Security.Authentication;
+using Microsoft.CSharp.RuntimeBinder;
 
 namespace EVTAVIA.Controllers
 {
