@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
-# Serves the site (004_EVTAVIA, built by `dotnet build EVTAVIA.slnx`) on http://127.0.0.1:PORT/
+# Serves the site (EVTAVIA, built by `dotnet build EVTAVIA.slnx`) on http://127.0.0.1:PORT/
 # through fastcgi-mono-server4 behind nginx. Usage: ./start.sh [PORT]   (default 8080; stop with Ctrl-C)
 set -euo pipefail
 PORT="${1:-8080}"
 FCGI=$((PORT + 1000))
 ROOT="$(cd "$(dirname "$0")" && pwd)"
-WEB="$ROOT/004_EVTAVIA"
+WEB="$ROOT/EVTAVIA"
 RUN="$ROOT/.run/$PORT"
 rm -rf "$RUN" && mkdir -p "$RUN/tmp" "$RUN/nginx"
 cat > "$RUN/nginx.conf" <<CONF
