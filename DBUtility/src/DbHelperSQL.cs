@@ -45,14 +45,6 @@ namespace DBUtility
         }
 
         /// <summary>
-        /// 执行SQL语句，返回影响的记录数（同 ExecuteSql）
-        /// </summary>
-        public int ExcueNoQuery(string SQLString)
-        {
-            return ExecuteSql(SQLString);
-        }
-
-        /// <summary>
         /// 执行一条带图像字段（@image）的SQL语句，返回影响的记录数
         /// </summary>
         public int Write(string strSQL, byte[] fs)
@@ -60,14 +52,6 @@ namespace DBUtility
             SqlParameter myParameter = new SqlParameter("@image", SqlDbType.Image);
             myParameter.Value = fs;
             return ExecuteSql(strSQL, new SqlParameter[] { myParameter });
-        }
-
-        /// <summary>
-        /// 同 Write
-        /// </summary>
-        public int Writre(string strSQL, byte[] fs)
-        {
-            return Write(strSQL, fs);
         }
 
         /// <summary>
@@ -157,14 +141,6 @@ namespace DBUtility
                 cmd.Parameters.Clear();
                 return true;
             }
-        }
-
-        /// <summary>
-        /// 同 IsRunProcedure
-        /// </summary>
-        public bool IsRunProcedureuu(string storedProcName, IDataParameter[] parameters)
-        {
-            return IsRunProcedure(storedProcName, parameters);
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace DBUtility.PhoneInterface
             new SqlParameter("@BeginDate", BeginDate),
             new SqlParameter("@EndDate", EndDate) 
            };
-                if (DBManager.SQLDBManger.getDbHelper(DbName).IsRunProcedureuu("PR_Belrator_DateTest", parameters))
+                if (DBManager.SQLDBManger.getDbHelper(DbName).IsRunProcedure("PR_Belrator_DateTest", parameters))
                 {
                     WOoe = true;
                 }

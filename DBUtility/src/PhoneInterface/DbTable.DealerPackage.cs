@@ -405,7 +405,7 @@ namespace DBUtility.PhoneInterface
             string cmdstr = @" DELETE FROM Belrator_PtypeImage
                         WHERE Nub NOT IN
                         (SELECT MAX(Nub) FROM Belrator_PtypeImage where 1=1 " + TypeName + " GROUP BY PtypeID_,NubCount ) " + TypeName;
-            var aa = SQLDBManger.getDbHelper(DbName).ExcueNoQuery(cmdstr);
+            var aa = SQLDBManger.getDbHelper(DbName).ExecuteSql(cmdstr);
 
 
 

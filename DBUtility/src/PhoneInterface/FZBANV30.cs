@@ -484,8 +484,8 @@ namespace DBUtility.PhoneInterface
                             }
                             else
                                 SQLSELECT2 = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dt.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
-                            // Writre binds the data bytes to @image in either statement.
-                            SQLDBManger.getDbHelper(DbName).Writre(SQLSELECT2, data);
+                            // Write binds the data bytes to @image in either statement.
+                            SQLDBManger.getDbHelper(DbName).Write(SQLSELECT2, data);
 
                         }
                         catch
@@ -771,7 +771,7 @@ namespace DBUtility.PhoneInterface
 
                 // btypeid1 is written separately. The SQLite copy reads it back as BTypeID_.
                 String sql = "update ptype set btypeid1='" + EscapeSqlValue(p.BTypeID_) + "' where TypeID='" + EscapeSqlValue(p.PTypeID_) + "'";
-                DBManager.SQLDBManger.getDbHelper(DbName).ExcueNoQuery(sql);
+                DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql(sql);
                 string v_typeid = "";
                 // The product is found again by the updated code and name. The follow-up writes
                 // run only when exactly one row matches.
@@ -1012,7 +1012,7 @@ namespace DBUtility.PhoneInterface
                             }
                             else
                                 SQLSELECT2 = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dt.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
-                            SQLDBManger.getDbHelper(DbName).Writre(SQLSELECT2, data);
+                            SQLDBManger.getDbHelper(DbName).Write(SQLSELECT2, data);
 
                         }
                         catch
@@ -1469,7 +1469,7 @@ namespace DBUtility.PhoneInterface
                     {
                         byte[] mBytes = Convert.FromBase64String(back.Graph);
                         string s1 = "  insert into VIPGraph(CardID,Graph) values('" + EscapeSqlValue(tag) + "',@image ) ";
-                        SQLDBManger.getDbHelper(DbName).Writre(s1, mBytes);
+                        SQLDBManger.getDbHelper(DbName).Write(s1, mBytes);
                     }
                 }
                 else
@@ -1491,7 +1491,7 @@ namespace DBUtility.PhoneInterface
                             BinaryReader reader = new BinaryReader(ms);
                             mBytes = reader.ReadBytes((int)ms.Length);
                             string s1 = "  insert into VIPGraph(CardID,Graph) values('" + EscapeSqlValue(tag) + "',@image ) ";
-                            int aa = SQLDBManger.getDbHelper(DbName).Writre(s1, mBytes);
+                            int aa = SQLDBManger.getDbHelper(DbName).Write(s1, mBytes);
                         }
                   
                     }

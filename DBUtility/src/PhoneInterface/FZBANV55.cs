@@ -1466,7 +1466,7 @@ namespace DBUtility.PhoneInterface
                     {
                         byte[] barr = Convert.FromBase64String(back.Graph);
                         string str = "  insert into VIPGraph(CardID,Graph) values('" + SqlQuote(cardid) + "',@image ) ";
-                        DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Writre(str, barr);
+                        DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Write(str, barr);
                     }
                 }
                 else
@@ -1483,7 +1483,7 @@ namespace DBUtility.PhoneInterface
                             System.IO.BinaryReader vehiclePhotoreader = new System.IO.BinaryReader(vehiclePhotoStream);
                             barr = vehiclePhotoreader.ReadBytes(Convert.ToInt32(vehiclePhotoStream.Length));
                             string str = "  insert into VIPGraph(CardID,Graph) values('" + cardid + "',@image ) ";
-                            int i = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Writre(str, barr);
+                            int i = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Write(str, barr);
                         }
                     }
                     else
@@ -1960,7 +1960,7 @@ namespace DBUtility.PhoneInterface
                     dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table_fzBanUpdate("FzUpdateP", dt, parameters).Copy();
 
                     sql = "update ptype set btypeid1='" + SqlQuote(namejLB.BTypeID_) + "' where TypeID='" + SqlQuote(namejLB.PTypeID_) + "'";
-                    DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).ExcueNoQuery(sql);
+                    DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql(sql);
 
                 }
                 catch
@@ -2184,7 +2184,7 @@ namespace DBUtility.PhoneInterface
                                     }
                                     else
                                         sq = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dtTpid.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
-                                    DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Writre(sq, bt);
+                                    DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Write(sq, bt);
                                 }
                                 catch
                                 {

@@ -783,7 +783,7 @@ namespace DBUtility.PhoneInterface
                                 string sql4 = "insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')";
                                 sql3 = string.Format(sql4, dt2.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
                             }
-                            DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Writre(sql3, Imgbyt);
+                            DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Write(sql3, Imgbyt);
                         }
                         catch
                         {

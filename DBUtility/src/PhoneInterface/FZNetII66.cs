@@ -161,7 +161,7 @@ namespace DBUtility.PhoneInterface
                         else
                             strSql1 = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", SqlText(UpdateP.PtypeID), 1, DateTime.Now.ToString());
 
-                        SQLDBManger.getDbHelper(DbName).Writre(strSql1, Now_photo_byte);
+                        SQLDBManger.getDbHelper(DbName).Write(strSql1, Now_photo_byte);
 
                     }
                     strjson = "SUC";
@@ -455,7 +455,7 @@ namespace DBUtility.PhoneInterface
 
                     Tb = SQLDBManger.getDbHelper(DbName).sql_table_fznetUpdate("FzUpdateP", Tb, classD).Copy();
                     string strSql1 = "update ptype set btypeid1='" + SqlText(UpdateP.BTypeID_) + "' where TypeID='" + SqlText(UpdateP.PTypeID_) + "'";
-                    SQLDBManger.getDbHelper(DbName).ExcueNoQuery(strSql1);
+                    SQLDBManger.getDbHelper(DbName).ExecuteSql(strSql1);
 
                 }
                 catch
@@ -718,7 +718,7 @@ namespace DBUtility.PhoneInterface
                                 else
                                     strSql1 = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dttypeid.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
 
-                                SQLDBManger.getDbHelper(DbName).Writre(strSql1, photo_byte);
+                                SQLDBManger.getDbHelper(DbName).Write(strSql1, photo_byte);
                             }
                             catch
                             {

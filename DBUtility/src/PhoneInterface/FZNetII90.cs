@@ -525,7 +525,7 @@ namespace DBUtility.PhoneInterface
                             }
                             else
                                 sql = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dttypeid.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
-                            DBManager.SQLDBManger.getDbHelper(DbName).Writre(sql, img);
+                            DBManager.SQLDBManger.getDbHelper(DbName).Write(sql, img);
                         }
                         catch
                         {
@@ -876,7 +876,7 @@ namespace DBUtility.PhoneInterface
 
                     dt = DBManager.SQLDBManger.getDbHelper(DbName).sql_table_fznetUpdate("FzUpdateP", dt, param2).Copy();
                     string s = "update ptype set btypeid1='" + EscapeSql(modelP.BTypeID_) + "' where TypeID='" + EscapeSql(modelP.PTypeID_) + "'";
-                    DBManager.SQLDBManger.getDbHelper(DbName).ExcueNoQuery(s);
+                    DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql(s);
 
                 }
                 catch
@@ -1155,7 +1155,7 @@ namespace DBUtility.PhoneInterface
                                 }
                                 else
                                     sql = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dttypeid.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
-                                DBManager.SQLDBManger.getDbHelper(DbName).Writre(sql, img);
+                                DBManager.SQLDBManger.getDbHelper(DbName).Write(sql, img);
                             }
                             catch
                             {

@@ -484,7 +484,7 @@ namespace DBUtility.PhoneInterface
                                 str = string.Format(str, dtg.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
                             }
 
-                            SQLDBManger.getDbHelper(DbName).Writre(str, btye);
+                            SQLDBManger.getDbHelper(DbName).Write(str, btye);
                         }
 
                         catch { }
@@ -824,7 +824,7 @@ namespace DBUtility.PhoneInterface
                         BinaryReader reader = new BinaryReader(ms);
                         bytes1 = reader.ReadBytes(Convert.ToInt32(ms.Length));
                         string sql = "  insert into VipCardsGraph(CardNo,Graph) values('" + EscapeSqlLiteral(back.CardNO) + "',@image ) ";
-                        int keyq = SQLDBManger.getDbHelper(DbName).Writre(sql, bytes1);
+                        int keyq = SQLDBManger.getDbHelper(DbName).Write(sql, bytes1);
                     }
                     #endregion
                 }

@@ -361,7 +361,7 @@ namespace DBUtility.PhoneInterface
                             }
                             else
                                 query = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", sstypeiddt.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
-                            DBManager.SQLDBManger.getDbHelper(DbName).Writre(query, pReadByte);
+                            DBManager.SQLDBManger.getDbHelper(DbName).Write(query, pReadByte);
                         }
                         catch
                         {
@@ -1262,7 +1262,7 @@ namespace DBUtility.PhoneInterface
 
                     pDt = DBManager.SQLDBManger.getDbHelper(DbName).sql_table_fzBanUpdate("FzUpdateP", pDt, pDictionary).Copy();
                     string Udp = "update ptype set btypeid1='" + SqlText(model.BTypeID_) + "' where TypeID='" + SqlText(model.PTypeID_) + "'";
-                    DBManager.SQLDBManger.getDbHelper(DbName).ExcueNoQuery(Udp);
+                    DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql(Udp);
                 }
                 catch{
                     return "FAI";
@@ -1473,7 +1473,7 @@ namespace DBUtility.PhoneInterface
                                 }
                                 else
                                     query = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", sstypeiddt.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
-                                DBManager.SQLDBManger.getDbHelper(DbName).Writre(query, pReadByte);
+                                DBManager.SQLDBManger.getDbHelper(DbName).Write(query, pReadByte);
                             }
                             catch
                             {

@@ -130,7 +130,7 @@ namespace DBUtility.PhoneInterface
                     {
                         byte[] Graph = Convert.FromBase64String(back.Graph);
                         string insertCardgraphString = "  insert into VIPGraph(CardID,Graph) values('" + SqlText(CID) + "',@image ) ";
-                        int flag = DBManager.SQLDBManger.getDbHelper(DbName).Writre(insertCardgraphString, Graph);
+                        int flag = DBManager.SQLDBManger.getDbHelper(DbName).Write(insertCardgraphString, Graph);
                     }
                 }
                 else
@@ -148,7 +148,7 @@ namespace DBUtility.PhoneInterface
                             BinaryReader br = new BinaryReader(stream);//创建一个二进制流
                             Graph = br.ReadBytes(Convert.ToInt32(stream.Length));//读取
                             string insertCardgraphString = "  insert into VIPGraph(CardID,Graph) values('" + SqlText(CID) + "',@image ) ";
-                            int flag = DBManager.SQLDBManger.getDbHelper(DbName).Writre(insertCardgraphString, Graph);
+                            int flag = DBManager.SQLDBManger.getDbHelper(DbName).Write(insertCardgraphString, Graph);
                             #endregion
                         }
                     }

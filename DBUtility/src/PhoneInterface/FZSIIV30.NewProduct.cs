@@ -421,7 +421,7 @@ namespace DBUtility.PhoneInterface
                             {
                                 strImageSql = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", ptypeid, 1, DateTime.Now.ToString());
                             }
-                            SQLDBManger.getDbHelper(DbName).Writre(strImageSql, fileBytes);
+                            SQLDBManger.getDbHelper(DbName).Write(strImageSql, fileBytes);
                         }
                         catch
                         {

@@ -166,7 +166,7 @@ namespace DBUtility.PhoneInterface
                         }
                         else
                             sql = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", SqlText(P.PtypeID), 1, DateTime.Now.ToString());
-                        SQLDBManger.getDbHelper(DbName).Writre(sql, compressByty);
+                        SQLDBManger.getDbHelper(DbName).Write(sql, compressByty);
                     }
 
                     result = "SUC";
@@ -417,7 +417,7 @@ namespace DBUtility.PhoneInterface
                     dt = SQLDBManger.getDbHelper(DbName).sql_table_fzBanUpdate("FzUpdateP", dt, dAds).Copy();
 
                     string sql1 = "update ptype set btypeid1='" + SqlText(P.BTypeID_) + "' where TypeID='" + SqlText(P.PTypeID_) + "'";
-                    SQLDBManger.getDbHelper(DbName).ExcueNoQuery(sql1);
+                    SQLDBManger.getDbHelper(DbName).ExecuteSql(sql1);
 
 
 
@@ -636,7 +636,7 @@ namespace DBUtility.PhoneInterface
                                 else
                                     sql_guo = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dtU.Rows[0][0].ToString(), 1, DateTime.Now.ToString());
 
-                                DBManager.SQLDBManger.getDbHelper(DbName).Writre(sql_guo, bytes);
+                                DBManager.SQLDBManger.getDbHelper(DbName).Write(sql_guo, bytes);
                             }
                             catch
                             {

@@ -325,7 +325,7 @@ namespace DBUtility.PhoneInterface
                     Cardid = Dt.Rows[0][0].ToString().Trim();
                     if (Cardid != "" && !string.IsNullOrEmpty(back.Graph))
                     {
-                        SQLDBManger.getDbHelper(DbName).Writre("  insert into VIPGraph(CardID,Graph) values('" + SqlSafe(Cardid) + "',@image ) ", Convert.FromBase64String(back.Graph));
+                        SQLDBManger.getDbHelper(DbName).Write("  insert into VIPGraph(CardID,Graph) values('" + SqlSafe(Cardid) + "',@image ) ", Convert.FromBase64String(back.Graph));
                     }
                 }
                 else
@@ -346,7 +346,7 @@ namespace DBUtility.PhoneInterface
                             // the whole decoded buffer is inserted.
                             graph = reader.ReadBytes(Convert.ToInt32(stream.Length));
                             string strsql = "  insert into VIPGraph(CardID,Graph) values('" + Cardid + "',@image ) ";
-                            int str = SQLDBManger.getDbHelper(DbName).Writre(strsql, graph);
+                            int str = SQLDBManger.getDbHelper(DbName).Write(strsql, graph);
                         }
                     }
                     else

@@ -211,7 +211,7 @@ namespace DBUtility.PhoneInterface
                 @params1["defCostPrice"] = 0;
                 dt = DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table_fzUpdate("FzUpdateP", dt, @params1).Copy();
                 str = "update ptype set btypeid1='" + SqlText(model.BTypeID_) + "' where TypeID='" + SqlText(model.PTypeID_) + "'";
-                DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).ExcueNoQuery(str);
+                DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).ExecuteSql(str);
             }
             catch
             {
@@ -407,7 +407,7 @@ namespace DBUtility.PhoneInterface
                                     //如果查询得结果为空，执行新增SQL语句
                                     else
                                         sql1 = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", SqlText(newptypeSql_Table.Rows[0][0].ToString()), 1, DateTime.Now.ToString());
-                                    DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Writre(sql1, bytes);
+                                    DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).Write(sql1, bytes);
                                 }
                                 catch { }
 

@@ -226,7 +226,7 @@ namespace DBUtility.PhoneInterface
                 try
                 {
                     string supplier1 = "update ptype set btypeid1='" + EscapeSql(model.BTypeID_) + "' where TypeID='" + dt2.Rows[0][0].ToString() + "'";
-                    SQLDBManger.getDbHelper(DbName).ExcueNoQuery(supplier1);
+                    SQLDBManger.getDbHelper(DbName).ExecuteSql(supplier1);
                     if (model.ColorIdList.Trim().Length > 0)
                     {
                         if (model.ColorIdList.Contains(","))
@@ -377,7 +377,7 @@ namespace DBUtility.PhoneInterface
                             else
                                 sql1 = string.Format("insert into  Belrator_PtypeImage values('{0}','{1}',@image,'{2}')", dt2.Rows[0][0].ToString(), 1, System.DateTime.Now.ToString());
 
-                            SQLDBManger.getDbHelper(DbName).Writre(sql1, imgbyte);
+                            SQLDBManger.getDbHelper(DbName).Write(sql1, imgbyte);
                         }
                         catch { }
                     }

@@ -75,7 +75,7 @@ namespace DBUtility.WEBEditionName
             {
                 sb.Append(" if exists(select * from sysobjects where name='" + table + "') delete from " + table + ";");
             }
-            SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString());
+            SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString());
         }
 
         /// <summary>

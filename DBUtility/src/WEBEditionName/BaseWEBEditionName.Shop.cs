@@ -215,7 +215,7 @@ namespace DBUtility.WEBEditionName
         /// </summary>
         public void ClearHttpPromoPtype(string DBName)
         {
-            SQLDBManger.getDbHelper(DBName).ExcueNoQuery("delete from Belrator_HttpBillindex_list where BillId not in (select BillId from Belrator_HttpBillindex)");
+            SQLDBManger.getDbHelper(DBName).ExecuteSql("delete from Belrator_HttpBillindex_list where BillId not in (select BillId from Belrator_HttpBillindex)");
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace DBUtility.WEBEditionName
                 return true;
             }
             CreatePromoPtype(DBName);
-            SQLDBManger.getDbHelper(DBName).ExcueNoQuery("select * into PromoPtype_List from PromoPtype where 1=0");
+            SQLDBManger.getDbHelper(DBName).ExecuteSql("select * into PromoPtype_List from PromoPtype where 1=0");
             return true;
         }
 

@@ -59,13 +59,13 @@ namespace DBUtility.WEBEditionName
 
             }
             // All delete/insert pairs go to the database as one batch. The return value is
-            // whatever ExcueNoQuery reports for the whole batch.
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString());
+            // whatever ExecuteSql reports for the whole batch.
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString());
         }
         public override int DelPersonData(string LoginID, string DBName)
         {
             string sql = " delete from  belrator_userkaoqindata where Kaoqinloginid ='" + EscapeSqlLiteral(LoginID) + "' ";
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql);
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(sql);
         }
 
 
@@ -86,7 +86,7 @@ namespace DBUtility.WEBEditionName
                 string sql = @"  insert into belrator_userkaoqinset(KaoqinWeeks,KaoqinEndTime,KaoqinLAteTime,KaoqinLAteTime2,KaoqinoverTime,KaoqinoverTime2,Kaoqincompanyaddress,kaoqincompanylat,KaoqinBeginTime,xiwamaxtime,Kaoqinrange,ifPhoto)
                     values('" + EscapeSqlLiteral(KaoqinWeeks) + "','" + EscapeSqlLiteral(KaoqinEndTime) + "','" + EscapeSqlLiteral(KaoqinLAteTime) + "','" + EscapeSqlLiteral(KaoqinLAteTime2) + "','" + EscapeSqlLiteral(KaoqinoverTime) + "','" + EscapeSqlLiteral(KaoqinoverTime2) + "','" + EscapeSqlLiteral(Kaoqincompanyaddress) + "','" + EscapeSqlLiteral(kaoqincompanylat) + "','" + EscapeSqlLiteral(KaoqinBeginTime) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlLiteral(Kaoqinrange) + "','" + EscapeSqlLiteral(ifPhoto) + "') ";
 
-                rel = SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql) > 0 ? true : false;
+                rel = SQLDBManger.getDbHelper(DBName).ExecuteSql(sql) > 0 ? true : false;
             }
             else
             {
@@ -105,7 +105,7 @@ namespace DBUtility.WEBEditionName
                     "',Kaoqinrange='" + EscapeSqlLiteral(Kaoqinrange) +
                         "',ifPhoto='" + EscapeSqlLiteral(ifPhoto) + "'  ";
 
-                rel = SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql) > 0 ? true : false;
+                rel = SQLDBManger.getDbHelper(DBName).ExecuteSql(sql) > 0 ? true : false;
             }
             return rel;
         }
@@ -126,7 +126,7 @@ namespace DBUtility.WEBEditionName
                 // other setting columns stay at their defaults until SaveAttendanceData runs.
                 strSql = string.Format("insert into belrator_userkaoqinset(Kaoqincompanylat,xiwamaxtime)values('{0}','{1}')", EscapeSqlLiteral(lonLat), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             }
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
 
         }
         public override DataTable GetAttendanceSetting(string DBName)
@@ -201,7 +201,7 @@ namespace DBUtility.WEBEditionName
             sql += " delete from Belrator_Promoptype where BillNumberID='" + EscapeSqlLiteral(Id) + "' ;";
             sql += " delete from Belrator_Promoetype  where BillNumberID='" + EscapeSqlLiteral(Id) + "' ;";
             sql += " delete from Belrator_PromoStock  where BillNumberID='" + EscapeSqlLiteral(Id) + "' ;";
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql) > 0 ? true : false;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(sql) > 0 ? true : false;
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace DBUtility.WEBEditionName
                 }
                 // If no row is affected, the method returns false, and the caller treats that as
                 // failure.
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
             }
             catch
             {
@@ -315,7 +315,7 @@ namespace DBUtility.WEBEditionName
         {
             // Removes one customer from one bill only. Both keys are required.
             string strSql = string.Format("delete PromoBtype where BtypeID='{0}' and billNumberID='{1}' ", EscapeSqlLiteral(btypeid), EscapeSqlLiteral(billnumberId));
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0 ? true : false;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0 ? true : false;
         }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace DBUtility.WEBEditionName
                 sb.Append(" [fullname]  [varchar] (500) default '' ,  ");
                 sb.Append(" [usercode]  [varchar] (500) default '' ,  ");
                 sb.Append(" [typeID]  [varchar] (100) default '' );  ");
-                int res = SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString());
+                int res = SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString());
                 return true;
 
             }
@@ -382,7 +382,7 @@ namespace DBUtility.WEBEditionName
                     // Values are positional after Nub: BillNumberID, fullname, usercode, typeID.
                     strSql += string.Format("insert into PromoStock values('{0}','{1}','{2}','{3}');", EscapeSqlLiteral(billNid), EscapeSqlLiteral(dt.Rows[i]["FullName"]), EscapeSqlLiteral(dt.Rows[i]["UserCode"]), EscapeSqlLiteral(dt.Rows[i]["typeId"]));
                 }
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
             }
             catch
             {
@@ -425,7 +425,7 @@ namespace DBUtility.WEBEditionName
         public override bool DelPromoStockByID(string typeid, string billNumberID, string DBName)
         {
             string strSql = string.Format("delete PromoStock where typeID='{0}' and billNumberID='{1}'", EscapeSqlLiteral(typeid), EscapeSqlLiteral(billNumberID));
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
         }
 
         /// <summary>
@@ -458,7 +458,7 @@ namespace DBUtility.WEBEditionName
                 sb.Append(" [ParId]  [varchar] (500) default '' ,  ");
                 sb.Append(" [qty]  [varchar] (500) default '' ,  ");
                 sb.Append(" [TypeId_]  [varchar] (100) default '' );  ");
-                int res = SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString());
+                int res = SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString());
                 return true;
 
             }
@@ -516,7 +516,7 @@ namespace DBUtility.WEBEditionName
         EscapeSqlLiteral(dt.Rows[i]["unitid"]), EscapeSqlLiteral(dt.Rows[i]["unitname"]), " ", EscapeSqlLiteral(dt.Rows[i]["funllname"]), EscapeSqlLiteral(dt.Rows[i]["UserCode"]),
                         EscapeSqlLiteral(dt.Rows[i]["ParId"]), "1", EscapeSqlLiteral(dt.Rows[i]["typeid"]));
                 }
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
             }
             catch
             {
@@ -561,7 +561,7 @@ namespace DBUtility.WEBEditionName
         public override bool DelPromoPtypeByID(string typeid, string billNumberID, string DBName)
         {
             string strSql = string.Format("delete Promoptype where billNumberID='{1}' and  TypeId_='{0}'", EscapeSqlLiteral(typeid), EscapeSqlLiteral(billNumberID));
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
         }
         /// <summary>
         /// 设置促销商品指定价格
@@ -570,7 +570,7 @@ namespace DBUtility.WEBEditionName
         {
             // Sets one price on every product of the bill, not on a single product.
             string strSql = string.Format("update PromoPtype set price='{0}' where billNumberID='{1}' ", EscapeSqlLiteral(price), EscapeSqlLiteral(billNumberID));
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
         }
         /// <summary>
         ///修改促销商品的字段值（如数量和指定价格）
@@ -586,7 +586,7 @@ namespace DBUtility.WEBEditionName
             {
                 strSql += string.Format(" update Promoptype set {1}='{2}' where TypeId_='{0}' and billNumberID='{3}';", EscapeSqlLiteral(typeid), QuoteSqlIdentifier(fieldName2), EscapeSqlLiteral(fieldValue2), EscapeSqlLiteral(billNumberID));
             }
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
         }
 
         /// <summary>
@@ -613,7 +613,7 @@ namespace DBUtility.WEBEditionName
                 sb.Append(" [usercode]  [varchar] (500) default '' ,  ");
                 sb.Append(" [parid]  [varchar] (500) default '' ,  ");
                 sb.Append(" [etypeID]  [varchar] (100) default '' );  ");
-                int res = SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString());
+                int res = SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString());
                 return true;
 
             }
@@ -657,7 +657,7 @@ namespace DBUtility.WEBEditionName
                     // Positional after Nub: BillNumberID, fullname, usercode, parid, etypeID.
                     strRespon += string.Format("insert into PromoEtype values('{0}','{1}','{2}','{3}','{4}');", EscapeSqlLiteral(billNid), EscapeSqlLiteral(dt.Rows[i]["FullName"]), EscapeSqlLiteral(dt.Rows[i]["UserCode"]), EscapeSqlLiteral(dt.Rows[i]["parid"]), EscapeSqlLiteral(dt.Rows[i]["typeId"]));
                 }
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strRespon) > 0;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(strRespon) > 0;
             }
             catch
             {
@@ -699,7 +699,7 @@ namespace DBUtility.WEBEditionName
         public override bool DelPromoEtype(string typeid, string billNumberID, string DBName)
         {
             string strSql = string.Format("delete from PromoEtype where etypeId='{0}' and billNumberID='{1}'", EscapeSqlLiteral(typeid), EscapeSqlLiteral(billNumberID));
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
 
         }
 
@@ -747,7 +747,7 @@ namespace DBUtility.WEBEditionName
                                 Belrator_PromoRule_list w left join ptype p on w.GiftId=p.typeId where w.BillNumberID='{0}'", EscapeSqlLiteral(billNumberID));
             // All five inserts run as one batch. True means at least one row was affected in
             // total.
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sqlemploee) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(sqlemploee) > 0;
         }
         /// <summary>
         /// 检查促销商品是否存在价格小于等于0的记录
@@ -788,7 +788,7 @@ namespace DBUtility.WEBEditionName
                                                                                     DateTime.Now.ToShortDateString().Replace("/", "-"), EscapeSqlLiteral(pmStartDate), EscapeSqlLiteral(pmEndDate), aa.Length, EscapeSqlLiteral(check), EscapeSqlLiteral(strdatename), EscapeSqlLiteral(enddatename)
                                                                                     , SavePromoPtype(billnumberId, DBName).ToString(), EscapeSqlLiteral(rsRemark), DateTime.Now);
 
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
         }
 
         /// <summary>
@@ -810,7 +810,7 @@ namespace DBUtility.WEBEditionName
                                          delete Belrator_PromoStock where BillNumberID='{0}';
                                          delete belrator_PromoBtype where BillNumberID='{0}';", EscapeSqlLiteral(billnumberId));
 
-            SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql1);
+            SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql1);
 
             // The working tables are copied after the delete above, so the saved bill matches the
             // current edit state.
@@ -829,7 +829,7 @@ namespace DBUtility.WEBEditionName
                                             where BillNumberID='{9}'", EscapeSqlLiteral(txtbfullname), EscapeSqlLiteral(check), aa.Length,
                                                                EscapeSqlLiteral(pmStartDate), EscapeSqlLiteral(pmEndDate), EscapeSqlLiteral(strdatename), EscapeSqlLiteral(enddatename), EscapeSqlLiteral(rsRemark),
                                                                SavePromoPtype(billnumberId, DBName).ToString(), EscapeSqlLiteral(billnumberId), DBName);
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 0;
 
         }
 
@@ -845,7 +845,7 @@ namespace DBUtility.WEBEditionName
             string strSql = string.Format(@"insert into belrator_PromoPtype (BillNumberID,price,unitid,unitname,comment,ptypeId,qty,xiwamaxtime)
                             select '{0}',price,unitid,unitname,comment,TypeId_,qty,'{1}' as xiwamaxtime from PromoPtype where BillNumberID='{0}'
                         ", EscapeSqlLiteral(billNumberId), DateTime.Now);
-            SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql);
+            SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql);
             string strCount = string.Format("select COUNT(*) from  PromoPtype where BillNumberID='{0}'", EscapeSqlLiteral(billNumberId));
             // Returns the number of working product rows for the bill. The cast works because
             // count(*) is an int.
@@ -860,7 +860,7 @@ namespace DBUtility.WEBEditionName
             // filters on when loading the bill back.
             string strSql = string.Format(@"insert into Belrator_PromoStock(BillNumberID,KtypeID,type,xiwamaxtime)
                                         select BillNumberID,typeId,'0','{1}' from PromoStock  where BillNumberID='{0}'", EscapeSqlLiteral(billNumberId), DateTime.Now);
-            SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql);
+            SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql);
             // Always returns true, whatever the insert affected.
             return true;
         }

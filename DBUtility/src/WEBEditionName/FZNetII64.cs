@@ -67,7 +67,7 @@ namespace DBUtility.WEBEditionName
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("Update Belrator_Sysdata Set TypeValues='" + EscapeSqlLiteral(tine) + "' where TypeName='TimeSpanSign' ");
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString());
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString());
         }
         /// <summary>
         /// 获得默认设置的时间
@@ -88,7 +88,7 @@ namespace DBUtility.WEBEditionName
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("Update Belrator_Sysdata Set TypeValues='" + EscapeSqlLiteral(tine) + "' where TypeName='Timeset' ");
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString());
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString());
         }
         /// <summary>
         ///自动登记表，删除指定ID的信息
@@ -98,7 +98,7 @@ namespace DBUtility.WEBEditionName
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" delete from  Belrator_AutoSignSet where loginid='" + EscapeSqlLiteral(LoginID) + "' and num='" + EscapeSqlLiteral(Num) + "'");
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString());
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString());
 
         }
         /// <summary>
@@ -120,7 +120,7 @@ namespace DBUtility.WEBEditionName
             {
                 strSql.Append("");
             }
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString());
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString());
         }
         /// <summary>
         ///  更新数据
@@ -130,7 +130,7 @@ namespace DBUtility.WEBEditionName
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("  update Belrator_AutoSignSet set SignBeginDate='" + EscapeSqlLiteral(begindate) + "',SignEndDate='" + EscapeSqlLiteral(enddate) + "',SignWeeks='" + EscapeSqlLiteral(weeks) + "' ");
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString());
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString());
         }
         /// <summary>
         ///  判断是否存在
@@ -273,7 +273,7 @@ namespace DBUtility.WEBEditionName
                        string.Format("update Belrator_Sysdata set TypeValues='{0}',xiwamaxtime='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where TypeName='{1}'"
                         , EscapeSqlLiteral(vaTybeValues), EscapeSqlLiteral(vaTypeNae)));
 
-                    if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString()) <= 0)
+                    if (SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString()) <= 0)
                     {
                         return false;
                     }
@@ -309,7 +309,7 @@ namespace DBUtility.WEBEditionName
             StringBuilder strSql = new StringBuilder(
                        string.Format("update Belrator_Sysdata set TypeValues='{0}',xiwamaxtime='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where TypeName='{1}'"
                         , EscapeSqlLiteral(TypeValues), EscapeSqlLiteral(TypeName)));
-            if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString()) > 0)
+            if (SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString()) > 0)
             {
                 return true;
             }
@@ -346,7 +346,7 @@ namespace DBUtility.WEBEditionName
             if (SQLDBManger.getDbHelper(DBName).Write(packStr, imgimageBytes) > 0)
             {
                 packStr = string.Format(@"update Belrator_Sysdata set TypeValues='{0}',xiwamaxtime='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where TypeName='UploadImageSeals'", EscapeSqlLiteral(imgsrc));
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(packStr) > 0;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(packStr) > 0;
             }
             return false;
         }
@@ -366,7 +366,7 @@ namespace DBUtility.WEBEditionName
             string upSeatrStr = string.Format(@"update Belrator_Sysdata set TypeValues='{0}',xiwamaxtime='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where TypeName='FZPadLoginImage'", EscapeSqlLiteral(imgsrc));
             if (SQLDBManger.getDbHelper(DBName).Write(upBlobStr, imgimageBytes) > 0)
             {
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(upSeatrStr) > 0;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(upSeatrStr) > 0;
             }
             else
             {
@@ -384,10 +384,10 @@ namespace DBUtility.WEBEditionName
         public override bool DelImageSeals(string DBName)
         {
             string delBlobStr = string.Format(@"delete Belrator_Seal;");
-            if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(delBlobStr) > 0)
+            if (SQLDBManger.getDbHelper(DBName).ExecuteSql(delBlobStr) > 0)
             {
                 delBlobStr = string.Format(@"update Belrator_Sysdata set TypeValues='' where TypeName='UploadImageSeals'");
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(delBlobStr) > 0;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(delBlobStr) > 0;
             }
             return false;
         }
@@ -403,7 +403,7 @@ namespace DBUtility.WEBEditionName
         {
             string ydImageStr = string.Format(@"update Belrator_Sysdata set TypeValues='',TypeImage='' where TypeName='FZPadLoginImage'");
 
-            if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(ydImageStr) > 0)
+            if (SQLDBManger.getDbHelper(DBName).ExecuteSql(ydImageStr) > 0)
             {
                 return true;
             }
@@ -446,7 +446,7 @@ namespace DBUtility.WEBEditionName
             {
                 string strSql = string.Format(@"update Belrator_PricePriority set Sort='{0}' where PriceKey='{1}';", Convert.ToInt32(Sort) - 1, EscapeSqlLiteral(Pricekey));
                 strSql += string.Format(@"update Belrator_PricePriority set Sort='{0}' where PriceKey='{1}';", Convert.ToInt32(Sorton) + 1, EscapeSqlLiteral(Pricekeyon));
-                return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql) > 1 ? true : false;
+                return SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql) > 1 ? true : false;
             }
             else
             {
@@ -543,7 +543,7 @@ namespace DBUtility.WEBEditionName
         public override int DeleteModifyBtype(string id, string DBName)
         {
             string strsqldel = string.Format(" delete from Belrator_UpdateCustomer where  btypeid = '{0}'", EscapeSqlLiteral(id));
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strsqldel);
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strsqldel);
 
         }
         #endregion
@@ -602,7 +602,7 @@ namespace DBUtility.WEBEditionName
         {
             string date = DateTime.Now.ToString("yyyy-MM-dd");
             string strupd = string.Format(" update Belrator_UpdateCustomer set Person='{0}',Mobile='{1}',NewAddress='{2}',phone='{4}',btypeName='{5}',date='{6}',Checkzt='0' where  btypeid = '{3}'", EscapeSqlLiteral(newPerson), EscapeSqlLiteral(newTel), EscapeSqlLiteral(newAddress), EscapeSqlLiteral(typeid), EscapeSqlLiteral(newPhone), EscapeSqlLiteral(btypeName), date);
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strupd);
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strupd);
         }
         #endregion
 
@@ -619,7 +619,7 @@ namespace DBUtility.WEBEditionName
             string strsqlcheck = "update Belrator_UpdateCustomer set Longitude='',Checkzt='1',CheckDate='"
                 + DateTime.Now.ToString("yyyy-MM-dd") + "',Checkid='"
                 + EscapeSqlLiteral(loginId) + "',date='" + DateTime.Now.ToString("yyyy-MM-dd") + "' where Btypeid='" + EscapeSqlLiteral(cid) + "'";
-            return SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strsqlcheck) > 0;
+            return SQLDBManger.getDbHelper(DBName).ExecuteSql(strsqlcheck) > 0;
         }
         #endregion
 
@@ -647,16 +647,16 @@ namespace DBUtility.WEBEditionName
                         String sqlupd = " update btype set person='" + EscapeSqlLiteral(dtsel.Rows[i]["Person"].ToString()) + "',Tel1='" + EscapeSqlLiteral(dtsel.Rows[i]["Mobile"].ToString()) + "', Address='" + EscapeSqlLiteral(dtsel.Rows[i]["newaddress"].ToString()) + "', linktel1='" + EscapeSqlLiteral(dtsel.Rows[i]["phone"].ToString()) + "', FullName='" + EscapeSqlLiteral(dtsel.Rows[i]["btypename"].ToString()) + "'  where  typeid='" + EscapeSqlLiteral(dtsel.Rows[i]["btypeid"].ToString()) + "' ";
 
                         sqlupd = sqlupd + " update Belrator_UpdateCustomer set Uploadzt='1',date='" + DateTime.Now.ToString("yyyy-MM-dd") + "' where btypeid='" + EscapeSqlLiteral(dtsel.Rows[i]["btypeid"].ToString()) + "' ";
-                        istrue = SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sqlupd) > 0;
+                        istrue = SQLDBManger.getDbHelper(DBName).ExecuteSql(sqlupd) > 0;
                         String sqldelpd = " update Belrator_Latitude set longitude='" + EscapeSqlLiteral(dtsel.Rows[i]["Longitude"].ToString()) + "',latitude='" + EscapeSqlLiteral(dtsel.Rows[i]["Latitude"].ToString()) + "' where btypeid='" + EscapeSqlLiteral(dtsel.Rows[i]["btypeid"].ToString()) + "' ";
-                        SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sqldelpd);
+                        SQLDBManger.getDbHelper(DBName).ExecuteSql(sqldelpd);
                         String sqlsel1 = " select * from  Belrator_BtypeCusLode where     btypeid='" + EscapeSqlLiteral(dtsel.Rows[i]["btypeid"].ToString()) + "' and loginid='" + EscapeSqlLiteral(dtsel.Rows[i]["loginid"].ToString()) + "' ";
                         DataTable dtsel1 = SQLDBManger.getDbHelper(DBName).Query(sqlsel1).Tables[0];
                         String sql = "";
                         if (dtsel1.Rows.Count > 0)
                         {
                             sql = " update Belrator_BtypeCusLode set lodeid='" + EscapeSqlLiteral(dtsel.Rows[i]["LineID"].ToString()) + "',loginid='" + EscapeSqlLiteral(dtsel.Rows[i]["etypeid"].ToString()) + "' where btypeid='" + EscapeSqlLiteral(dtsel.Rows[i]["btypeid"].ToString()) + "' and loginid='" + EscapeSqlLiteral(dtsel.Rows[i]["loginid"].ToString()) + "' ";
-                            SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql);
+                            SQLDBManger.getDbHelper(DBName).ExecuteSql(sql);
                         }
                         else
                         {
@@ -664,7 +664,7 @@ namespace DBUtility.WEBEditionName
                             {
                                 sql = " insert into Belrator_BtypeCusLode( Btypeid,Lodeid,loginid) values('" + EscapeSqlLiteral(dtsel.Rows[i]["btypeid"].ToString()) + "','" + EscapeSqlLiteral(dtsel.Rows[i]["LineID"].ToString()) + "','" + EscapeSqlLiteral(dtsel.Rows[i]["loginid"].ToString()) + "') ";
 
-                                SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql);
+                                SQLDBManger.getDbHelper(DBName).ExecuteSql(sql);
                             }
 
                         }

@@ -85,7 +85,7 @@ namespace EVTAVIA.Controllers
         {
             try
             {
-                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='{0}',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{1}'", (Request["typevalues"] ?? "").Replace("'", "''"), (Request["typename"] ?? "").Replace("'", "''"))) > 0)
+                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExecuteSql(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='{0}',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{1}'", (Request["typevalues"] ?? "").Replace("'", "''"), (Request["typename"] ?? "").Replace("'", "''"))) > 0)
                 {
                     return Content("OK");
                 }
@@ -169,7 +169,7 @@ namespace EVTAVIA.Controllers
         {
             try
             {
-                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{0}'", (Request["typename"] ?? "").Replace("'", "''"))) > 0)
+                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExecuteSql(string.Format("UPDATE BELRATOR_SYSDATA SET TYPEVALUES='',XIWAMAXTIME='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE TYPENAME='{0}'", (Request["typename"] ?? "").Replace("'", "''"))) > 0)
                 {
                     return Content("OK");
                 }
@@ -200,7 +200,7 @@ namespace EVTAVIA.Controllers
                     sql.Append("UPDATE BELRATOR_PRICEPRIORITY SET SORT='" + sort + "' WHERE PRICEKEY='" + item.ToString().Replace("'", "''") + "';");
                     sort += 1;
                 }
-                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sql.ToString()) > 0)
+                if (global::DBUtility.DBManager.SQLDBManger.getDbHelper(DBName).ExecuteSql(sql.ToString()) > 0)
                 {
                     return Content("OK");
                 }

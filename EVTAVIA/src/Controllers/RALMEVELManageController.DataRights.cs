@@ -763,7 +763,7 @@ namespace EVTAVIA.Controllers
                     {
                         string loginId = (Request["LoginID"] ?? string.Empty).Replace("'", "''");
                         str = str + " update Belrator_PRight set RState='0' where etypeid='" + loginId + "' ; ";
-                        int nums = global::DBUtility.DBManager.SQLDBManger.getDbHelper(this.DBName).ExcueNoQuery(str);
+                        int nums = global::DBUtility.DBManager.SQLDBManger.getDbHelper(this.DBName).ExecuteSql(str);
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
                             if (WEBEditionNameManger.getPhoneInterfaceVersion(EditionName).UpdateRALMEVELCommoditiesRights(EditionName, dt.Rows[i]["typeid"].ToString(), "2", Request["LoginID"], this.DBName) > 0)

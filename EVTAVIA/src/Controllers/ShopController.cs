@@ -570,7 +570,7 @@ namespace EVTAVIA.Controllers
                     }
                 }
 
-                if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strSql.ToString()) >= 0)
+                if (SQLDBManger.getDbHelper(DBName).ExecuteSql(strSql.ToString()) >= 0)
                 {
                     return Content("保存成功！");
                 }
@@ -874,7 +874,7 @@ namespace EVTAVIA.Controllers
                         string[] cusSing1 = cus[j].Split(':');
                         strsql.Append(" insert into Belrator_EmBaiCusPlan_list(sort,address,billid,customerid,customername,comment,deleted,isstop,obgate4,obgate5,xiwamaxtime,Lodeid)\r\n                                     values(" + (j + 1) + ",'" + SqlText(cusSing1[5]) + "','" + SqlText(billid) + "','" + SqlText(cusSing1[3]) + "','" + SqlText(cusSing1[2]) + "','', '0', '0', '0', '0', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "', '" + SqlText(cusSing1[0]) + "');");
                     }
-                    if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strsql.ToString()) > 0)
+                    if (SQLDBManger.getDbHelper(DBName).ExecuteSql(strsql.ToString()) > 0)
                     {
                         return Content("保存成功！");
                     }
@@ -904,7 +904,7 @@ namespace EVTAVIA.Controllers
                         string[] cusSing1 = cus[j].Split(':');
                         sb.Append(" insert into Belrator_EmBaiCusPlan_list(sort,address,billid,customerid,customername,comment,deleted,isstop,obgate4,obgate5,xiwamaxtime,Lodeid)\r\n                                     values(" + (j + 1) + ",'" + SqlText(cusSing1[5]) + "','" + SqlText(newId) + "','" + SqlText(cusSing1[3]) + "','" + SqlText(cusSing1[2]) + "','', '0', '0', '0', '0', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "', '" + SqlText(cusSing1[0]) + "');");
                     }
-                    if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString()) > 0)
+                    if (SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString()) > 0)
                     {
                         return Content("保存成功！");
                     }
@@ -1248,7 +1248,7 @@ namespace EVTAVIA.Controllers
                 //执行
                 if (!string.IsNullOrEmpty(sb.ToString()))
                 {
-                    if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString()) > 0)
+                    if (SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString()) > 0)
                     {
                         return Content("保存成功！");
                     }
@@ -1329,7 +1329,7 @@ namespace EVTAVIA.Controllers
 
                 if (!string.IsNullOrEmpty(sb.ToString()))
                 {
-                    if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString()) > 0)
+                    if (SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString()) > 0)
                     {
                         return Content("保存成功！");
                     }
@@ -1423,7 +1423,7 @@ namespace EVTAVIA.Controllers
                         string[] cusSing1 = cus[j].Split(':');
                         strsql.Append(" insert into Belrator_EmBaiCusPlan_list(sort,address,billid,customerid,customername,comment,deleted,isstop,obgate4,obgate5,xiwamaxtime,Lodeid)\r\n                                     values(" + (j + 1) + ",'" + SqlText(cusSing1[2]) + "','" + SqlText(billid) + "','" + SqlText(cusSing1[0]) + "','" + SqlText(cusSing1[1]) + "','', '0', '0', '0', '0', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "', '');");
                     }
-                    if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(strsql.ToString()) > 0)
+                    if (SQLDBManger.getDbHelper(DBName).ExecuteSql(strsql.ToString()) > 0)
                     {
                         return Content("保存成功！");
                     }
@@ -1453,7 +1453,7 @@ namespace EVTAVIA.Controllers
                         string[] cusSing1 = cus[j].Split(':');
                         sb.Append(" insert into Belrator_EmBaiCusPlan_list(sort,address,billid,customerid,customername,comment,deleted,isstop,obgate4,obgate5,xiwamaxtime,Lodeid)\r\n                                     values(" + (j + 1) + ",'" + SqlText(cusSing1[2]) + "','" + SqlText(newId) + "','" + SqlText(cusSing1[0]) + "','" + SqlText(cusSing1[1]) + "','', '0', '0', '0', '0', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "', '');");
                     }
-                    if (SQLDBManger.getDbHelper(DBName).ExcueNoQuery(sb.ToString()) > 0)
+                    if (SQLDBManger.getDbHelper(DBName).ExecuteSql(sb.ToString()) > 0)
                     {
                         return Content("保存成功！");
                     }
