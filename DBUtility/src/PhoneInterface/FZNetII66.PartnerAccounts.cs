@@ -499,7 +499,7 @@ namespace DBUtility.PhoneInterface
 
             Dictionary<string, object> _param = new Dictionary<string, object>();
             _param["cMode"] = "BK";
-            _param["szAtypeId"] = "0000100005";
+            _param["szAtypeId"] = "0000200001";
             _param["szPtypeId"] = "";
             _param["szBtypeId"] = BTypeID_;
             _param["szEtypeId"] = "";
