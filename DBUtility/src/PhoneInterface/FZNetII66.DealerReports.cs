@@ -634,13 +634,15 @@ namespace DBUtility.PhoneInterface
                 Typestr = " BType B ";
                 Typestr2 = " where ";
             }
-            if (BNum == "1")
+            else if (BNum == "1")
             {
                 Typestr = " BType B ";
                 Typestr2 = " where ";
             }
             else
             {
+                Typestr = " Belrator_DealersBRight w left join BType B on w.RightID=B.TypeId and w.Etypeid='" + EscapeSql(UserId) + "' ";
+                Typestr2 = " ,Belrator_DealersBRight w where  w.RightID=BR.BTypeID and w.Etypeid='" + EscapeSql(UserId) + "' and  ";
             }
             string StTypesql = "";
             if (STypeID_.ToString().Trim() == "")
