@@ -360,7 +360,7 @@ namespace DBUtility.PhoneInterface
             sb.Append("         AND a.[typeid] = da.[atypeid] ");
             sb.Append("         AND a.BranchID = da.BranchId  AND da.UsedType!='' ");
 
-            sb.Append("         AND a.BranchID IN (SELECT Branchid FROM dbo.Branch) AND a.BranchID in (" + STypeID_ + ") ");
+            sb.Append("         AND a.BranchID IN (SELECT Branchid FROM dbo.Branch) " + (string.IsNullOrWhiteSpace(STypeID_) ? "" : " AND a.BranchID in (" + STypeID_ + ") "));
             sb.Append(" ORDER BY da.date,dn.AccountTime ");
 
             dt = new DataTable();
