@@ -696,9 +696,7 @@ namespace DBUtility.PhoneInterface
                     Dicpara["preprice3"] = p.SalePrice3;
                     Dicpara["preprice4"] = p.SalePrice4;
                     Dicpara["retailprice"] = ((p.RetailPrice == "") ? "0" : p.RetailPrice);
-                    // minprice becomes "0" only when the retail price is empty. Otherwise
-                    // LowSalePrice passes through as given, even if it is empty.
-                    Dicpara["minprice"] = ((p.RetailPrice == "") ? "0" : p.LowSalePrice);
+                    Dicpara["minprice"] = ((p.LowSalePrice == "") ? "0" : p.LowSalePrice);
                     Dicpara["LifeMonth"] = 1;
                     Dicpara["LifeDay"] = 1;
                     Dicpara["CostMode"] = 0;

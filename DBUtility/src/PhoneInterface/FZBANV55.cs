@@ -1901,7 +1901,7 @@ namespace DBUtility.PhoneInterface
                     parameters["preprice3"] = namejLB.SalePrice3;
                     parameters["preprice4"] = namejLB.SalePrice4;
                     parameters["retailprice"] = namejLB.RetailPrice == "" ? "0" : namejLB.RetailPrice; //默认售价
-                    parameters["minprice"] = namejLB.RetailPrice == "" ? "0" : namejLB.LowSalePrice;  //商品保本价
+                    parameters["minprice"] = namejLB.LowSalePrice == "" ? "0" : namejLB.LowSalePrice;  //商品保本价
                     parameters["LifeMonth"] = 1;//保质期月
                     parameters["LifeDay"] = 1;//保质期天
                     parameters["CostMode"] = 0;  // 成本计算方式

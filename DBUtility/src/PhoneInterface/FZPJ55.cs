@@ -109,7 +109,7 @@ namespace DBUtility.PhoneInterface
             pDictionary["preprice3"] = model.SalePrice3;
             pDictionary["preprice4"] = model.SalePrice4;
             pDictionary["retailprice"] = model.RetailPrice == "" ? "0" : model.RetailPrice;
-            pDictionary["minprice"] = model.RetailPrice == "" ? "0" : model.LowSalePrice;
+            pDictionary["minprice"] = model.LowSalePrice == "" ? "0" : model.LowSalePrice;
             pDictionary["LifeMonth"] = "1";
             pDictionary["LifeDay"] = "1";
             pDictionary["CostMode"] = "0";
@@ -1203,7 +1203,7 @@ namespace DBUtility.PhoneInterface
                     pDictionary["preprice3"] = model.SalePrice3;
                     pDictionary["preprice4"] = model.SalePrice4;
                     pDictionary["retailprice"] = model.RetailPrice == "" ? "0" : model.RetailPrice;
-                    pDictionary["minprice"] = model.RetailPrice == "" ? "0" : model.LowSalePrice;
+                    pDictionary["minprice"] = model.LowSalePrice == "" ? "0" : model.LowSalePrice;
                     pDictionary["LifeMonth"] = 1;
                     pDictionary["LifeDay"] = 1;
                     pDictionary["CostMode"] = 0;

@@ -217,7 +217,7 @@ namespace DBUtility.PhoneInterface
             wheredir["preprice3"] = insertP.SalePrice3;
             wheredir["preprice4"] = insertP.SalePrice4;
             wheredir["retailprice"] = insertP.RetailPrice == "" ? "0" : insertP.RetailPrice;
-            wheredir["minprice"] = insertP.RetailPrice == "" ? "0" : insertP.LowSalePrice;
+            wheredir["minprice"] = insertP.LowSalePrice == "" ? "0" : insertP.LowSalePrice;
             wheredir["LifeMonth"] = "1";
             wheredir["LifeDay"] = "1";
             wheredir["CostMode"] = "0";

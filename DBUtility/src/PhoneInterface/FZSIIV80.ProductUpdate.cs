@@ -153,7 +153,7 @@ namespace DBUtility.PhoneInterface
                 @params1["preprice3"] = model.SalePrice3;
                 @params1["preprice4"] = model.SalePrice4;
                 @params1["retailprice"] = model.RetailPrice == "" ? "0" : model.RetailPrice;
-                @params1["minprice"] = model.RetailPrice == "" ? "0" : model.LowSalePrice;
+                @params1["minprice"] = model.LowSalePrice == "" ? "0" : model.LowSalePrice;
                 @params1["LifeMonth"] = "1";
                 @params1["LifeDay"] = "1";
                 @params1["CostMode"] = "0";
