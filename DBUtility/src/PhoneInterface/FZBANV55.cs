@@ -275,7 +275,7 @@ namespace DBUtility.PhoneInterface
             parameters["AuditStatus"] = "100";
             parameters["dlyndxcomment"] = "";
             parameters["savebegindate"] = SaveBeginDate;
-            parameters["saveenddate"] = "9999-12-12";
+            parameters["saveenddate"] = SaveEnddate.Trim().Length != 0 ? SaveEnddate : "9999-12-12";
             parameters["accounttime"] = "";
 
             return DBUtility.DBManager.SQLDBManger.getDbHelper(DbName).sql_table_erpfzyaohuo("pr_belratorFZGetBillCourse_CS", dt, parameters);

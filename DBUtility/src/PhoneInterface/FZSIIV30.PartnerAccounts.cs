@@ -147,9 +147,8 @@ namespace DBUtility.PhoneInterface
             dic["AuditStatus"] = "100";
             dic["dlyndxcomment"] = "";
             dic["savebegindate"] = SaveBeginDate;
-            // saveenddate is fixed to a far date, so only savebegindate narrows the save-date
-            // range.
-            dic["saveenddate"] = "9999-12-12";
+            // With no save end date given, a far date leaves the range open.
+            dic["saveenddate"] = SaveEnddate.Trim().Length != 0 ? SaveEnddate : "9999-12-12";
             dic["accounttime"] = "";
             DataTable Dt = SQLDBManger.getDbHelper(DbName).sql_table_erpfzyaohuo("pr_belratorFZGetBillCourse_CS",dt,dic);
             return Dt;
