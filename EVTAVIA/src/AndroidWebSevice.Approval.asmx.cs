@@ -312,7 +312,7 @@ namespace EVTAVIA
             GetApproved ga = new GetApproved();
             bool IsReview = ga.IsReview(gar.DbName, gar.STypeID_, gar.EditionName, gar.ETypeID_, gar.NBillID, gar.AudStat, gar.AudExplain, gar.BillIndexType, gar.strReturnBillCode);
 
-            return "SUC";
+            return IsReview ? "SUC" : "FAI";
         }
 
         #endregion
@@ -328,7 +328,7 @@ namespace EVTAVIA
             GetApproved ga = new GetApproved();
             bool IsReview = ga.IsAudit(gar.DbName, gar.STypeID_, gar.EditionName, gar.ETypeID_, gar.BillNumberId, gar.BillIndexType);
 
-            return "SUC";
+            return IsReview ? "SUC" : "FAI";
         }
 
         #endregion
