@@ -122,14 +122,20 @@ namespace EVTAVIA.Tests
         }
 
         [Fact]
-        public void IpadLoginEndsOnTheQualalixPage()
+        public void IpadLoginAsksTheDatabaseForThePasswordAndQualalixServesItsPages()
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(site.Root + "IPAD/Login?LoginID=00007&LoginName=wang&EditionName=FZBANV55&DBName=FZBANV55_001&ZtCode=001&PassWord=pw&SysType=2&ViewUrl=IpadUserSet");
             request.CookieContainer = new CookieContainer();
+            request.AllowAutoRedirect = false;
             WebException ex = Assert.Throws<WebException>(() => request.GetResponse());
-            // redirected with the ticket to IPAD/IpadUserSet, whose QUALALIX action asks the database
-            Assert.Equal(site.Root + "IPAD/IpadUserSet", ex.Response.ResponseUri.ToString());
+            // no ticket and no redirect before the account set's database has checked the name and password
             string page = new StreamReader(ex.Response.GetResponseStream()).ReadToEnd();
+            Assert.Contains("IPADController.Login", page);
+            Assert.Contains("Snix_Connect", page);
+            Assert.Null(request.CookieContainer.GetCookies(new Uri(site.Root))[".MONOAUTH"]);
+            // with a ticket, IPAD/IpadUserSet is QUALALIX's action, which asks the database
+            string cookie = site.AuthCookie("Login/FormsAuthen?id=00007&name=wang&editionName=FZBANV55&dBName=FZBANV55_001&ztcode=001&pwd=pw&systype=2");
+            page = site.Get("IPAD/IpadUserSet", null, null, cookie);
             Assert.Contains("QUALALIXController.IpadUserSet", page);
             Assert.Contains("Snix_Connect", page);
         }

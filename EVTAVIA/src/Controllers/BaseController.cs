@@ -6,7 +6,7 @@ namespace EVTAVIA.Controllers
 {
     /// <summary>
     /// Base of the back-office controllers: who is logged in, read from the forms-authentication
-    /// ticket that LoginController.FormsAuthen writes (Name = "LoginName,EditionName,DBName,ZtCode,PassWord,SysType",
+    /// ticket that LoginController.FormsAuthen writes (Name = "LoginName,EditionName,DBName,ZtCode,,SysType", the password left out,
     /// UserData = LoginID). Every value is null when nobody is logged in.
     /// </summary>
     public class BaseController : Controller

@@ -1,10 +1,12 @@
 using System;
+using System.Data;
 using System.Web;
 using System.Web.Security;
 using System.Web.Mvc;
 using BLL;
 using Model;
 using DBUtility;
+using DBUtility.WEBEditionName;
 
 namespace EVTAVIA.Controllers
 {
@@ -12,7 +14,12 @@ namespace EVTAVIA.Controllers
     {
         public ActionResult Login()
         {
-            FormsAuthen(Request["LoginID"], Request["LoginName"], Request["EditionName"], Request["DBName"], Request["ZtCode"], Request["PassWord"], Request["SysType"]);
+            // a ticket only for a user whose name and password the account set's database knows, as Login/getLogin checks
+            DataTable userDT = WEBEditionNameManger.getPhoneInterfaceVersion(Request["EditionName"]).Login(Request["LoginName"], Request["PassWord"], Request["DBName"]);
+            if (userDT.Rows.Count > 0)
+            {
+                FormsAuthen(userDT.Rows[0]["LoginID"].ToString(), Request["LoginName"], Request["EditionName"], Request["DBName"], Request["ZtCode"], Request["PassWord"], userDT.Rows[0]["SysType"].ToString());
+            }
 
             return RedirectToAction(Request["ViewUrl"]);
         }
@@ -30,7 +37,7 @@ namespace EVTAVIA.Controllers
         {
             bool isPersistent = false; //记住密码 否则浏览器关闭 将该票据删除
             //表达用户层次结构的 FormsAuthenticationTicket 对象
-            string ticket_str = name + "," + editionName + "," + dBName + "," + ztcode + "," + pwd + "," + systype;
+            string ticket_str = name + "," + editionName + "," + dBName + "," + ztcode + ",," + systype;
             HttpCookie cookie = FormsAuthentication.GetAuthCookie(ticket_str, isPersistent);
             FormsAuthenticationTicket tickets = FormsAuthentication.Decrypt(cookie.Value);
             FormsAuthenticationTicket newTicket = new FormsAuthenticationTicket(tickets.Version, tickets.Name, tickets.IssueDate, tickets.Expiration, tickets.IsPersistent, id);

@@ -147,7 +147,7 @@ namespace EVTAVIA.Controllers
         public void FormsAuthen(string id, string name, string editionName, string dBName, string ztcode, string pwd, string systype)
         {
             bool rememberMe = false;
-            string cookiestr = name + "," + editionName + "," + dBName + "," + ztcode + "," + pwd + "," + systype;
+            string cookiestr = name + "," + editionName + "," + dBName + "," + ztcode + ",," + systype;
             #region 表单验证
             HttpCookie cookie = FormsAuthentication.GetAuthCookie(cookiestr, rememberMe);
             FormsAuthenticationTicket oldTicket = FormsAuthentication.Decrypt(cookie.Value);
